@@ -780,7 +780,7 @@ public class BTEnemyCore : MonoBehaviour, ISaveDataContainer
 		{
 			KillByChoking(true);
 		}
-		else if (theSubdueType == ESubdueType.CloseNonLethal)
+		else if (theSubdueType == ESubdueType.Close)
 		{
 			SetSubduedState(subdueDurationMultiplier, m_hashIDs.subduedBool);
 		}
@@ -944,12 +944,12 @@ public class BTEnemyCore : MonoBehaviour, ISaveDataContainer
 
 	void RemoveObjectives()
 	{
-		if (m_myMeetObjective != eSubObjectives.NONE)
+		if (m_myMeetObjective != eSubObjectives.none)
 		{
 			PlayerInventory myPlayerInventory = m_playerTransform.GetComponent<PlayerInventory>();
 			myPlayerInventory.SetSecondaryObjective(m_myMeetObjective, eSetObjectiveState.Completed, null, true);
 		}
-		if (m_mySubObjective != eSubObjectives.NONE)
+		if (m_mySubObjective != eSubObjectives.none)
 		{
 			PlayerInventory myPlayerInventory = m_playerTransform.GetComponent<PlayerInventory>();
 			myPlayerInventory.SetSecondaryObjective(m_mySubObjective, eSetObjectiveState.Completed, null, true);

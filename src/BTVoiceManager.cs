@@ -523,7 +523,7 @@ public class BTVoiceManager : MonoBehaviour, ISaveDataContainer
 	public void AddMapMarkerForMe(bool bigMarker, bool randomizePosition)
 	{
 		// these are the kind of guys worth an objective marker - they don't have to lead to anything else for now
-		if(m_npcNameEnum != NPCName.undefined)
+		if(m_npcNameEnum != NPCName.none)
 		{
 			eMapMarkerSize markerSize = eMapMarkerSize.small;
 			if(bigMarker)
@@ -620,16 +620,16 @@ public class BTVoiceManager : MonoBehaviour, ISaveDataContainer
 			m_enemySight.SetPlayerInSight(true);
 
 			m_enemyCore.ResetBehaviorTree();
-			m_enemyCore.DoAIActivity(eAIActivity.Conversation);
+			m_enemyCore.DoAIActivity(eAIActivity.Conversation, -1.0f);
 
 			m_hudManager.ShowConversationHead(m_myHeadSprite);
 
 			AddMapMarkerForMe(false, false);
 
 			// mark off our objective if we have one
-			if(m_enemyCore.m_myMeetObjective != ePlayerMainObjective.NONE)
+			if(m_enemyCore.m_myMeetObjective != eSubObjectives.none)
 			{
-				m_playerInventory.SetSecondaryObjective(m_enemyCore.m_myMeetObjective, eSetObjectiveState.Completed);
+				m_playerInventory.SetSecondaryObjective(m_enemyCore.m_myMeetObjective, eSetObjectiveState.Completed, null);
 			}
 		}
 	}
@@ -761,7 +761,7 @@ public class BTVoiceManager : MonoBehaviour, ISaveDataContainer
 				mv_currentVoiceEndTime = m_clock.time;
 				if(m_staticBurstClip != null)
 				{
-					m_alarmSystem.PlayPAVoice(m_staticBurstClip);
+					m_alarmSystem.PlayPAVoice(m_staticBurstClip, null, false);
 				}
 			}
 		}

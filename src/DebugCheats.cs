@@ -3,16 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 
-public enum ePlayerGender
-{
-    Male,
-    Female,
-}
-
-public enum ePreacherMorality
-{
-    NiceIsaac, NiceRebecca, MeanIsaac, MeanRebecca, count
-}
 public class DebugCheats : MonoBehaviour
 {
     public string m_buildName = string.Empty;

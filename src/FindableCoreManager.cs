@@ -416,8 +416,8 @@ public class FindableCoreManager : MonoBehaviour, ISaveDataContainer
                 // The cast relies on any item with a map priority other than -1 being a MapPickup.
                 MapPickup _theOtherMap = (MapPickup)mv_masterShuffledListOfObjectsToFind[i];
                 if (theNewMap.m_myQuadrant == _theOtherMap.m_myQuadrant ||
-                    (_theOtherMap.m_whichMapReplacement == eWhichMap.TargetSpecific && theNewMap.m_myQuadrant != eMapQuadrant.None) ||
-                    (theNewMap.m_whichMapReplacement == eWhichMap.TargetSpecific && _theOtherMap.m_myQuadrant != eMapQuadrant.None) 
+                    (_theOtherMap.m_whichMapReplacement == eWhichMap.TargetSpecific && theNewMap.m_myQuadrant != eMapQuadrants.None) ||
+                    (theNewMap.m_whichMapReplacement == eWhichMap.TargetSpecific && _theOtherMap.m_myQuadrant != eMapQuadrants.None) 
                 )
                 {
                     // Stepping i back one keeps the loop from skipping the item that slides into
@@ -581,8 +581,8 @@ public class FindableCoreManagerSaveData
         foreach(InventoryObject _invObject in masterShuffledListOfObjectsToFind)
         {
             // Each item is wrapped in a throwaway slot only to reuse its save format. The
-            // perspective and flag do not affect which object is saved.
-            InventoryObjectSlot _invSlot = new InventoryObjectSlot(_invObject, ePerspectiveToSpawn.RIGHTHANDPERSON, false);
+            // quantity and flag do not affect which object is saved.
+            InventoryObjectSlot _invSlot = new InventoryObjectSlot(_invObject, 1, false);
             m_masterShuffledListOfObjectsToFind.Add(_invSlot.CreateSaveData());
         }
 
@@ -590,7 +590,7 @@ public class FindableCoreManagerSaveData
 
         foreach (InventoryObject _invObject in masterShuffledListOfObjectsToFindChapel)
         {
-            InventoryObjectSlot _invSlot = new InventoryObjectSlot(_invObject, ePerspectiveToSpawn.RIGHTHANDPERSON, false);
+            InventoryObjectSlot _invSlot = new InventoryObjectSlot(_invObject, 1, false);
             m_masterShuffledListOfObjectsToFindChapel.Add(_invSlot.CreateSaveData());
         }
         m_didTrunkContentsSecondWave = didTrunkContentsSecondWave;

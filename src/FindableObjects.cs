@@ -147,7 +147,7 @@ public class FindableObjects : MonoBehaviour
         m_replayManager = levelSpawnController.GetComponent<ReplayManager>();
 
         m_currentTrunks = new List<SearchTrunk>();
-        if (m_useGlobalTrunksType != eGlobalObjectType.None)
+        if (m_useGlobalTrunksType != eGlobalObjectType.none)
         {
             GameObject[] _theTrunks = GameObject.FindGameObjectsWithTag("UsableObject");
 

@@ -1193,7 +1193,7 @@ public class HUDManager : MonoBehaviour
 
 	public void ShowMapObjectiveText()
 	{
-		if ( m_playerInventory.mv_currentMainObjective != eMainObjective.none )
+		if ( m_playerInventory.mv_currentMainObjective != eMainObjectives.none )
 		{
 			m_mapInformationalText.text = m_strings.GetMainObjectiveString(m_playerInventory.mv_currentMainObjective);
 			m_mapInformationalText.gameObject.SetActive(true);
@@ -4244,7 +4244,7 @@ public class HUDManager : MonoBehaviour
             m_mapPlayerMarker.gameObject.SetActive(true);
 
             // The area highlight uses the main map's percentages, not the chosen quadrant's.
-            if (m_currentMapHighlightQuadrant != eMapQuadrants.none)
+            if (m_currentMapHighlightQuadrant != eMapQuadrants.None)
             {
                 float percentX, percentZ;
                 m_centralManager.GetMainMapHighlightPercentage(m_currentMapHighlightQuadrant, out percentX, out percentZ);

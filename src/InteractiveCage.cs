@@ -357,7 +357,7 @@ public class InteractiveCage : UsableObject, ISaveDataContainer {
 			mv_currentCapturedAI = m_playerMovement.RemoveCarriedBody();
 			mv_currentCapturedAI.transform.position = transform.position;
 			mv_currentCapturedAI.SetCaptured(true);
-			mv_currentCapturedAI.PlayerDrop();
+			mv_currentCapturedAI.PlayerDrop(1.0f);
 			usedObject = true;
 
 			// An open cage just closes. A closed one must open first to let the body in, then

@@ -43,7 +43,7 @@ public class LevelScript : MonoBehaviour, ISaveDataContainer
 	public eInvObjectSpecialType m_triggerOnObjSpecialType = eInvObjectSpecialType.None;
 	public int m_triggerOnAlarmSetOffs = -1;
 	public bool m_triggerOnCampSecondState = false;
-	public eApocalypseState m_triggerOnApocalyseState = eApocalypseState.None;
+	public eApocalypseState m_triggerOnApocalyseState = eApocalypseState.none;
 	public bool m_triggerOnApocalypseCountdownStart = false;
 	public bool m_triggerOnFinalApocalypse = false;
 	public int m_triggerOnDebugNumber = -1;
@@ -51,8 +51,8 @@ public class LevelScript : MonoBehaviour, ISaveDataContainer
 	[Header("DISPLAY TEXT ----------------")]
 
 	public string m_textToDisplay;
-	public eTutorialTextBlocks m_tutorialTextToDisplay = eTutorialTextBlocks.NONE;
-	public eTobiiTutorialTextBlocks m_tobiiTutorialTextToDisplay = eTobiiTutorialTextBlocks.NONE;
+	public eTutorialTextBlocks m_tutorialTextToDisplay = eTutorialTextBlocks.none;
+	public eTobiiTutorialTextBlocks m_tobiiTutorialTextToDisplay = eTobiiTutorialTextBlocks.none;
 	public float m_textDisplayDuration = 10.0f;
 	public bool m_displayInsertionTest = false;
 	public bool m_textToDisplayTutorialRelated = false;
@@ -63,10 +63,10 @@ public class LevelScript : MonoBehaviour, ISaveDataContainer
 
 	[Header("OBJECTIVES TEXT ----------------")]
 
-	public eMainObjectives m_mainObjectiveToSet = eMainObjectives.None;
+	public eMainObjectives m_mainObjectiveToSet = eMainObjectives.none;
 	public bool m_dontShowObjectiveTextWhenSetting = false;
-	public eSubObjectives m_subObjectiveToChange = eSubObjectives.None;
-	public eSetObjectiveState m_subObjectiveState = eSetObjectiveState.None;
+	public eSubObjectives m_subObjectiveToChange = eSubObjectives.none;
+	public eSetObjectiveState m_subObjectiveState = eSetObjectiveState.ignore;
 	public bool m_showTopCurrentSubObjective = false;
 	public bool m_setObjectiveLocation = false;
 	public bool m_removeExistingObjectiveLocation = false;
@@ -97,7 +97,7 @@ public class LevelScript : MonoBehaviour, ISaveDataContainer
 	public SearchTrunk m_stealPlayerInventoryTrunk;
 	public EChangeEntity m_playerDoesDeathAnim = EChangeEntity.NoChange;
 	public InteractiveCage m_putPlayerInCage;
-	public eHelpTextPrompt m_displayHelpText = eHelpTextPrompt.none;
+	public eHelpTextPrompt m_displayHelpText = eHelpTextPrompt.None;
 	public InventoryObject[] m_giveToPlayer;
 
 	[Header("LEVEL RELATED -------------------")]
@@ -221,11 +221,11 @@ public class LevelScript : MonoBehaviour, ISaveDataContainer
 		{
 			// Only one text source is shown per fire. A Tobii block wins when the manager allows
 			// it, then a tutorial block, then free text.
-			if ((m_tobiiTutorialTextToDisplay != eTobiiTutorialTextBlocks.NONE) && m_tutorialTextManager.DoTobiiTutorial())
+			if ((m_tobiiTutorialTextToDisplay != eTobiiTutorialTextBlocks.none) && m_tutorialTextManager.DoTobiiTutorial())
 			{
 				m_tutorialTextManager.ShowTobiiTutorialTextBlock(m_tobiiTutorialTextToDisplay, m_textDisplayDuration);
 			}
-			else if (m_tutorialTextToDisplay != eTutorialTextBlocks.NONE)
+			else if (m_tutorialTextToDisplay != eTutorialTextBlocks.none)
 			{
 				m_tutorialTextManager.ShowTutorialTextBlock(m_tutorialTextToDisplay, m_textDisplayDuration);
 			}
@@ -260,13 +260,13 @@ public class LevelScript : MonoBehaviour, ISaveDataContainer
 
 
 
-			if (m_mainObjectiveToSet != eMainObjectives.None)
+			if (m_mainObjectiveToSet != eMainObjectives.none)
 			{
 				Debug.Log("Main Objective set by " + gameObject.name + " to be -> " + m_mainObjectiveToSet);
 				m_playerInventory.SetMainObjective(m_mainObjectiveToSet,!m_dontShowObjectiveTextWhenSetting);
 			}
 
-			if ((m_subObjectiveToChange != eSubObjectives.None) && (m_subObjectiveState != eSetObjectiveState.None))
+			if ((m_subObjectiveToChange != eSubObjectives.none) && (m_subObjectiveState != eSetObjectiveState.ignore))
 			{
 				m_playerInventory.SetSecondaryObjective(m_subObjectiveToChange, m_subObjectiveState, null, !m_dontShowObjectiveTextWhenSetting);
 			}
@@ -520,7 +520,7 @@ public class LevelScript : MonoBehaviour, ISaveDataContainer
 			}
 
 			
-			if (m_displayHelpText != eHelpTextPrompt.none)
+			if (m_displayHelpText != eHelpTextPrompt.None)
 			{
 				m_tutorialTextManager.LevelScriptDisplayHelpTextPrompt(m_displayHelpText);
 			}
@@ -636,7 +636,7 @@ public class LevelScript : MonoBehaviour, ISaveDataContainer
 		{
 			SetOffTrigger();
 		}
-		else if ((m_triggerOnApocalyseState != eApocalypseState.None) &&
+		else if ((m_triggerOnApocalyseState != eApocalypseState.none) &&
 					(m_moralitySystem.mv_triggeredApocalypseState == m_triggerOnApocalyseState))
 		{
 			SetOffTrigger();

@@ -392,7 +392,7 @@ public class LevelSpawnController : MonoBehaviour
         for ( int i = 0; i < friendList.Count; i++)
         {
             // Add them to the list, if they are not already dead and teh objective is not already done!
-            if ( ( friendList[ i].m_myMeetObjective != eSecondaryObjectives.invalid) && !friendList[ i].IsDead() && !friendList[ i].AmTalkerAndHaveTalked())
+            if ( ( friendList[ i].m_myMeetObjective != eSubObjectives.none) && !friendList[ i].IsDead() && !friendList[ i].AmTalkerAndHaveTalked())
             {
                 listOfNPCs.Add( friendList[ i]);
 

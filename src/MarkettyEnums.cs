@@ -545,7 +545,8 @@ public enum eChapterTitles
     CharlesMet,
     KeeAnneMet,
     ScooterMet,
-    TheresaMet
+    TheresaMet,
+    None
 };
 
 public enum eAchievementStats
@@ -964,4 +965,48 @@ public enum eSpecialNPCStatusNew
     /// The spelling Unoconscious is the member name in use, so references must match it.
     /// </summary>
     Unoconscious,
+};
+
+/// <summary>
+/// The animation the player does when using an object
+/// </summary>
+public enum eUsageAnimation
+{
+    None,
+    StandingBox,
+    StandingCage,
+    StandingNoOrient,
+    GenericArmFlip,
+    HideCloset,
+    UnhideCloset,
+    HideTrunk,
+    UnhideTrunk,
+    BodySearch,
+    DeskSearch
+};
+
+public enum e_FadeDirection
+{
+    FADE_IN,
+    FADE_OUT,
+    FADE_NONE
+};
+
+//which map a map pickup is replaced with
+public enum eWhichMap
+{
+    None,
+    TargetQuadrant,
+    TargetSpecific
+};
+
+//tutorial actions, indexes SavedSettings.m_tutorialCompleted
+public enum eTutorialTextSet
+{
+    Aiming,
+    Sprinting,
+    SightCones,
+    LookingAtMap,
+    CompRepRocks,
+    Count
 };

@@ -54,7 +54,7 @@ public class MenuPanelSettingsMain : UIPanel {
 		// index is cast straight back to eLanguages, so the option order must match the enum.
 		m_languageDropdown.Hide ();
 		m_languageDropdown.options.Clear ();
-		for (int i = 0; i < (int)eLanguages.Count; i++)
+		for (int i = 0; i < (int)eLanguages.count; i++)
 		{
 			m_languageDropdown.options.Add (new Dropdown.OptionData(m_strings.GetLanguageString ((eLanguages)i)));
 		}

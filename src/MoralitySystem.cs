@@ -208,7 +208,7 @@ public class MoralitySystem : MonoBehaviour, ISaveDataContainer
     private bool mv_finalStateTriggered = false; // set to true when logic branching in methods decides final state is triggered.
     private float mv_postAlexDetectedTimer = 0f;
     [HideInInspector]
-    public eApocalypseCountdown mv_apocalypseCountdownState = eApocalypseCountdown.NotStarted; // Stuff to track if the player makes it 15 minutes post talking to Alex and doesn't die.
+    public eApocalypseCountdown mv_apocalypseCountdownState = eApocalypseCountdown.none; // Stuff to track if the player makes it 15 minutes post talking to Alex and doesn't die.
 
     private BTVoiceManager m_PAVoiceManager;     // To make sure that we're not doing the PA voice at the 15 minute mark while a voice is still going.
 
@@ -1271,7 +1271,7 @@ public class MoralitySystem : MonoBehaviour, ISaveDataContainer
         {
             // Leaving before reaching Alex shows a warning for 10 seconds instead of ending the
             // game.
-            m_hudManager.DisplayScriptText(m_strings.DONTLEAVEEARLY, 10f);
+            m_hudManager.DisplayScriptText(m_strings.DONTLEAVEEARLY, 10f, false);
         }
     }
 
@@ -2234,7 +2234,7 @@ public class MoralitySystem : MonoBehaviour, ISaveDataContainer
         {
             // Make sure to play the correct dialog for the player's gender.
             PlayerCharSetup male = m_playerObject.GetComponent<PlayerCharSetup>();
-            if (male.mv_gender == ePlayerGender.male)
+            if (male.mv_gender == ePlayerGender.Male)
             {
                 m_achievedEndingVoiceLine = m_audioStellaEndVicStayedMale;
             }

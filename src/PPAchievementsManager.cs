@@ -149,14 +149,14 @@ public class PPAchievementsManager : MonoBehaviour, ISaveDataContainer
 						AchievementTypeCompleted( eAchievementStats.FinishedQuick );
 		}
 		
-		// Values at or above Difficult also satisfy the Advanced check below, so both achievements
+		// Impossible also satisfies the Hard check below, so both achievements
 		// fire.
-		if ( m_difficultyManager.mv_currentDifficultyLevel >= DifficultyLevelNew.Difficult )
+		if ( m_difficultyManager.mv_currentDifficultyLevel >= eDifficultyLevels.Impossible )
 		{
 			AchievementTypeCompleted( eAchievementStats.FinishedImpossible );
 		}
 		
-		if ( m_difficultyManager.mv_currentDifficultyLevel >= DifficultyLevelNew.Advanced )
+		if ( m_difficultyManager.mv_currentDifficultyLevel >= eDifficultyLevels.Hard )
 		{
 			AchievementTypeCompleted( eAchievementStats.FinishedHard );
 		}

@@ -317,7 +317,7 @@ public class PPStrings : MonoBehaviour
     public string GetTutorialBlockString( eTutorialTextBlocks  tutorialBlock)
     {
         // Only logs the error. The lookup still proceeds with the sentinel name.
-        if (tutorialBlock == eTutorialTextBlocks.Null || tutorialBlock == eTutorialTextBlocks.Count)
+        if (tutorialBlock == eTutorialTextBlocks.none || tutorialBlock == eTutorialTextBlocks.Count)
         {
             Debug.LogError("Invalid Tutorial Text Block request!");
         }

@@ -300,7 +300,7 @@ public class PlayerHealth : MonoBehaviour, ISaveDataContainer
 		if (soundsToPlay.Length > 0)
 		{
 			int index = RandomPP.Range( 0, soundsToPlay.Length );
-			m_playerCore.PlayAudioClipOnMe( soundsToPlay[index], priority : 64, a_volume: m_shovedSoundVolume );
+			m_playerCore.PlayAudioClipOnMe( soundsToPlay[index], priority : 64, volumeToPlay: m_shovedSoundVolume );
 		}
 	}
 
@@ -319,7 +319,7 @@ public class PlayerHealth : MonoBehaviour, ISaveDataContainer
 		if (soundsToPlay.Length > 0)
 		{
 			int index = RandomPP.Range( 0, soundsToPlay.Length );
-			m_playerCore.PlayAudioClipOnMeDelayed( soundsToPlay[index], m_tookDamageSoundDelay, priority : 64, volume : m_tookDamageSoundVolume );
+			m_playerCore.PlayAudioClipOnMeDelayed( soundsToPlay[index], m_tookDamageSoundDelay, priority : 64, volumeToPlay : m_tookDamageSoundVolume );
 		}
 	}
 

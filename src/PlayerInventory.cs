@@ -539,7 +539,7 @@ public class PlayerInventory : MonoBehaviour, ISaveDataContainer
         theMap.AddMapMarkers(m_hudManager, m_levelSpawnController, m_achievementsManager, m_strings);
 
 
-        if ((theMap.m_highlightQuadrant != eMapMarkerSpecialLocation.None || theMap.m_showAlexLocation) && mv_currentMainObjective == eMainObjectives.FindAlexOpening)
+        if ((theMap.m_highlightQuadrant != eMapQuadrants.None || theMap.m_showAlexLocation) && mv_currentMainObjective == eMainObjectives.FindAlexOpening)
         {
             SetMainObjective(eMainObjectives.FindAlexLookAtMap, true);
         }
@@ -555,7 +555,7 @@ public class PlayerInventory : MonoBehaviour, ISaveDataContainer
 
     void CheckAddQuadrantMarker(MapPickup theMap)
     {
-        if (theMap != null && !m_hudManager.HasAlexMarker() && theMap.m_highlightQuadrant != eMapMarkerSpecialLocation.None)
+        if (theMap != null && !m_hudManager.HasAlexMarker() && theMap.m_highlightQuadrant != eMapQuadrants.None)
         {
             m_hudManager.m_currentMapHighlightQuadrant = theMap.m_highlightQuadrant;
             if (theMap.m_highlightQuadrantStringOverride != string.Empty)
@@ -722,7 +722,7 @@ public class PlayerInventory : MonoBehaviour, ISaveDataContainer
         }
     }
 
-    public void RemoveInventoryObject(InventoryObject theType, bool removeAll)
+    public void RemoveInventoryObject(InventoryObject theType, bool removeAll = false)
     {
         int foundIndex = HasInventoryObject(theType, mv_currentUseable);
         int foundNoteIndex = HasInventoryObject(theType, mv_currentNotes);
@@ -1167,7 +1167,7 @@ public class PlayerInventory : MonoBehaviour, ISaveDataContainer
 
     public void SetSecondaryObjective(eSubObjectives secondaryObjectiveToSet, eSetObjectiveState newState, InventoryObject mainObjectiveObject, bool displayText = true)
     {
-        if (secondaryObjectiveToSet != eSubObjectives.None && newState != eSetObjectiveState.No_Sub_Objectives)
+        if (secondaryObjectiveToSet != eSubObjectives.none && newState != eSetObjectiveState.ignore)
         {
             bool isActive = mv_subObjectives.Contains(secondaryObjectiveToSet);
             switch (newState)
@@ -1258,7 +1258,7 @@ public class PlayerInventory : MonoBehaviour, ISaveDataContainer
             foreach (InventoryObjectSlotSaveData oneSlotSaveData in theInventoryData.m_currentNoteSaveDatas)
             {
                 InventoryObjectSlot oneSlot = new InventoryObjectSlot();
-                oneSlot.RestoreFromSave<InventoryObjectSlotSaveData>(oneSlotSaveData);
+                oneSlot.RestoreFromSave(oneSlotSaveData);
                 
                 mv_currentNotes.Add(oneSlot);
             }
@@ -1268,7 +1268,7 @@ public class PlayerInventory : MonoBehaviour, ISaveDataContainer
             foreach (InventoryObjectSlotSaveData oneSlotSaveData in theInventoryData.m_currentUseableSaveDatas)
             {
                 InventoryObjectSlot oneSlot = new InventoryObjectSlot();
-                oneSlot.RestoreFromSave<InventoryObjectSlotSaveData>(oneSlotSaveData);
+                oneSlot.RestoreFromSave(oneSlotSaveData);
                 mv_currentUseable.Add(oneSlot);
 
                 if (oneSlot.m_equipped && oneSlot.m_object is UseableInventoryObject)

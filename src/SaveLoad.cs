@@ -340,7 +340,7 @@ public class SaveLoad : MonoBehaviour
        
         string reportString = "****** SAVE REPORT:\n";
 
-        SaveData saveData = null;
+        SaveData saveData = default;
         saveData = new SaveData(); 
 
         SaveMetaData saveMetaDataObj = new SaveMetaData();

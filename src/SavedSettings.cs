@@ -326,8 +326,8 @@ public class SavedSettings : MonoBehaviour
 
 		// Both tutorial arrays must be allocated before InitTutorialTextReminders, which indexes
 		// them by the enum Counts.
-		mv_tutorialBlockCompleted = new bool[(int)eTutTextReminderBlocks.Count];
-		m_tutorialCompleted = new bool[(int)eTutorialCategories.Count];
+		mv_tutorialBlockCompleted = new bool[(int)eTutorialTextBlocks.Count];
+		m_tutorialCompleted = new bool[(int)eTutorialTextSet.Count];
 		InitTutorialTextReminders();
 	}
 	
@@ -367,12 +367,12 @@ public class SavedSettings : MonoBehaviour
 	/// </summary>
 	public void InitTutorialTextReminders()
 	{
-		for(int i = 0; i < (int)eTutorialCategories.Count; i++)
+		for(int i = 0; i < (int)eTutorialTextSet.Count; i++)
 		{
 			m_tutorialCompleted[i] = false;
 		}
    
-    for(int i = 0; i < (int)eTutTextReminderBlocks.Count; i++)
+    for(int i = 0; i < (int)eTutorialTextBlocks.Count; i++)
     {
       mv_tutorialBlockCompleted[i] = false;
     }

@@ -100,7 +100,7 @@ public class SearchTrunk : UsableObject, ISaveDataContainer {
         mv_currentContentsSlots = new List<InventoryObjectSlot>();
         mv_playerEquipmentSack = new List<InventoryObjectSlot>();
 
-        if (m_useGlobalObjectsType == eGlobalObjectType.None) {
+        if (m_useGlobalObjectsType == eGlobalObjectType.none) {
             if (m_useGlobalObjects || m_useGlobalGuardPostObjects) { // this is old stuff, just log fault if they're used
                 Debug.LogWarning("Trunk using old global object params " + gameObject.name);
             }

@@ -1,11 +1,8 @@
-using Assets.CS.TouchControlsKit;
-using DarkTonic.MasterAudio;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.Experimental.PlayerLoop;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 #region Animators

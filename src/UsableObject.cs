@@ -250,6 +250,22 @@ public abstract class UsableObject : MonoBehaviour
     }
     return m_hasUsagePoint;
   }
+  public bool GetUsageOffset(out Vector3 usageOffset)
+  {
+    usageOffset = m_usagePointOffsetRotate;
+    return m_hasUsagePoint;
+  }
+  public virtual bool GetUsageOffsetSecondary(out Vector3 usageOffset, ePlayerInteractTypeNonLethal nonLethalInteractType)
+  {
+    if (m_secondaryUsePrimaryUsagePoint)
+    {
+      return GetUsageOffset(out usageOffset);
+    }
+    usageOffset = m_usagePointOffsetSecondary.x * transform.right +
+                  m_usagePointOffsetSecondary.y * transform.up +
+                 -m_usagePointOffsetSecondary.z * transform.forward;
+    return m_hasUsagePointSecondary;
+  }
   public virtual eUsageAnimation GetUsageAnimation()
   {
     return m_usageAnimationType;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using BehaviorDesigner.Runtime.Tasks;
+using Action = BehaviorDesigner.Runtime.Tasks.Action;
 
 namespace BehaviorDesigner.Samples
 {
@@ -639,13 +640,13 @@ namespace BehaviorDesigner.Samples
         /// count is used as "leave unchanged", because it is not a real conversation state.
         /// </summary>
         public eConversationState m_setConversationState = eConversationState.count ;
-        public eLogicState mv_setCanReceiveObjects = eLogicState.Unset;
-        public eGiveObjectState m_setReceiveObject0State = eGiveObjectState.Unset;
-        public eGiveObjectState m_setReceiveObject1State = eGiveObjectState.Unset; 
-        public eGiveObjectState m_setReceiveObject2State = eGiveObjectState.Unset;
-        public eGiveObjectState m_setGunGiveState = eGiveObjectState.Unset;
-        public eGiveObjectState m_setJoinCultState = eGiveObjectState.Unset;
-        public eLogicState m_giveIsaacRebeccaMap = eLogicState.Unset;
+        public eLogicState mv_setCanReceiveObjects = eLogicState.ignore;
+        public eGiveObjectState m_setReceiveObject0State = eGiveObjectState.unset;
+        public eGiveObjectState m_setReceiveObject1State = eGiveObjectState.unset; 
+        public eGiveObjectState m_setReceiveObject2State = eGiveObjectState.unset;
+        public eGiveObjectState m_setGunGiveState = eGiveObjectState.unset;
+        public eGiveObjectState m_setJoinCultState = eGiveObjectState.unset;
+        public eLogicState m_giveIsaacRebeccaMap = eLogicState.ignore;
 
         public override void OnStart()
         {
@@ -674,38 +675,38 @@ namespace BehaviorDesigner.Samples
                     _voiceManager.ChangeConversationState(m_setConversationState);
                 }
 
-                if (mv_setCanReceiveObjects != eLogicState.Unset)
+                if (mv_setCanReceiveObjects != eLogicState.ignore)
                 {
                     _voiceManager.mv_canReceiveObjectsNow = (mv_setCanReceiveObjects == eLogicState.True);
                 }
 
-                if (m_setReceiveObject0State != eGiveObjectState.Unset)
+                if (m_setReceiveObject0State != eGiveObjectState.unset)
                 {
                     _voiceManager.SetDesiredObjectState(0, m_setReceiveObject0State);
                 }
 
-                if (m_setReceiveObject1State != eGiveObjectState.Unset)
+                if (m_setReceiveObject1State != eGiveObjectState.unset)
                 {
                     _voiceManager.SetDesiredObjectState(1, m_setReceiveObject1State);
                 }
 
-                if (m_setReceiveObject2State != eGiveObjectState.Unset)
+                if (m_setReceiveObject2State != eGiveObjectState.unset)
                 {
                     _voiceManager.SetDesiredObjectState(2, m_setReceiveObject2State);
                 }                
                 
-                if (m_setGunGiveState !=eGiveObjectState.Unset)
+                if (m_setGunGiveState !=eGiveObjectState.unset)
                 {
                     _voiceManager.mv_gunGiveState = m_setGunGiveState;
                 }
 
-                if (m_setJoinCultState != eGiveObjectState.Unset)
+                if (m_setJoinCultState != eGiveObjectState.unset)
                 {
                     _voiceManager.mv_joinCultState = m_setJoinCultState;
                 }
             }
 
-            // The map is only ever given, never taken away, so False has the same effect as Unset.
+            // The map is only ever given, never taken away, so False has the same effect as ignore.
             if (m_giveIsaacRebeccaMap == eLogicState.True)
             {
                playerInventory.GiveIsaacRebeccaMap();

@@ -5,16 +5,16 @@ using BehaviorDesigner.Runtime.Tasks;
 namespace BehaviorDesigner.Samples
 {
 	/// <summary>
-	/// One-shot setter applied in OnStart; Either leaves a state untouched.
+	/// One-shot setter applied in OnStart; ignore leaves a state untouched.
 	/// </summary>
 	[TaskCategory("WN VLogic")]
 	[TaskDescription("Set a special event status!")]
 	public class BTSetGameEvent : Action
 	{
-		public eLogicState m_setIsaacFinalApocalypse = eLogicState.Either;
-		public eLogicState m_setDestroyNPCsOffScreen = eLogicState.Either;
-		public eLogicState m_disableAlarmState = eLogicState.Either;
-		public eLogicState m_keeAnneSpecialEnding = eLogicState.Either;
+		public eLogicState m_setIsaacFinalApocalypse = eLogicState.ignore;
+		public eLogicState m_setDestroyNPCsOffScreen = eLogicState.ignore;
+		public eLogicState m_disableAlarmState = eLogicState.ignore;
+		public eLogicState m_keeAnneSpecialEnding = eLogicState.ignore;
 		
 		public override void OnStart()
 		{
@@ -26,7 +26,7 @@ namespace BehaviorDesigner.Samples
 				m_moralitySystem.mv_triggerFinalApocalypse = m_setIsaacFinalApocalypse;
 			}
 			// Only this flag can be turned both on and off; the others can only be turned on.
-			if (m_setDestroyNPCsOffScreen != eLogicState.Either) {
+			if (m_setDestroyNPCsOffScreen != eLogicState.ignore) {
 				if (m_setDestroyNPCsOffScreen == eLogicState.True) {
 					m_centralManager.mv_destoryNPCsOffScreen = true;
 				} else if (m_setDestroyNPCsOffScreen == eLogicState.False) {

@@ -43,31 +43,31 @@ namespace BehaviorDesigner.Samples
                 check = TaskStatus.Failure;
             }
 
-            if (m_checkGivenItem0State != eGiveObjectState.none &&
+            if (m_checkGivenItem0State != eGiveObjectState.unset &&
                 !m_voiceManager.IsDesiredObjectState(0, m_checkGivenItem0State))
             {
                 check = TaskStatus.Failure;
             }
 
-            if (m_checkGivenItem1State != eGiveObjectState.none &&
+            if (m_checkGivenItem1State != eGiveObjectState.unset &&
                 !m_voiceManager.IsDesiredObjectState(1, m_checkGivenItem1State))
             {
                 check = TaskStatus.Failure;
             }
 
-            if (m_checkGivenItem2State != eGiveObjectState.none &&
+            if (m_checkGivenItem2State != eGiveObjectState.unset &&
                 !m_voiceManager.IsDesiredObjectState(2, m_checkGivenItem2State))
             {
                 check = TaskStatus.Failure;
             }
 
-            if (m_checkGiveAllGunsState != eGiveObjectState.none &&
+            if (m_checkGiveAllGunsState != eGiveObjectState.unset &&
                 m_voiceManager.mv_gunGiveState != m_checkGiveAllGunsState)
             {
                 check = TaskStatus.Failure;
             }
 
-            if(m_checkJoinCultState != eGiveObjectState.none &&
+            if(m_checkJoinCultState != eGiveObjectState.unset &&
                 m_voiceManager.mv_joinCultState != m_checkJoinCultState)
             {
                 check = TaskStatus.Failure;

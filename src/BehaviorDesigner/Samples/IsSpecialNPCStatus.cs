@@ -7,7 +7,7 @@ using BehaviorDesigner.Runtime.Tasks;
 namespace BehaviorDesigner.Samples
 {
 	/// <summary>
-	/// AND check per character; Normal status and Either mean "don't care", so Normal itself cannot
+	/// AND check per character; none status and ignore mean "don't care", so none itself cannot
 	/// be required.
 	/// </summary>
 	[TaskCategory("WN VLogic")]
@@ -17,12 +17,12 @@ namespace BehaviorDesigner.Samples
 		
 		MoralitySystem m_theMoralitySystem;
 		
-		public eSpecialNPCStatusNew m_alexNPCStatus = eSpecialNPCStatusNew.Normal;
-		public eSpecialNPCStatusNew m_isaacNPCStatus = eSpecialNPCStatusNew.Normal;
-		public eSpecialNPCStatusNew m_rebeccaNPCStatus = eSpecialNPCStatusNew.Normal;
-		public eLogicState m_alexDeadOrIncapacitated = eLogicState.Either;
-		public eLogicState m_isaacDeadOrIncapacitated = eLogicState.Either;
-		public eLogicState m_rebeccaDeadOrIncapacitated = eLogicState.Either;
+		public eSpecialNPCStatusNew m_alexNPCStatus = eSpecialNPCStatusNew.none;
+		public eSpecialNPCStatusNew m_isaacNPCStatus = eSpecialNPCStatusNew.none;
+		public eSpecialNPCStatusNew m_rebeccaNPCStatus = eSpecialNPCStatusNew.none;
+		public eLogicState m_alexDeadOrIncapacitated = eLogicState.ignore;
+		public eLogicState m_isaacDeadOrIncapacitated = eLogicState.ignore;
+		public eLogicState m_rebeccaDeadOrIncapacitated = eLogicState.ignore;
 		
 		public override void OnAwake()
 		{
@@ -34,17 +34,17 @@ namespace BehaviorDesigner.Samples
 			bool pass = true;
 			bool pass2 = true;
 			bool pass3 = true;
-			if (m_alexNPCStatus != eSpecialNPCStatusNew.Normal) {
+			if (m_alexNPCStatus != eSpecialNPCStatusNew.none) {
 				if (m_theMoralitySystem.mv_alexNPCStatus != m_alexNPCStatus) {
 					pass = false;
 				}
 			}
-			if (m_isaacNPCStatus != eSpecialNPCStatusNew.Normal) {
+			if (m_isaacNPCStatus != eSpecialNPCStatusNew.none) {
 				if (m_theMoralitySystem.mv_isaacNPCStatus != m_isaacNPCStatus) {
 					pass2 = false;
 				}
 			}
-			if (m_rebeccaNPCStatus != eSpecialNPCStatusNew.Normal) {
+			if (m_rebeccaNPCStatus != eSpecialNPCStatusNew.none) {
 				if (m_theMoralitySystem.mv_rebeccaNPCStatus != m_rebeccaNPCStatus) {
 					pass3 = false;
 				}
@@ -52,19 +52,19 @@ namespace BehaviorDesigner.Samples
 			
 			// Fate checks share the pass flag with the status check for the same character; any
 			// failed flag fails the whole task.
-			if (m_alexDeadOrIncapacitated != eLogicState.Either) {
+			if (m_alexDeadOrIncapacitated != eLogicState.ignore) {
 				bool shouldBeTrue = (m_alexDeadOrIncapacitated == eLogicState.True ? true : false);
 				if (m_theMoralitySystem.AlexDeadOrIncapacitated() != shouldBeTrue) {
 					pass = false;
 				}
 			}
-			if (m_isaacDeadOrIncapacitated != eLogicState.Either) {
+			if (m_isaacDeadOrIncapacitated != eLogicState.ignore) {
 				bool shouldBeTrue = (m_isaacDeadOrIncapacitated == eLogicState.True ? true : false);
 				if (m_theMoralitySystem.IsaacDeadOrIncapacitated() != shouldBeTrue) {
 					pass2 = false;
 				}
 			}
-			if (m_rebeccaDeadOrIncapacitated != eLogicState.Either) {
+			if (m_rebeccaDeadOrIncapacitated != eLogicState.ignore) {
 				bool shouldBeTrue = (m_rebeccaDeadOrIncapacitated == eLogicState.True ? true : false);
 				if (m_theMoralitySystem.RebeccaDeadOrIncapacitated() != shouldBeTrue) {
 					pass3 = false;

@@ -1,0 +1,47 @@
+// The host's command line: starts the game, then plays it from commands on standard input, one a line.
+using System;
+using System.IO;
+using InControl;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        string dataPath = Environment.GetEnvironmentVariable("GAME_DATA");
+        for (int i = 0; i + 1 < args.Length; i++)
+            if (args[i] == "--data") dataPath = args[i + 1];
+        if (string.IsNullOrEmpty(dataPath)) dataPath = Path.Combine(Directory.GetCurrentDirectory(), "game-data");
+
+        HostGame.Start(dataPath);
+        string line;
+        while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0) continue;
+            if (words[0] == "quit") break;
+            if (!Run(words)) Console.Error.WriteLine("unknown command: " + line);
+        }
+    }
+
+    static bool Run(string[] words)
+    {
+        int frames;
+        KeyCode key;
+        InputControlType control;
+        if (int.TryParse(words[0], out frames))
+            HostGame.Frames(frames);
+        else if (words[0] == "screen")
+            foreach (string text in UIScreen.VisibleTexts()) Console.WriteLine(text);
+        else if (words[0] == "hold" && words.Length == 3 && Enum.TryParse(words[1], true, out key) && int.TryParse(words[2], out frames))
+            HostGame.Hold(key, frames);
+        else if (words[0] == "pad" && words.Length >= 2 && Enum.TryParse(words[1], true, out control))
+            HostGame.Pad(control, words.Length > 2 && int.TryParse(words[2], out frames) ? frames : 1);
+        else if (words.Length == 1 && Enum.TryParse(words[0], true, out key))
+            HostGame.Press(key);
+        else
+            return false;
+        return true;
+    }
+}

@@ -1,0 +1,39 @@
+// Stand-in for UnityEngine.Vector2 (the engine is not here): a 2D vector computed as Unity does.
+using System;
+using System.Globalization;
+using System.Text.Json.Serialization;
+
+namespace UnityEngine
+{
+	[Serializable]
+	public struct Vector2 : IEquatable<Vector2>
+	{
+		public float x;
+		public float y;
+
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+
+		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
+
+		[JsonIgnore] public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+		[JsonIgnore] public float sqrMagnitude { get { return x * x + y * y; } }
+		public float SqrMagnitude() { return x * x + y * y; }
+
+		public static Vector2 Scale(Vector2 a, Vector2 b) { return new Vector2(a.x * b.x, a.y * b.y); }
+
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+		public static bool operator ==(Vector2 lhs, Vector2 rhs) { return (lhs - rhs).sqrMagnitude < 1e-10f; }
+		public static bool operator !=(Vector2 lhs, Vector2 rhs) { return !(lhs == rhs); }
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+
+		public bool Equals(Vector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
+		public override bool Equals(object other) { return other is Vector2 v && Equals(v); }
+		public override int GetHashCode() { return HashCode.Combine(x, y); }
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2})", x, y);
+		}
+	}
+}
