@@ -1,0 +1,386 @@
+// Scene 1, the main scene, as its scene file set it up: the tagged objects the scripts look up, with their
+// components and the references the start of the game needs (title cards, menus, gameplay start).
+using System.Reflection;
+using InControl;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class MainScene
+{
+    // Objects wake in the order they are made here (after LevelSpawnController, which wakes first).
+    public static void Build()
+    {
+        GameObject gameController = BuildGameControllerPrefab();
+        BuildCentralSystems();
+        BuildHUD();
+        BuildUISystem();
+        GameObject player = BuildPlayer();
+        BuildMainCamera(player.transform);
+        BuildLevelSpawnController(player.transform, gameController);
+    }
+
+    // A prefab is no live object: it sits under an inactive root, so nothing finds it by tag or wakes it.
+    static GameObject BuildGameControllerPrefab()
+    {
+        GameObject prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        GameObject gameController = Child("GameController", prefabs.transform);
+        gameController.tag = Tags.gameController;
+        DebugCheats cheats = gameController.AddComponent<DebugCheats>();
+        cheats.m_enableKeyboardCheats = false;
+        gameController.AddComponent<AudioSource>();
+        MusicManager music = gameController.AddComponent<MusicManager>();
+        music.m_exploreNeutralTracks = Track("ExploreNeutral");
+        music.m_exploreNegativeTracks = Track("ExploreNegative");
+        music.m_explorePositiveTracks = Track("ExplorePositive");
+        music.m_conclusiveNeutralTracks = Track("ConclusiveNeutral");
+        music.m_conclusiveNegativeTracks = Track("ConclusiveNegative");
+        music.m_conclusivePositiveTracks = Track("ConclusivePositive");
+        gameController.AddComponent<SavedSettings>();
+        Placeholders.Fill(gameController);
+        return gameController;
+    }
+
+    static void BuildCentralSystems()
+    {
+        GameObject central = new GameObject("CentralSystems");
+        central.tag = Tags.centralSystems;
+        central.AddComponent<PPClock>();
+        central.AddComponent<CentralManager>();
+        central.AddComponent<MoralitySystem>();
+        central.AddComponent<AlarmSystem>();
+        central.AddComponent<BTVoiceManager>();
+        central.AddComponent<PPStrings>();
+        central.AddComponent<PPObjectManager>();
+        central.AddComponent<PPAchievementsManager>();
+        central.AddComponent<DifficultyLevelManager>();
+        central.AddComponent<TobiiManager>();
+        central.AddComponent<TimeOfDayManager>();
+        central.AddComponent<HashIDs>();
+        central.AddComponent<GameInput>();
+        central.AddComponent<TutorialTextRemindersManager>();
+        central.AddComponent<EventSystem>();
+        central.AddComponent<InControlInputModule>();
+        central.AddComponent<UniqueSaveIDManager>().m_tagsToSave.Add(Tags.player);
+        central.AddComponent<PrefabReferenceManager>();
+        central.AddComponent<Optimizations>();
+        Placeholders.Fill(central);
+    }
+
+    static void BuildHUD()
+    {
+        GameObject hud = UIObject("HUD", null);
+        hud.tag = Tags.HUD;
+        hud.AddComponent<Canvas>();
+        hud.AddComponent<AudioSource>();
+        hud.AddComponent<FontChanger>();
+        hud.AddComponent<DebugTextPrint>();
+        HUDManager manager = hud.AddComponent<HUDManager>();
+        manager.m_healthSlider = UIObject("HealthSlider", hud.transform).AddComponent<Slider>();
+        manager.m_healthSlider.fillRect = UIObject("Fill", manager.m_healthSlider.transform).AddComponent<Image>().rectTransform;
+        manager.m_healthSlider.handleRect = UIObject("Handle", manager.m_healthSlider.transform).AddComponent<Image>().rectTransform;
+        manager.m_ammoCount = Label(hud.transform, "AmmoCount", "");
+        UIObject("Icon", manager.m_ammoCount.transform).AddComponent<Image>();
+        manager.m_chloroformCount = Label(hud.transform, "ChloroformCount", "");
+        UIObject("Icon", manager.m_chloroformCount.transform).AddComponent<Image>();
+        manager.m_itemPickupText = new Text[3];
+        for (int i = 0; i < manager.m_itemPickupText.Length; i++) manager.m_itemPickupText[i] = Label(hud.transform, "ItemPickupText" + i, "");
+        Placeholders.Fill(hud);
+    }
+
+    static void BuildUISystem()
+    {
+        GameObject root = UIObject("UISystem", null);
+        root.tag = Tags.UISystem;
+        root.AddComponent<Canvas>();
+        root.AddComponent<FontChanger>();
+        root.AddComponent<DebugTextPrint>();
+        UIController ui = root.AddComponent<UIController>();
+        Transform t = root.transform;
+
+        ui.m_BackgroundMainMenu = Group("BackgroundMainMenu", t);
+        ui.m_backgroundFloatingImage = UIObject("FloatingImage", ui.m_BackgroundMainMenu.transform).AddComponent<Image>();
+        ui.m_BackgroundControlsPS4 = Group("BackgroundControlsPS4", t);
+        ui.m_BackgroundControlsXbox = Group("BackgroundControlsXbox", t);
+        ui.m_BackgroundControlsSwitch = Group("BackgroundControlsSwitch", t);
+        ui.m_BackgroundInGameMenu = Group("BackgroundInGameMenu", t);
+        ui.m_blackScreenCanvas = Group("BlackScreen", t);
+        ui.m_blackScreenCanvas.gameObject.SetActive(false);
+        CanvasGroup titleFix = Group("BlackScreenTitleFix", t);
+        titleFix.gameObject.SetActive(false);
+        typeof(UIController).GetField("m_blackScreenCanvasTitleFix", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ui, titleFix);
+
+        ui.m_startingCanvasGroup = BuildMainMenu(ui, t);
+        ui.m_textTitleCanvas = BuildTitleCards(t);
+        ui.m_gameScenarioCanvasGroup = BuildScenarioMenu(ui, t);
+        ui.m_gamePlayerCustomizeCanvasGroup = BuildPlayerCustomizeMenu(ui, t);
+        ui.m_gameDifficultyCanvasGroup = BuildDifficultyMenu(ui, t);
+        ui.m_gamePreGameInventoryCanvasGroup = BuildPreGameInventoryMenu(ui, t);
+        ui.m_inGameCanvasGroup = BuildInGameMenu(ui, t);
+        ui.m_settingsCanvasGroup = Menu("Settings", t);
+        ui.m_eraseSettingsDataButton = MenuButton(ui.m_settingsCanvasGroup.transform, 0, "btnEraseSavedData", "Erase Saved Data", ui, ui.SettingsMenuItemEraseSavedData);
+        ui.m_pcControlsCanvasGroup = Menu("PCControls", t);
+        ui.m_graphicsCanvasGroup = Menu("Graphics", t);
+        ui.m_tobiiSettingsCanvasGroup = Menu("TobiiSettings", t);
+        ui.m_postGameEndingNameScreenCanvasGroup = Menu("PostGameEndingName", t);
+        ui.m_replayUnlocksScreenCanvasGroup = Menu("ReplayUnlocks", t);
+        ui.m_endingsLockScreenCanvasGroup = Menu("EndingsLock", t);
+        ui.m_creditsScreenCanvasGroup = Menu("Credits", t);
+        ui.m_loadingScreenCanvasGroup = Menu("Loading", t);
+        ui.m_awaitLoginScreenCanvasGroup = Menu("AwaitLogin", t);
+        ui.m_menuCanvasGroups.AddRange(new CanvasGroup[] {
+            ui.m_startingCanvasGroup, ui.m_textTitleCanvas, ui.m_gameScenarioCanvasGroup, ui.m_gamePlayerCustomizeCanvasGroup,
+            ui.m_gameDifficultyCanvasGroup, ui.m_gamePreGameInventoryCanvasGroup, ui.m_inGameCanvasGroup, ui.m_settingsCanvasGroup,
+            ui.m_pcControlsCanvasGroup, ui.m_graphicsCanvasGroup, ui.m_tobiiSettingsCanvasGroup, ui.m_postGameEndingNameScreenCanvasGroup,
+            ui.m_replayUnlocksScreenCanvasGroup, ui.m_endingsLockScreenCanvasGroup, ui.m_creditsScreenCanvasGroup,
+            ui.m_loadingScreenCanvasGroup, ui.m_awaitLoginScreenCanvasGroup });
+
+        ui.m_menuHelpTextGroup = UIObject("MenuHelpText", t).AddComponent<Canvas>();
+        Transform help = ui.m_menuHelpTextGroup.transform;
+        ui.m_helpText1 = Label(help, "HelpText1", "");
+        ui.m_helpText1Key = Label(help, "HelpText1Key", "");
+        ui.m_helpText1Button = UIObject("HelpText1Button", help).AddComponent<Image>();
+        ui.m_helpText2 = Label(help, "HelpText2", "");
+        ui.m_helpText2Key = Label(help, "HelpText2Key", "");
+        ui.m_helpText2Button = UIObject("HelpText2Button", help).AddComponent<Image>();
+        ui.m_menuHelpTextAlternateGroup = UIObject("MenuHelpTextAlternate", t).AddComponent<Canvas>();
+        help = ui.m_menuHelpTextAlternateGroup.transform;
+        ui.m_helpTextAlternate1 = Label(help, "HelpTextAlternate1", "");
+        ui.m_helpTextAlternate1Key = Label(help, "HelpTextAlternate1Key", "");
+        ui.m_helpTextAlternate1Button = UIObject("HelpTextAlternate1Button", help).AddComponent<Image>();
+        ui.m_helpTextAlternate2 = Label(help, "HelpTextAlternate2", "");
+        ui.m_helpTextAlternate2Key = Label(help, "HelpTextAlternate2Key", "");
+        ui.m_helpTextAlternate2Button = UIObject("HelpTextAlternate2Button", help).AddComponent<Image>();
+        // Menus shown only before a game keep their first element in game too (no blank selectable in the menu).
+        foreach (UIPanel panel in root.GetComponentsInChildren<UIPanel>(true))
+            if (panel.m_initialElementInGame == null) panel.m_initialElementInGame = panel.m_initialElement;
+        Placeholders.Fill(root);
+    }
+
+    static CanvasGroup BuildMainMenu(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("MainMenu", parent);
+        MenuPanelMainMenu panel = menu.gameObject.AddComponent<MenuPanelMainMenu>();
+        panel.m_initialElement = MenuButton(menu.transform, 0, "btnNewGame", "New Game", ui, ui.MainMenuItemNewGame);
+        panel.m_continueButton = MenuButton(menu.transform, 1, "btnContinue", "Continue", ui, ui.MainMenuItemContinue);
+        MenuButton(menu.transform, 2, "btnQuit", "Quit", ui, ui.MainMenuItemQuit);
+        return menu;
+    }
+
+    // Card 0 is the blank card shown first; card N holds the lines up to line N (TitleScreenController.SetText).
+    static CanvasGroup BuildTitleCards(Transform parent)
+    {
+        CanvasGroup menu = Menu("TextTitles", parent);
+        TitleScreenController titles = menu.gameObject.AddComponent<TitleScreenController>();
+        titles.m_titleCardSequence = new CanvasGroup[5];
+        titles.m_timeForCardVisibility = new float[] { 1f, 3f, 3f, 3f, 3f };
+        for (int i = 0; i < titles.m_titleCardSequence.Length; i++)
+            titles.m_titleCardSequence[i] = Group("Card" + i, menu.transform);
+        titles.m_textLinesScreen1 = Lines(titles.m_titleCardSequence[1], 1);
+        titles.m_textLinesScreen2 = Lines(titles.m_titleCardSequence[2], 2);
+        titles.m_textLinesScreen3 = Lines(titles.m_titleCardSequence[3], 3);
+        titles.m_textLinesScreen4 = Lines(titles.m_titleCardSequence[4], 4);
+        return menu;
+    }
+
+    static CanvasGroup BuildScenarioMenu(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("Scenario", parent);
+        MenuPanelScenario panel = menu.gameObject.AddComponent<MenuPanelScenario>();
+        panel.m_menuQuestionElement = Label(menu.transform, "Question", "Which story?");
+        panel.m_playRandomButton = MenuButton(menu.transform, 0, "btnPlayRandom", "Random Story", ui, ui.ScenariosMenuPlayRandom);
+        panel.m_sameStoryButton = MenuButton(menu.transform, 1, "btnSameStory", "Same Story", ui, ui.ScenariosMenuSameStory);
+        panel.m_storyUnfinishedButton = MenuButton(menu.transform, 2, "btnStoryUnfinished", "Unfinished Story", ui, ui.ScenariosMenuStoryUnfinished);
+        panel.m_initialElement = panel.m_playRandomButton;
+        panel.m_cancelAction.AddListener(ui.ScenariosMenuCancel);
+        return menu;
+    }
+
+    // One button per look, gender-major as MenuPanelPlayerCustomize counts them; its second Image is the shade swatch.
+    static CanvasGroup BuildPlayerCustomizeMenu(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("PlayerCustomize", parent);
+        MenuPanelPlayerCustomize panel = menu.gameObject.AddComponent<MenuPanelPlayerCustomize>();
+        panel.m_skinShadeButtonsBaseColor = Color.white;
+        string[] genders = System.Enum.GetNames(typeof(ePlayerGender));
+        string[] shades = System.Enum.GetNames(typeof(ePlayerSkinShade));
+        for (int g = 0; g < genders.Length; g++)
+            for (int s = 0; s < shades.Length; s++)
+            {
+                Button button = MenuButton(menu.transform, g, "btn" + genders[g] + shades[s], genders[g] + " " + shades[s], ui, ui.PlayerCustomizeMenuItem);
+                button.transform.localPosition = new Vector3(120f * s, -60f * g, 0f);
+                UIObject("Shade", button.transform).AddComponent<Image>();
+                panel.m_characterSelectButtons.Add(button);
+            }
+        panel.m_initialElement = panel.m_characterSelectButtons[0];
+        panel.m_cancelAction.AddListener(ui.PlayerCustomizeMenuCancel);
+        return menu;
+    }
+
+    static CanvasGroup BuildDifficultyMenu(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("Difficulty", parent);
+        MenuPanelGameStart panel = menu.gameObject.AddComponent<MenuPanelGameStart>();
+        MenuButton(menu.transform, 0, "btnEasy", "Easy", ui, ui.GameDifficultyMenuItemDiffEasy);
+        panel.m_initialElement = MenuButton(menu.transform, 1, "btnMedium", "Medium", ui, ui.GameDifficultyMenuItemDiffMedium);
+        MenuButton(menu.transform, 2, "btnHard", "Hard", ui, ui.GameDifficultyMenuItemDiffHard);
+        MenuButton(menu.transform, 3, "btnImpossible", "Impossible", ui, ui.GameDifficultyMenuItemDiffImpossible);
+        panel.m_cancelAction.AddListener(ui.GameDifficultyMenuCancel);
+        return menu;
+    }
+
+    static CanvasGroup BuildPreGameInventoryMenu(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("PreGameInventory", parent);
+        MenuPanelInventoryCustomize panel = menu.gameObject.AddComponent<MenuPanelInventoryCustomize>();
+        panel.m_initialElement = MenuButton(menu.transform, 0, "btnStart", "Start", ui, ui.PlayerPreGameInventoryMenuConfirm);
+        panel.m_cancelAction.AddListener(ui.PlayerPreGameInventoryMenuCancel);
+        return menu;
+    }
+
+    static CanvasGroup BuildInGameMenu(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("InGameMenu", parent);
+        UIPanel panel = menu.gameObject.AddComponent<UIPanel>();
+        panel.m_initialElement = MenuButton(menu.transform, 0, "btnResume", "Resume", ui, ui.InGameMenuItemResume);
+        return menu;
+    }
+
+    static GameObject BuildPlayer()
+    {
+        GameObject player = new GameObject("Player");
+        player.tag = Tags.player;
+        player.AddComponent<Rigidbody>();
+        CapsuleCollider capsule = player.AddComponent<CapsuleCollider>();
+        capsule.center = new Vector3(0f, 0.9f, 0f);
+        capsule.height = 1.8f;
+        capsule.radius = 0.3f;
+        player.AddComponent<Animator>();
+        player.AddComponent<AudioSource>();
+        player.AddComponent<UniqueSaveID>().m_uniqueID = 1;
+        DifficultyLevelHealth health = player.AddComponent<DifficultyLevelHealth>();
+
+        // A mesh and a skeleton per gender; the look not chosen is destroyed when the game starts.
+        PlayerCharSetup setup = player.AddComponent<PlayerCharSetup>();
+        string[] genders = System.Enum.GetNames(typeof(ePlayerGender));
+        setup.m_meshObjectList = new GameObject[genders.Length];
+        setup.m_skeletonObjectList = new GameObject[genders.Length];
+        setup.m_avatarObjectList = new Avatar[genders.Length];
+        for (int g = 0; g < genders.Length; g++)
+        {
+            setup.m_meshObjectList[g] = Child(genders[g] + "Mesh", player.transform);
+            setup.m_meshObjectList[g].AddComponent<MeshRenderer>();
+            setup.m_skeletonObjectList[g] = Child(genders[g] + "Skeleton", player.transform);
+        }
+        setup.m_skinShades = new Color[] {
+            new Color(1f, 0.86f, 0.75f, 1f), new Color(0.92f, 0.74f, 0.6f, 1f), new Color(0.76f, 0.56f, 0.42f, 1f),
+            new Color(0.55f, 0.38f, 0.26f, 1f), new Color(0.36f, 0.24f, 0.16f, 1f) };
+        setup.m_hairShades = new Color[] {
+            new Color(0.55f, 0.4f, 0.25f, 1f), new Color(0.4f, 0.28f, 0.16f, 1f), new Color(0.25f, 0.17f, 0.1f, 1f),
+            new Color(0.15f, 0.1f, 0.06f, 1f), new Color(0.08f, 0.06f, 0.05f, 1f) };
+
+        player.AddComponent<PlayerCore>();
+        player.AddComponent<PlayerMovement>();
+        player.AddComponent<PlayerInventory>();
+        player.AddComponent<PlayerHealth>().m_healthObjStarting = health;
+        player.AddComponent<PlayerSaver>();
+        Placeholders.Fill(player);
+        return player;
+    }
+
+    static void BuildMainCamera(Transform player)
+    {
+        GameObject camera = new GameObject("MainCamera");
+        camera.tag = Tags.mainCamera;
+        camera.transform.position = player.position + new Vector3(0f, 14f, -10f);
+        camera.transform.LookAt(player.position);
+        camera.AddComponent<Camera>();
+        camera.AddComponent<CameraMovement>();
+        Placeholders.Fill(camera);
+    }
+
+    static void BuildLevelSpawnController(Transform player, GameObject gameControllerPrefab)
+    {
+        GameObject spawnSet = new GameObject("SpawnSet");
+        spawnSet.tag = Tags.levelSpawnSet;
+        LevelSpawnLocationSet set = spawnSet.AddComponent<LevelSpawnLocationSet>();
+        GameObject playerStart = Child("PlayerStart", spawnSet.transform);
+        playerStart.tag = Tags.levelSpawnSet;
+        playerStart.AddComponent<EntitySpawnLocation>();
+        set.m_playerSpawnLocation = new Transform[] { playerStart.transform };
+
+        GameObject spawner = new GameObject("LevelSpawnController");
+        spawner.tag = Tags.levelSpawnController;
+        LevelSpawnController controller = spawner.AddComponent<LevelSpawnController>();
+        controller.m_player = player;
+        controller.m_permanentGameController = gameControllerPrefab;
+        controller.m_spawnLocationSets = new LevelSpawnLocationSet[] { set };
+        spawner.AddComponent<ReplayManager>();
+        spawner.AddComponent<FindableCoreManager>();
+        Placeholders.Fill(spawnSet);
+        Placeholders.Fill(spawner);
+    }
+
+    static GameObject Child(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static GameObject UIObject(string name, Transform parent)
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        if (parent != null) go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    static CanvasGroup Group(string name, Transform parent)
+    {
+        return UIObject(name, parent).AddComponent<CanvasGroup>();
+    }
+
+    // A menu screen: its own Canvas (the UI input reads the current one) and a CanvasGroup to fade it.
+    static CanvasGroup Menu(string name, Transform parent)
+    {
+        CanvasGroup menu = Group(name, parent);
+        menu.gameObject.AddComponent<Canvas>();
+        return menu;
+    }
+
+    static Text Label(Transform parent, string name, string text)
+    {
+        Text label = UIObject(name, parent).AddComponent<Text>();
+        label.text = text;
+        return label;
+    }
+
+    static Text[] Lines(CanvasGroup card, int count)
+    {
+        Text[] lines = new Text[count];
+        for (int i = 0; i < count; i++) lines[i] = Label(card.transform, "Line" + i, "");
+        return lines;
+    }
+
+    // A menu button as the menus wire them: the click goes to UIController.OnClick, which submits the
+    // selected WN_Button, whose m_OnSubmit runs the menu item. Rows go down the screen for the move keys.
+    static Button MenuButton(Transform parent, int row, string name, string label, UIController ui, UnityAction onSubmit)
+    {
+        GameObject go = UIObject(name, parent);
+        go.transform.localPosition = new Vector3(0f, -60f * row, 0f);
+        go.AddComponent<Image>();
+        Button button = go.AddComponent<Button>();
+        button.onClick.AddListener(ui.OnClick);
+        go.AddComponent<WN_Button>().m_OnSubmit.AddListener(onSubmit);
+        Label(go.transform, "Text", label);
+        return button;
+    }
+
+    static AudioClip[] Track(string name)
+    {
+        return new AudioClip[] { AudioClip.Create(name, 120f) };
+    }
+}
