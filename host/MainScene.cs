@@ -19,6 +19,7 @@ public static class MainScene
         GameObject player = BuildPlayer();
         BuildMainCamera(player.transform);
         BuildLevelSpawnController(player.transform, gameController);
+        World.Build(player.transform, gameController);
     }
 
     // A prefab is no live object: it sits under an inactive root, so nothing finds it by tag or wakes it.
