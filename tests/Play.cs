@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 // Starts the game through the host, as `dotnet run --project host` does, on a fresh data folder.
-public static class Play
+public static partial class Play
 {
 	public static string Start(string dataPath = null)
 	{
