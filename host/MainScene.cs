@@ -120,15 +120,14 @@ public static class MainScene
         ui.m_gameDifficultyCanvasGroup = BuildDifficultyMenu(ui, t);
         ui.m_gamePreGameInventoryCanvasGroup = BuildPreGameInventoryMenu(ui, t);
         ui.m_inGameCanvasGroup = BuildInGameMenu(ui, t);
-        ui.m_settingsCanvasGroup = Menu("Settings", t);
-        ui.m_eraseSettingsDataButton = MenuButton(ui.m_settingsCanvasGroup.transform, 0, "btnEraseSavedData", "Erase Saved Data", ui, ui.SettingsMenuItemEraseSavedData);
-        ui.m_pcControlsCanvasGroup = Menu("PCControls", t);
-        ui.m_graphicsCanvasGroup = Menu("Graphics", t);
-        ui.m_tobiiSettingsCanvasGroup = Menu("TobiiSettings", t);
+        ui.m_settingsCanvasGroup = BuildSettingsMenu(ui, t);
+        ui.m_pcControlsCanvasGroup = BuildControlsMenu(ui, t);
+        ui.m_graphicsCanvasGroup = BuildGraphicsMenu(ui, t);
+        ui.m_tobiiSettingsCanvasGroup = BuildTobiiSettingsMenu(ui, t);
         ui.m_postGameEndingNameScreenCanvasGroup = Menu("PostGameEndingName", t);
         ui.m_replayUnlocksScreenCanvasGroup = Menu("ReplayUnlocks", t);
         ui.m_endingsLockScreenCanvasGroup = Menu("EndingsLock", t);
-        ui.m_creditsScreenCanvasGroup = Menu("Credits", t);
+        ui.m_creditsScreenCanvasGroup = BuildCredits(t);
         ui.m_loadingScreenCanvasGroup = Menu("Loading", t);
         ui.m_awaitLoginScreenCanvasGroup = Menu("AwaitLogin", t);
         ui.m_menuCanvasGroups.AddRange(new CanvasGroup[] {
@@ -166,7 +165,10 @@ public static class MainScene
         MenuPanelMainMenu panel = menu.gameObject.AddComponent<MenuPanelMainMenu>();
         panel.m_initialElement = MenuButton(menu.transform, 0, "btnNewGame", "New Game", ui, ui.MainMenuItemNewGame);
         panel.m_continueButton = MenuButton(menu.transform, 1, "btnContinue", "Continue", ui, ui.MainMenuItemContinue);
-        MenuButton(menu.transform, 2, "btnQuit", "Quit", ui, ui.MainMenuItemQuit);
+        MenuButton(menu.transform, 2, "btnSettings", "Settings", ui, ui.MainMenuItemSettings);
+        MenuButton(menu.transform, 3, "btnControls", "Controls", ui, ui.MainMenuItemControls);
+        MenuButton(menu.transform, 4, "btnCredits", "Credits", ui, ui.MainMenuItemCredits);
+        MenuButton(menu.transform, 5, "btnQuit", "Quit", ui, ui.MainMenuItemQuit);
         return menu;
     }
 
@@ -236,7 +238,10 @@ public static class MainScene
     {
         CanvasGroup menu = Menu("PreGameInventory", parent);
         MenuPanelInventoryCustomize panel = menu.gameObject.AddComponent<MenuPanelInventoryCustomize>();
-        panel.m_initialElement = MenuButton(menu.transform, 0, "btnStart", "Start", ui, ui.PlayerPreGameInventoryMenuConfirm);
+        // One button per starting set of the player's inventory (three, see WorldMenus.cs), above Start.
+        for (int i = 0; i < 3; i++)
+            panel.m_itemSelectButtons.Add(MenuButton(menu.transform, i, "btnItem" + i, "", ui, ui.PlayerPreGameInventoryMenuItem));
+        panel.m_initialElement = MenuButton(menu.transform, 3, "btnStart", "Start", ui, ui.PlayerPreGameInventoryMenuConfirm);
         panel.m_cancelAction.AddListener(ui.PlayerPreGameInventoryMenuCancel);
         return menu;
     }
@@ -246,6 +251,125 @@ public static class MainScene
         CanvasGroup menu = Menu("InGameMenu", parent);
         UIPanel panel = menu.gameObject.AddComponent<UIPanel>();
         panel.m_initialElement = MenuButton(menu.transform, 0, "btnResume", "Resume", ui, ui.InGameMenuItemResume);
+        MenuButton(menu.transform, 1, "btnSettings", "Settings", ui, ui.InGameMenuItemSettings);
+        MenuButton(menu.transform, 2, "btnControls", "Controls", ui, ui.InGameMenuItemControls);
+        MenuButton(menu.transform, 3, "btnSaveAndQuit", "Save and Quit", ui, ui.InGameMenuItemSaveAndQuit);
+        MenuButton(menu.transform, 4, "btnQuit", "Quit Without Saving", ui, ui.InGameMenuItemQuitWithoutSaving);
+        return menu;
+    }
+
+    // The credits: one image that fades from slide to slide (blank art, named for the slide).
+    static CanvasGroup BuildCredits(Transform parent)
+    {
+        CanvasGroup menu = Menu("Credits", parent);
+        SimpleDisplayCredits credits = menu.gameObject.AddComponent<SimpleDisplayCredits>();
+        credits.m_creditsImage = UIObject("CreditsImage", menu.transform).AddComponent<Image>();
+        credits.m_blackSprite = Placeholders.Blank<Sprite>("Black");
+        credits.m_creditsSprites = new Sprite[] { Placeholders.Blank<Sprite>("Credits1"), Placeholders.Blank<Sprite>("Credits2") };
+        return menu;
+    }
+
+    // Rows down the screen: the other screens, the volume sliders (each with its value text), the checkboxes,
+    // the language list, then the dialog buttons and the way back (to the main menu or, in a game, the pause menu).
+    static CanvasGroup BuildSettingsMenu(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("Settings", parent);
+        MenuPanelSettingsMain panel = menu.gameObject.AddComponent<MenuPanelSettingsMain>();
+        Transform m = menu.transform;
+        panel.m_gotoGraphicsSettings = MenuButton(m, 0, "btnGraphics", "Graphics", ui, ui.SettingsMenuItemGraphicsSettings);
+        panel.m_gotoTobiiSettings = MenuButton(m, 1, "btnEyeTracking", "Eye Tracking", ui, ui.SettingsMenuItemTobiiSettings);
+        panel.m_volumeSlider = VolumeSlider(m, 2, "MasterVolume", "Master Volume", ui.SetMasterVolumeUISlider);
+        panel.m_musicVolumeSlider = VolumeSlider(m, 3, "MusicVolume", "Music Volume", ui.SetMusicVolumeUISlider);
+        panel.m_sfxVolumeSlider = VolumeSlider(m, 4, "SFXVolume", "Effects Volume", ui.SetSFXVolumeUISlider);
+        panel.m_paVoicesVolumeSlider = VolumeSlider(m, 5, "PAVolume", "PA Voices Volume", ui.SetPAVoicesVolumeUISlider);
+        panel.m_conversationVolumeSlider = VolumeSlider(m, 6, "ConversationVolume", "Conversation Volume", ui.SetConversationVolumeUISlider);
+        panel.m_tutorialTextCheckbox = Checkbox(m, 7, "TutorialText", "Tutorial Text", ui.SetTutorialOnOff);
+        panel.m_subtitlesCheckbox = Checkbox(m, 8, "Subtitles", "Subtitles", ui.SetSubtitlesOnOff);
+        panel.m_autoZoomCheckbox = Checkbox(m, 9, "AutoZoom", "Auto Zoom", ui.SetAutoZoomOnOff);
+        panel.m_mouseMovementCheckbox = Checkbox(m, 10, "MouseMovement", "Mouse Movement", ui.SetMouseMovementOnOff);
+        panel.m_traditionalViewAndSprintButtonsCheckbox = Checkbox(m, 11, "TraditionalButtons", "Traditional View and Sprint Buttons", ui.SetTraditionalViewAndSprintButtonsOnOff);
+        Label(m, "LanguageLabel", "Language");
+        panel.m_languageDropdown = UIObject("ddLanguage", m).AddComponent<Dropdown>();
+        panel.m_languageDropdown.transform.localPosition = new Vector3(0f, -60f * 12, 0f);
+        panel.m_languageDropdown.onValueChanged.AddListener(panel.OnLanguageDropdownChanged);
+        MenuButton(m, 13, "btnDefaultSettings", "Default Settings", ui, ui.SettingsMenuItemDefaultSettings);
+        ui.m_eraseSettingsDataButton = MenuButton(m, 14, "btnEraseSavedData", "Erase Saved Data", ui, ui.SettingsMenuItemEraseSavedData);
+        panel.m_returnToMainMenu = MenuButton(m, 15, "btnReturnToMainMenu", "Main Menu", ui, ui.SettingsMenuItemMainMenu);
+        panel.m_returnToInGameMenu = MenuButton(m, 15, "btnReturnToGame", "Back", ui, ui.SettingsMenuItemReturnToInGameMenu);
+        panel.m_initialElement = panel.m_gotoGraphicsSettings;
+        panel.m_cancelAction.AddListener(ui.SettingsMenuItemMainMenu);
+        panel.m_cancelActionInGame.AddListener(ui.SettingsMenuItemReturnToInGameMenu);
+        return menu;
+    }
+
+    static CanvasGroup BuildGraphicsMenu(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("Graphics", parent);
+        MenuPanelGraphics panel = menu.gameObject.AddComponent<MenuPanelGraphics>();
+        panel.m_vsyncCheckbox = Checkbox(menu.transform, 0, "Vsync", "Vertical Sync", null);
+        panel.m_initialElement = panel.m_vsyncCheckbox;
+        MenuButton(menu.transform, 1, "btnApply", "Apply", ui, ui.GraphicsMenuItemApplyChanges);
+        MenuButton(menu.transform, 2, "btnCancel", "Cancel", ui, ui.GraphicsMenuCancelChanges);
+        panel.m_cancelAction.AddListener(ui.GraphicsMenuCancelChanges);
+        return menu;
+    }
+
+    // The eye-tracking on and tutorial checkboxes stay usable; the others go grey while eye tracking is off.
+    static CanvasGroup BuildTobiiSettingsMenu(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("TobiiSettings", parent);
+        MenuPanelTobiiSettings panel = menu.gameObject.AddComponent<MenuPanelTobiiSettings>();
+        Transform m = menu.transform;
+        panel.m_tobiiOnCheckbox = Checkbox(m, 0, "TobiiOn", "Eye Tracking", ui.SetTobiiOnOff);
+        panel.m_tobiiTutorialCheckbox = Checkbox(m, 1, "TobiiTutorial", "Eye Tracking Tutorial", ui.SetTobiiTutorialOnOff);
+        panel.m_tobiiAimingCheckbox = Checkbox(m, 2, "TobiiAiming", "Aim at Gaze", ui.SetTobiiAimingOnOff);
+        panel.m_tobiiCeilingsCheckbox = Checkbox(m, 3, "TobiiCeilings", "Ceilings", ui.SetTobiiCeilingsOnOff);
+        panel.m_tobiiCleanUICheckbox = Checkbox(m, 4, "TobiiCleanUI", "Clean UI", ui.SetTobiiCleanUIOnOff);
+        panel.m_tobiiLookAroundCheckbox = Checkbox(m, 5, "TobiiLookAround", "Look Around", ui.SetTobiiLookAroundOnOff);
+        panel.m_tobiiSightConesCheckbox = Checkbox(m, 6, "TobiiSightCones", "Sight Cones", ui.SetTobiiSightConesOnOff);
+        panel.m_tobiiUseableGlowCheckbox = Checkbox(m, 7, "TobiiUseableGlow", "Usable Glow", ui.SetTobiiUseableGlowOnOff);
+        panel.m_tobiiAllButtons = new Toggle[] { panel.m_tobiiAimingCheckbox, panel.m_tobiiCeilingsCheckbox, panel.m_tobiiCleanUICheckbox,
+            panel.m_tobiiLookAroundCheckbox, panel.m_tobiiSightConesCheckbox, panel.m_tobiiUseableGlowCheckbox };
+        panel.m_returnToSettingsMenu = MenuButton(m, 8, "btnReturnToSettings", "Back", ui, ui.TobiiMenuItemReturnToSettings);
+        panel.m_initialElement = panel.m_tobiiOnCheckbox;
+        panel.m_cancelAction.AddListener(ui.TobiiMenuItemReturnToSettings);
+        return menu;
+    }
+
+    // One row per action: its name, then the key bound to it, a button that listens for a new key. Below them
+    // reset, the pad layout, the way back, and the information text for refused keys.
+    static CanvasGroup BuildControlsMenu(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("PCControls", parent);
+        MenuPanelPCControls panel = menu.gameObject.AddComponent<MenuPanelPCControls>();
+        Transform m = menu.transform;
+        panel.m_moveUp = BindingRow(m, 0, "Move Up", ui, panel.ListenForBindingMoveUp);
+        panel.m_moveDown = BindingRow(m, 1, "Move Down", ui, panel.ListenForBindingMoveDown);
+        panel.m_moveLeft = BindingRow(m, 2, "Move Left", ui, panel.ListenForBindingMoveLeft);
+        panel.m_moveRight = BindingRow(m, 3, "Move Right", ui, panel.ListenForBindingMoveRight);
+        panel.m_sprint = BindingRow(m, 4, "Sprint", ui, panel.ListenForBindingSprint);
+        panel.m_visionMode = BindingRow(m, 5, "Vision Mode", ui, panel.ListenForBindingViewMode);
+        panel.m_moveTowardCursor = BindingRow(m, 6, "Move Toward Cursor", ui, panel.ListenForBindingMoveTowardCamera);
+        panel.m_swingCameraUp = BindingRow(m, 7, "Swing Camera Up", ui, panel.ListenForBindingSwingCameraUp);
+        panel.m_swingCameraDown = BindingRow(m, 8, "Swing Camera Down", ui, panel.ListenForBindingSwingCameraDown);
+        panel.m_swingCameraLeft = BindingRow(m, 9, "Swing Camera Left", ui, panel.ListenForBindingSwingCameraLeft);
+        panel.m_swingCameraRight = BindingRow(m, 10, "Swing Camera Right", ui, panel.ListenForBindingSwingCameraRight);
+        panel.m_zoomCamera = BindingRow(m, 11, "Zoom Camera", ui, panel.ListenForBindingZoomCamera);
+        panel.m_actionGeneral = BindingRow(m, 12, "Action", ui, panel.ListenForBindingActionGeneral);
+        panel.m_nonLethalAction = BindingRow(m, 13, "Non-Lethal Action", ui, panel.ListenForBindingActionNonLethal);
+        panel.m_lethalAction = BindingRow(m, 14, "Lethal Action", ui, panel.ListenForBindingActionLethal);
+        panel.m_throwRock = BindingRow(m, 15, "Throw Rock", ui, panel.ListenForBindingThrowRock);
+        panel.m_gearInventory = BindingRow(m, 16, "Gear Inventory", ui, panel.ListenForBindingGearInventory);
+        panel.m_notesInventory = BindingRow(m, 17, "Notes Inventory", ui, panel.ListenForBindingNotesInventory);
+        panel.m_map = BindingRow(m, 18, "Map", ui, panel.ListenForBindingMap);
+        panel.m_resetToDefaults = MenuButton(m, 19, "btnResetToDefaults", "Reset to Defaults", ui, panel.PCControlsMenuItemResetBindingsToDefault);
+        panel.m_showGamepad = MenuButton(m, 20, "btnShowGamepad", "Gamepad", ui, panel.PCControlsMenuItemShowGamepad);
+        panel.m_returnToMainMenu = MenuButton(m, 21, "btnReturnToMainMenu", "Main Menu", ui, ui.PCControlsMenuItemMainMenu);
+        panel.m_returnToInGameMenu = MenuButton(m, 21, "btnReturnToGame", "Back", ui, ui.PCControlsMenuItemReturnToInGameMenu);
+        panel.m_informationDisplay = Label(m, "InformationDisplay", "");
+        panel.m_initialElement = panel.m_moveUp.GetComponent<Button>();
+        panel.m_cancelAction.AddListener(panel.PlayerPressedEscape);
+        panel.m_cancelActionInGame.AddListener(panel.PlayerPressedEscapeInGame);
         return menu;
     }
 
@@ -378,6 +502,44 @@ public static class MainScene
         go.AddComponent<WN_Button>().m_OnSubmit.AddListener(onSubmit);
         Label(go.transform, "Text", label);
         return button;
+    }
+
+    // A slider from 0 to 1 whose first Text child shows its value (UIController.UpdateSliderTextValue), its name beside it.
+    static Slider VolumeSlider(Transform parent, int row, string name, string label, UnityAction<Slider> onChanged)
+    {
+        Label(parent, name + "Label", label).transform.localPosition = new Vector3(-200f, -60f * row, 0f);
+        GameObject go = UIObject("sld" + name, parent);
+        go.transform.localPosition = new Vector3(0f, -60f * row, 0f);
+        Slider slider = go.AddComponent<Slider>();
+        Label(go.transform, "Value", "");
+        slider.fillRect = UIObject("Fill", go.transform).AddComponent<Image>().rectTransform;
+        slider.handleRect = UIObject("Handle", go.transform).AddComponent<Image>().rectTransform;
+        slider.onValueChanged.AddListener(value => onChanged(slider));
+        return slider;
+    }
+
+    // A checkbox with its label as the Text child; a change goes to the handler with the checkbox.
+    static Toggle Checkbox(Transform parent, int row, string name, string label, UnityAction<Toggle> onChanged)
+    {
+        GameObject go = UIObject("chk" + name, parent);
+        go.transform.localPosition = new Vector3(0f, -60f * row, 0f);
+        Toggle toggle = go.AddComponent<Toggle>();
+        Label(go.transform, "Label", label);
+        if (onChanged != null) toggle.onValueChanged.AddListener(on => onChanged(toggle));
+        return toggle;
+    }
+
+    // A controls row: the row object (shown or hidden as one), the action's name, and the Text showing its key,
+    // which carries the Button that starts listening for a new key.
+    static Text BindingRow(Transform parent, int row, string label, UIController ui, UnityAction onSubmit)
+    {
+        GameObject go = UIObject("Row" + row, parent);
+        go.transform.localPosition = new Vector3(0f, -60f * row, 0f);
+        Label(go.transform, "Name", label).transform.localPosition = new Vector3(-200f, 0f, 0f);
+        Text binding = Label(go.transform, "btnBinding", "");
+        binding.gameObject.AddComponent<Button>().onClick.AddListener(ui.OnClick);
+        binding.gameObject.AddComponent<WN_Button>().m_OnSubmit.AddListener(onSubmit);
+        return binding;
     }
 
     static AudioClip[] Track(string name)

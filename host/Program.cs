@@ -38,6 +38,8 @@ public static class Program
             HostGame.Hold(key, frames);
         else if (words[0] == "pad" && words.Length >= 2 && Enum.TryParse(words[1], true, out control))
             HostGame.Pad(control, words.Length > 2 && int.TryParse(words[2], out frames) ? frames : 1);
+        else if (words[0] == "tracker")
+            Tobii.Gaming.TobiiAPI.IsConnected = words.Length < 2 || words[1] != "off";
         else if (words.Length == 1 && Enum.TryParse(words[0], true, out key))
             HostGame.Press(key);
         else

@@ -40,6 +40,9 @@ public static class BasicDialogBoxManager {
 		dialog.m_cancelButton = MakeButton(dialogObject.transform, "DialogCancelButton", "Cancel");
 		dialog.m_cancelButton.onClick.AddListener(dialog.HandleCancel);
 		dialog.m_cancelButton.gameObject.SetActive(showCancel);
+		// Cancel beside OK, and the box above the menu rows, so that left and right move between the two answers.
+		dialog.m_cancelButton.transform.localPosition = new Vector3(160f, 0f, 0f);
+		dialogObject.transform.localPosition = new Vector3(0f, 200f, 0f);
 
 		activeDialogBox = dialog;
 

@@ -51,15 +51,10 @@ public class MenuPanelPlayerCustomize : UIPanel {
 		return currentSelection;
 	}
 
-	/// <summary>
-	/// The stride here is GetNumGenders, but SetCharacterFromSelection divides by GetNumSkinShades.
-	/// The two only round-trip when those counts are equal. For example, with 2 of each, gender 1
-	/// and shade 0 give index 2.
-	/// </summary>
 	private int CharacterTypeToMenuIndex()
 	{
 		//can count skin shades as shifted gender
-		return ((int)m_playerCharSetup.mv_gender)*m_playerCharSetup.GetNumGenders() + (int)m_playerCharSetup.mv_skinShade;
+		return ((int)m_playerCharSetup.mv_gender)*m_playerCharSetup.GetNumSkinShades() + (int)m_playerCharSetup.mv_skinShade;
 	}
 
 	/// <summary>

@@ -1,5 +1,5 @@
 // Stand-in for InControl's InControlInputModule (the plug-in is not here): the move action moves the
-// EventSystem selection to the nearest selectable in that direction; the submit action clicks the selected Button
+// EventSystem selection to the nearest selectable in that direction (or steps a selected slider); the submit action clicks the selected Button
 // (ExecuteEvents.Submit of the UI stand-in).
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -35,6 +35,13 @@ namespace InControl
 		{
 			GameObject current = system.currentSelectedGameObject;
 			if (current == null) return;
+			// A selected slider takes left and right as a step of a tenth of its range, as the UI's sliders do.
+			Slider slider = current.GetComponent<Slider>();
+			if (slider != null && slider.IsInteractable() && Mathf.Abs(move.x) > Mathf.Abs(move.y))
+			{
+				slider.value += Mathf.Sign(move.x) * (slider.maxValue - slider.minValue) * 0.1f;
+				return;
+			}
 			Vector3 direction = Mathf.Abs(move.x) > Mathf.Abs(move.y) ? new Vector3(Mathf.Sign(move.x), 0f, 0f) : new Vector3(0f, Mathf.Sign(move.y), 0f);
 			Selectable best = null;
 			float bestScore = 0f;

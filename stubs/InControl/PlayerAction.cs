@@ -76,6 +76,7 @@ namespace InControl
 		readonly List<BindingSource> m_bindings = new List<BindingSource>();
 		readonly ReadOnlyCollection<BindingSource> m_readOnlyBindings;
 		bool m_listening;
+		BindingSource m_listenFound;
 
 		internal PlayerAction(string name, PlayerActionSet owner)
 		{
@@ -105,15 +106,17 @@ namespace InControl
 		{
 			foreach (PlayerAction action in m_owner.m_actions) action.m_listening = false;
 			m_listening = true;
+			m_listenFound = null;
 		}
 
-		public void StopListeningForBinding() { m_listening = false; }
+		public void StopListeningForBinding() { m_listening = false; m_listenFound = null; }
 
 		internal void Update(InputDevice device)
 		{
 			if (m_listening) Listen(device);
 			float value = 0f;
-			if (m_owner.Enabled)
+			// A set gives no input while one of its actions listens (InControl's PreventInputWhileListeningForBinding).
+			if (m_owner.Enabled && !m_owner.m_actions.Any(a => a.m_listening))
 				foreach (BindingSource binding in m_bindings)
 				{
 					float v = binding.GetValue(device);
@@ -122,9 +125,18 @@ namespace InControl
 			Commit(value);
 		}
 
+		// As InControl's listeners do, the key or control pressed is taken once it is let go again.
 		void Listen(InputDevice device)
 		{
 			BindingListenOptions options = m_owner.ListenOptions;
+			if (m_listenFound != null)
+			{
+				if (m_listenFound.GetValue(device) > 0f) return;
+				BindingSource released = m_listenFound;
+				m_listenFound = null;
+				Found(released, options);
+				return;
+			}
 			BindingSource found = null;
 			if (options.IncludeKeys)
 				foreach (Key key in Enum.GetValues<Key>())
@@ -135,8 +147,11 @@ namespace InControl
 			if (options.IncludeControllers)
 				foreach (InputControlType control in Enum.GetValues<InputControlType>())
 					if (found == null && device.WentDown(control)) found = new DeviceBindingSource(control);
-			if (found == null) return;
+			m_listenFound = found;
+		}
 
+		void Found(BindingSource found, BindingListenOptions options)
+		{
 			if (options.OnBindingFound != null && !options.OnBindingFound(this, found)) return;
 			StopListeningForBinding();
 			if (m_bindings.Contains(found)) return;

@@ -1,11 +1,13 @@
-// Stand-in for the Tobii eye-tracking API (the plug-in is not here): no eye tracker is connected.
+// Stand-in for the Tobii eye-tracking API (the plug-in is not here): no eye tracker is connected unless the host
+// plugs one in; gaze points are always invalid.
 using UnityEngine;
 
 namespace Tobii.Gaming
 {
 	public static class TobiiAPI
 	{
-		public static bool IsConnected { get { return false; } }
+		/// <summary>False: no tracker. The host's side may plug one in (gaze points stay invalid).</summary>
+		public static bool IsConnected { get; set; }
 		public static GazePoint GetGazePoint() { return new GazePoint(); }
 	}
 

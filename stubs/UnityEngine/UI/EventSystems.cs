@@ -104,7 +104,7 @@ namespace UnityEngine.EventSystems
 		}
 
 		/// <summary>The submit action on the selected object (for input modules): an interactable Button invokes
-		/// onClick; an interactable Toggle flips isOn. True if something was submitted.</summary>
+		/// onClick; an interactable Toggle flips isOn; an interactable Dropdown shows its list. True if something was submitted.</summary>
 		public static bool Submit(GameObject target)
 		{
 			if (target == null || !target.activeInHierarchy) return false;
@@ -112,6 +112,7 @@ namespace UnityEngine.EventSystems
 			if (s == null || !s.enabled || !s.IsInteractable()) return false;
 			if (s is Button button) { button.onClick.Invoke(); return true; }
 			if (s is Toggle toggle) { toggle.isOn = !toggle.isOn; return true; }
+			if (s is Dropdown dropdown) { dropdown.Show(); return true; }
 			return false;
 		}
 	}

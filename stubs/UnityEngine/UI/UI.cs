@@ -142,8 +142,40 @@ namespace UnityEngine.UI
 			}
 		}
 
-		// The option list is never shown here, so there is nothing to hide.
-		public void Hide() { }
+		GameObject m_list;
+
+		// Submit shows the list, as the engine does: one Toggle item per option under the dropdown, the current
+		// one on and selected; choosing an item makes it the value and hides the list.
+		internal void Show()
+		{
+			if (m_list != null) return;
+			m_list = new GameObject("Dropdown List");
+			m_list.AddComponent<RectTransform>();
+			m_list.transform.SetParent(transform, false);
+			for (int i = 0; i < options.Count; i++)
+			{
+				int index = i;
+				GameObject item = new GameObject("Item " + i);
+				item.transform.SetParent(m_list.transform, false);
+				item.transform.localPosition = new Vector3(0f, -20f * (i + 1), 0f);
+				Toggle toggle = item.AddComponent<Toggle>();
+				toggle.isOn = i == m_Value;
+				toggle.onValueChanged.AddListener(on => { value = index; Hide(); });
+				GameObject label = new GameObject("Item Label");
+				label.transform.SetParent(item.transform, false);
+				label.AddComponent<Text>().text = options[i].text;
+				if (i == m_Value && EventSystem.current != null) EventSystem.current.SetSelectedGameObject(item);
+			}
+		}
+
+		// Closes the list if it is shown and selects the dropdown again.
+		public void Hide()
+		{
+			if (m_list == null) return;
+			Destroy(m_list);
+			m_list = null;
+			Select();
+		}
 	}
 
 	public class InputField : Selectable
