@@ -216,12 +216,15 @@ public class MenuTests
 		HostGame.Frames(600);
 		Assert.Contains("intro_4", Play.Screen());
 		CentralManager central = Play.Find<CentralManager>(Tags.centralSystems);
+		HUDManager hud = Play.Find<HUDManager>(Tags.HUD);
 		Assert.False(central.mv_levelScriptsGo);
+		Assert.False(hud.m_healthSlider.gameObject.activeSelf);
 		Play.Key(KeyCode.Return);
 		PPClock clock = Play.Find<PPClock>(Tags.centralSystems);
 		float time = clock.time;
 		HostGame.Frames(60);
 		Assert.True(central.mv_levelScriptsGo);
+		Assert.True(hud.m_healthSlider.gameObject.activeSelf);
 		Assert.True(clock.time > time + 0.9f);
 		Assert.DoesNotContain("intro_4", Play.Screen());
 	}
