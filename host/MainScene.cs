@@ -88,6 +88,22 @@ public static class MainScene
         UIObject("Icon", manager.m_chloroformCount.transform).AddComponent<Image>();
         manager.m_itemPickupText = new Text[3];
         for (int i = 0; i < manager.m_itemPickupText.Length; i++) manager.m_itemPickupText[i] = Label(hud.transform, "ItemPickupText" + i, "");
+        // The item list rows, the trunk window with its three rows, the note pages and the map corners.
+        manager.m_useableInventoryElementText = Rows<Text>(hud.transform, "InventoryRow", 5);
+        manager.m_useableInventoryElementImage = Rows<Image>(hud.transform, "InventoryRowIcon", 5);
+        manager.m_useableInventoryEquipIcon = Rows<Image>(hud.transform, "InventoryRowEquipped", 5);
+        manager.m_trunkSearchTextBox = Label(hud.transform, "TrunkWindow", "");
+        Transform trunk = manager.m_trunkSearchTextBox.transform;
+        manager.m_trunkStringTextElement = Label(trunk, "TrunkTitle", "");
+        manager.m_trunkContentsTextBoxes = Rows<Text>(trunk, "TrunkRow", 3);
+        manager.m_trunkContentsImages = Rows<Image>(trunk, "TrunkRowIcon", 3);
+        manager.m_trunkContentsSideHelpText = Rows<Text>(trunk, "TrunkRowHelp", 3);
+        manager.m_trunkContentsSideHelpButton = Rows<Image>(trunk, "TrunkRowButton", 3);
+        manager.m_noteElement = Rows<Image>(hud.transform, "NotePage", 2);
+        manager.m_mapTopLeft = UIObject("MapTopLeft", hud.transform).AddComponent<Image>();
+        manager.m_mapTopLeft.transform.position = new Vector3(100f, 700f, 0f);
+        manager.m_mapBottomRight = UIObject("MapBottomRight", hud.transform).AddComponent<Image>();
+        manager.m_mapBottomRight.transform.position = new Vector3(900f, 100f, 0f);
         Placeholders.Fill(hud);
     }
 
@@ -481,6 +497,13 @@ public static class MainScene
         Text label = UIObject(name, parent).AddComponent<Text>();
         label.text = text;
         return label;
+    }
+
+    static T[] Rows<T>(Transform parent, string name, int count) where T : Component
+    {
+        T[] rows = new T[count];
+        for (int i = 0; i < count; i++) rows[i] = UIObject(name + i, parent).AddComponent<T>();
+        return rows;
     }
 
     static Text[] Lines(CanvasGroup card, int count)

@@ -250,9 +250,12 @@ public abstract class UsableObject : MonoBehaviour
     }
     return m_hasUsagePoint;
   }
+  /// <summary>
+  /// The offset in the object's own axes, as the player's busy stand point turns it with the object.
+  /// </summary>
   public bool GetUsageOffset(out Vector3 usageOffset)
   {
-    usageOffset = m_usagePointOffsetRotate;
+    usageOffset = m_usagePointOffset;
     return m_hasUsagePoint;
   }
   public virtual bool GetUsageOffsetSecondary(out Vector3 usageOffset, ePlayerInteractTypeNonLethal nonLethalInteractType)
@@ -261,9 +264,7 @@ public abstract class UsableObject : MonoBehaviour
     {
       return GetUsageOffset(out usageOffset);
     }
-    usageOffset = m_usagePointOffsetSecondary.x * transform.right +
-                  m_usagePointOffsetSecondary.y * transform.up +
-                 -m_usagePointOffsetSecondary.z * transform.forward;
+    usageOffset = m_usagePointOffsetSecondary;
     return m_hasUsagePointSecondary;
   }
   public virtual eUsageAnimation GetUsageAnimation()

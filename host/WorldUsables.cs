@@ -1,0 +1,174 @@
+// The world objects of the play jobs, around the player's spawn point (the origin, facing +z): a trunk in front,
+// an alarm box to the right, a cage to the left, a personal radio behind, a lane of pickups further behind, a
+// level script trigger, and the map anchors the HUD map measures from.
+using UnityEngine;
+
+public static partial class World
+{
+    static partial void Usables(Transform player, GameObject gameController)
+    {
+        // Items a trunk, an ammo box or a script hands out are prefabs: under an inactive root, never awake.
+        GameObject prefabs = new GameObject("UsablePrefabs");
+        prefabs.SetActive(false);
+        InventoryObject shard = Item<InventoryObject>(prefabs.transform, "MetalShard", eInventoryName.MetalShard);
+        InventoryObject wire = Item<InventoryObject>(prefabs.transform, "AlarmWire", eInventoryName.AlarmWire);
+        UseableInventoryObject bread = Item<UseableInventoryObject>(prefabs.transform, "FoodStaleBread", eInventoryName.FoodStaleBread);
+        GunInHand pistol = Gun(prefabs.transform, "Pistol", eInventoryName.Pistol, eGunType.Pistol);
+        UseableInventoryObject sack = Item<PlayerInventorySackPickup>(prefabs.transform, "PlayerSack", eInventoryName.none);
+        sack.m_useOnPickup = true;
+        player.GetComponent<PlayerInventory>().m_sackObjectPrefab = sack;
+
+        // The trunk: usage point one unit in front of it (its back faces the player, so "behind" is +z local).
+        SearchTrunk trunk = Usable<SearchTrunk>("Trunk", new Vector3(0f, 0f, 1.8f), 0f, 2.2f);
+        trunk.gameObject.tag = Tags.usableObject;
+        trunk.m_contentsTextType = eObjectUseText.ContentsTrunk;
+        trunk.m_canHideInTrunk = true;
+        trunk.m_hasUsagePoint = true;
+        trunk.m_usagePointOffset = new Vector3(0f, 0f, 1f);
+        trunk.m_usageAnimationType = eUsageAnimation.StandingBox;
+        trunk.m_unhideStartOffset = new Vector3(0f, 0f, 0f);
+        trunk.m_unhideAnimationType = eUsageAnimation.UnhideTrunk;
+        trunk.m_lidObject = Child("Lid", trunk.transform, new Vector3(0f, 0.8f, 0.3f)).transform;
+        trunk.m_lidRotationDegrees = -80f;
+        trunk.m_initialContents = new InventoryObject[] { shard, wire, bread };
+        trunk.m_initialRandomMin = 0;
+        trunk.m_initialRandomMax = 0;
+
+        // The alarm box: destroyed with the metal shard, reset with the override wire.
+        AlarmBox alarmBox = Usable<AlarmBox>("AlarmBox", new Vector3(1.8f, 0f, 0f), -90f, 2.2f);
+        alarmBox.m_alarmDisableObject = shard;
+        alarmBox.m_alarmOffObject = wire;
+        alarmBox.m_lightMesh = Child("Light", alarmBox.transform, new Vector3(0f, 1.5f, 0f)).AddComponent<MeshRenderer>();
+        alarmBox.m_lightMesh.gameObject.AddComponent<ItemGlow>();
+        alarmBox.m_lightFunctionalColor = Color.green;
+        alarmBox.m_lightAlarmSetOffColor = Color.red;
+        alarmBox.m_lightDestroyedColor = Color.gray;
+
+        // The cage, closed, with a lid that swings open.
+        InteractiveCage cage = Usable<InteractiveCage>("Cage", new Vector3(-1.8f, 0f, 0f), 90f, 2.2f);
+        cage.m_lidObject = Child("Door", cage.transform, new Vector3(0f, 1f, -0.6f)).transform;
+        cage.m_lidObject.gameObject.AddComponent<BoxCollider>();
+        cage.m_lidRotationDegrees = 90f;
+        cage.m_lidRotationAxis = eRotationAxis.UpY;
+        cage.m_closeAnimation = eUsageAnimation.StandingCage;
+        cage.m_usageAnimationType = eUsageAnimation.StandingCage;
+
+        // The personal radio behind the player.
+        PersonalRadio radio = Usable<PersonalRadio>("PersonalRadio", new Vector3(0f, 0f, -1.8f), 0f, 2.2f);
+        radio.GetComponent<AudioSource>().clip = AudioClip.Create("RadioSong", 180f);
+
+        // A pickup of each kind in a lane behind the radio, half a metre apart.
+        Transform lane = new GameObject("PickupLane").transform;
+        int slot = 0;
+        Pickup<UseableInventoryObject>(lane, ref slot, "FoodBanana", eInventoryName.FoodBanana);
+        AmmoPickup ammo = Pickup<AmmoPickup>(lane, ref slot, "PistolBullets5", eInventoryName.PistolBullets5);
+        ammo.m_gunToGive = pistol;
+        ammo.m_ammoCount = 5;
+        ammo.m_useOnPickup = true;
+        Gun(lane, "Rifle", eInventoryName.Rifle, eGunType.Rifle).transform.localPosition = LanePosition(slot++);
+        ChloroformType chloroformType = new GameObject("ChloroformType").AddComponent<ChloroformType>();
+        chloroformType.transform.SetParent(prefabs.transform, false);
+        Pickup<ChloroformPickup>(lane, ref slot, "Chloroform", eInventoryName.Chloroform).m_chloroformType = chloroformType;
+        Pickup<CostumePickup>(lane, ref slot, "ClothingGuard", eInventoryName.ClothingGuard).m_costumeType = ECostumeType.regular;
+        HealthPickup health = Pickup<HealthPickup>(lane, ref slot, "HealthMedicalKit", eInventoryName.HealthMedicalKit);
+        health.m_healthRestoredObj = health.gameObject.AddComponent<DifficultyLevelHealth>();
+        health.m_useOnPickup = true;
+        AlarmClockPickup clock = Pickup<AlarmClockPickup>(lane, ref slot, "AlarmClock", eInventoryName.AlarmClock);
+        GameObject clockProp = Child("AlarmClockProp", prefabs.transform, Vector3.zero);
+        clockProp.AddComponent<SphereCollider>().radius = 0.1f;
+        clock.m_droppedDistractionObj = clockProp.AddComponent<Rigidbody>();
+        Pickup<KeyPickup>(lane, ref slot, "Key", eInventoryName.none).m_objectName = "Key";
+        Pickup<PlayerInventorySackPickup>(lane, ref slot, "Sack", eInventoryName.none);
+        NotePickup note = Pickup<NotePickup>(lane, ref slot, "LetterFromHome", eInventoryName.LetterFromHome);
+        note.m_whichNote = 0;
+        MapPickup map = Pickup<MapPickup>(lane, ref slot, "SouthAmericaMap", eInventoryName.SouthAmericaMap);
+        map.m_mapSprite = Placeholders.Blank<Sprite>("CampMap");
+        map.m_highlightQuadrant = eMapQuadrants.UpperRight;
+
+        // The map anchors: the whole map and its four quadrants, each from its upper-left to its lower-right corner.
+        CentralManager central = GameObject.FindGameObjectWithTag(Tags.centralSystems).GetComponent<CentralManager>();
+        central.m_mapAnchorMain = Anchor("MapAnchorMain", -40f, 60f, 60f, -40f);
+        central.m_mapAnchorUpperLeftQuadrant = Anchor("MapAnchorUpperLeft", -40f, 60f, 10f, 10f);
+        central.m_mapAnchorUpperRightQuadrant = Anchor("MapAnchorUpperRight", 10f, 60f, 60f, 10f);
+        central.m_mapAnchorLowerLeftQuadrant = Anchor("MapAnchorLowerLeft", -40f, 10f, 10f, -40f);
+        central.m_mapAnchorLowerRightQuadrant = Anchor("MapAnchorLowerRight", 10f, 10f, 60f, -40f);
+    }
+
+    static Vector3 LanePosition(int slot)
+    {
+        return new Vector3(0f, 0f, -2.6f - 0.5f * slot);
+    }
+
+    static GameObject Child(string name, Transform parent, Vector3 localPosition)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.transform.localPosition = localPosition;
+        return go;
+    }
+
+    // A usable object: a solid box the sight ray hits, a trigger sphere that tells the player it is in reach, a
+    // mesh, and an audio source.
+    static T Usable<T>(string name, Vector3 position, float yaw, float reach) where T : UsableObject
+    {
+        GameObject go = new GameObject(name);
+        go.transform.position = position;
+        go.transform.rotation = Quaternion.Euler(0f, yaw, 0f);
+        BoxCollider box = go.AddComponent<BoxCollider>();
+        box.center = new Vector3(0f, 0.5f, 0f);
+        box.size = new Vector3(1f, 1f, 0.6f);
+        SphereCollider near = go.AddComponent<SphereCollider>();
+        near.isTrigger = true;
+        near.radius = reach;
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<AudioSource>().clip = AudioClip.Create(name + "Sound", 1f);
+        return go.AddComponent<T>();
+    }
+
+    static T Item<T>(Transform parent, string name, eInventoryName nameEnum) where T : InventoryObject
+    {
+        T item = new GameObject(name).AddComponent<T>();
+        item.transform.SetParent(parent, false);
+        item.m_objectNameEnum = nameEnum;
+        item.m_objectGrabSound = AudioClip.Create(name + "Grab", 0.5f);
+        item.m_sprite = Placeholders.Blank<Sprite>(name);
+        return item;
+    }
+
+    // A pickup in the lane: the item with a small trigger sphere.
+    static T Pickup<T>(Transform lane, ref int slot, string name, eInventoryName nameEnum) where T : InventoryObject
+    {
+        T item = Item<T>(lane, name, nameEnum);
+        item.transform.localPosition = LanePosition(slot++);
+        item.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+        item.GetComponent<SphereCollider>().radius = 0.2f;
+        return item;
+    }
+
+    // A gun: the muzzle line with its flash light, and the shot sound.
+    static GunInHand Gun(Transform parent, string name, eInventoryName nameEnum, eGunType type)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent, false);
+        go.AddComponent<AudioSource>();
+        GameObject muzzle = Child("Muzzle", go.transform, new Vector3(0f, 0f, 0.3f));
+        muzzle.AddComponent<LineRenderer>();
+        muzzle.AddComponent<Light>();
+        go.AddComponent<SphereCollider>().isTrigger = true;
+        go.GetComponent<SphereCollider>().radius = 0.2f;
+        GunInHand gun = go.AddComponent<GunInHand>();
+        gun.m_objectNameEnum = nameEnum;
+        gun.m_gunType = type;
+        gun.m_sprite = Placeholders.Blank<Sprite>(name);
+        return gun;
+    }
+
+    static MapMarker Anchor(string name, float left, float top, float right, float bottom)
+    {
+        MapMarker anchor = new GameObject(name).AddComponent<MapMarker>();
+        anchor.transform.position = new Vector3(left, 0f, top);
+        anchor.m_lowerRightMarker = Child(name + "LowerRight", anchor.transform, Vector3.zero);
+        anchor.m_lowerRightMarker.transform.position = new Vector3(right, 0f, bottom);
+        return anchor;
+    }
+}
