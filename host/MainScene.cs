@@ -100,6 +100,7 @@ public static class MainScene
         manager.m_trunkContentsSideHelpText = Rows<Text>(trunk, "TrunkRowHelp", 3);
         manager.m_trunkContentsSideHelpButton = Rows<Image>(trunk, "TrunkRowButton", 3);
         manager.m_noteElement = Rows<Image>(hud.transform, "NotePage", 2);
+        manager.m_mapSubObjectiveTexts = Rows<Text>(hud.transform, "MapSubObjective", 3);
         manager.m_mapTopLeft = UIObject("MapTopLeft", hud.transform).AddComponent<Image>();
         manager.m_mapTopLeft.transform.position = new Vector3(100f, 700f, 0f);
         manager.m_mapBottomRight = UIObject("MapBottomRight", hud.transform).AddComponent<Image>();

@@ -12,9 +12,8 @@ public static partial class World
         prefabs.SetActive(false);
         InventoryObject shard = Item<InventoryObject>(prefabs.transform, "MetalShard", eInventoryName.MetalShard);
         InventoryObject wire = Item<InventoryObject>(prefabs.transform, "AlarmWire", eInventoryName.AlarmWire);
-        UseableInventoryObject bread = Item<UseableInventoryObject>(prefabs.transform, "FoodStaleBread", eInventoryName.FoodStaleBread);
         GunInHand pistol = Gun(prefabs.transform, "Pistol", eInventoryName.Pistol, eGunType.Pistol);
-        UseableInventoryObject sack = Item<PlayerInventorySackPickup>(prefabs.transform, "PlayerSack", eInventoryName.none);
+        UseableInventoryObject sack = Item<PlayerInventorySackPickup>(prefabs.transform, "YourStuff", eInventoryName.YourStuff);
         sack.m_useOnPickup = true;
         player.GetComponent<PlayerInventory>().m_sackObjectPrefab = sack;
 
@@ -26,11 +25,13 @@ public static partial class World
         trunk.m_hasUsagePoint = true;
         trunk.m_usagePointOffset = new Vector3(0f, 0f, 1f);
         trunk.m_usageAnimationType = eUsageAnimation.StandingBox;
-        trunk.m_unhideStartOffset = new Vector3(0f, 0f, 0f);
+        trunk.m_usageAnimationSecondaryType = eUsageAnimation.HideTrunk;
+        trunk.m_unhideStartOffset = new Vector3(0f, 0f, -0.9f);
+        trunk.m_unhideStartAngle = 180f;
         trunk.m_unhideAnimationType = eUsageAnimation.UnhideTrunk;
         trunk.m_lidObject = Child("Lid", trunk.transform, new Vector3(0f, 0.8f, 0.3f)).transform;
         trunk.m_lidRotationDegrees = -80f;
-        trunk.m_initialContents = new InventoryObject[] { shard, wire, bread };
+        trunk.m_initialContents = new InventoryObject[] { shard, wire };
         trunk.m_initialRandomMin = 0;
         trunk.m_initialRandomMax = 0;
 
@@ -57,7 +58,7 @@ public static partial class World
         PersonalRadio radio = Usable<PersonalRadio>("PersonalRadio", new Vector3(0f, 0f, -1.8f), 0f, 2.2f);
         radio.GetComponent<AudioSource>().clip = AudioClip.Create("RadioSong", 180f);
 
-        // A pickup of each kind in a lane behind the radio, half a metre apart.
+        // A pickup of each kind in a lane behind the radio, half a metre apart (the gun comes with its ammo).
         Transform lane = new GameObject("PickupLane").transform;
         int slot = 0;
         Pickup<UseableInventoryObject>(lane, ref slot, "FoodBanana", eInventoryName.FoodBanana);
@@ -65,7 +66,6 @@ public static partial class World
         ammo.m_gunToGive = pistol;
         ammo.m_ammoCount = 5;
         ammo.m_useOnPickup = true;
-        Gun(lane, "Rifle", eInventoryName.Rifle, eGunType.Rifle).transform.localPosition = LanePosition(slot++);
         ChloroformType chloroformType = new GameObject("ChloroformType").AddComponent<ChloroformType>();
         chloroformType.transform.SetParent(prefabs.transform, false);
         Pickup<ChloroformPickup>(lane, ref slot, "Chloroform", eInventoryName.Chloroform).m_chloroformType = chloroformType;
@@ -78,12 +78,38 @@ public static partial class World
         clockProp.AddComponent<SphereCollider>().radius = 0.1f;
         clock.m_droppedDistractionObj = clockProp.AddComponent<Rigidbody>();
         Pickup<KeyPickup>(lane, ref slot, "Key", eInventoryName.none).m_objectName = "Key";
-        Pickup<PlayerInventorySackPickup>(lane, ref slot, "Sack", eInventoryName.none);
+        Pickup<PlayerInventorySackPickup>(lane, ref slot, "YourStuff", eInventoryName.YourStuff);
         NotePickup note = Pickup<NotePickup>(lane, ref slot, "LetterFromHome", eInventoryName.LetterFromHome);
         note.m_whichNote = 0;
-        MapPickup map = Pickup<MapPickup>(lane, ref slot, "SouthAmericaMap", eInventoryName.SouthAmericaMap);
+        MapPickup map = Pickup<MapPickup>(lane, ref slot, "FreedomTownOutlineMap", eInventoryName.FreedomTownOutlineMap);
         map.m_mapSprite = Placeholders.Blank<Sprite>("CampMap");
         map.m_highlightQuadrant = eMapQuadrants.UpperRight;
+
+        // The level scripts: the player start sets the main objective; entering the lane sets a sub-objective, shows
+        // a hidden crate and, a little later, a tutorial block.
+        LevelScript startScript = Script("LevelStartScript", Vector3.zero, Vector3.zero);
+        startScript.m_mainObjectiveToSet = eMainObjectives.FindAlexOpening;
+        GameObject.Find("PlayerStart").GetComponent<EntitySpawnLocation>().m_scriptToTrigger = startScript;
+        LevelScript tutorialScript = Script("TutorialScript", Vector3.zero, Vector3.zero);
+        tutorialScript.m_triggerDelay = 3f;
+        tutorialScript.m_tutorialTextToDisplay = eTutorialTextBlocks.AlarmBoxes;
+        GameObject crate = Child("HiddenCrate", lane, new Vector3(1.5f, 0f, -2f));
+        crate.AddComponent<HideShowObject>().m_hideAtStart = true;
+        crate.AddComponent<UniqueSaveID>().m_uniqueID = 1201;
+        LevelScript laneScript = Script("LaneScript", new Vector3(0f, 1f, -2.1f), new Vector3(3f, 2f, 0.2f));
+        laneScript.m_subObjectiveToChange = eSubObjectives.FindBillieObjective;
+        laneScript.m_subObjectiveState = eSetObjectiveState.Active;
+        laneScript.m_objectsToShow = new GameObject[] { crate };
+        laneScript.m_scriptsToTrigger = new LevelScript[] { tutorialScript };
+
+        // One of two barrels stays; the findable core puts a note in the trunk on its first search.
+        ObjectRandomizer barrels = new GameObject("BarrelRandomizer").AddComponent<ObjectRandomizer>();
+        barrels.m_objectsToRandomize = new GameObject[] { Child("BarrelA", lane, new Vector3(-1.5f, 0f, -3f)), Child("BarrelB", lane, new Vector3(-1.5f, 0f, -4f)) };
+        FindableCoreManager core = GameObject.FindGameObjectWithTag(Tags.levelSpawnController).GetComponent<FindableCoreManager>();
+        core.m_coreInventoryObjects = new InventoryObject[] { Item<NotePickup>(prefabs.transform, "MissionBrochure", eInventoryName.MissionBrochure) };
+        core.m_coreChanceInShuffle = new float[] { 100f };
+        core.m_chanceOfFinding = new float[] { 100f };
+        trunk.m_getCoreObjects = true;
 
         // The map anchors: the whole map and its four quadrants, each from its upper-left to its lower-right corner.
         CentralManager central = GameObject.FindGameObjectWithTag(Tags.centralSystems).GetComponent<CentralManager>();
@@ -145,7 +171,8 @@ public static partial class World
         return item;
     }
 
-    // A gun: the muzzle line with its flash light, and the shot sound.
+    // A gun: the muzzle line with its flash light, and the shot sound. Its own Awake hides InventoryObject's, so a
+    // gun is never a trigger pickup: the ammo box gives it.
     static GunInHand Gun(Transform parent, string name, eInventoryName nameEnum, eGunType type)
     {
         GameObject go = new GameObject(name);
@@ -154,13 +181,26 @@ public static partial class World
         GameObject muzzle = Child("Muzzle", go.transform, new Vector3(0f, 0f, 0.3f));
         muzzle.AddComponent<LineRenderer>();
         muzzle.AddComponent<Light>();
-        go.AddComponent<SphereCollider>().isTrigger = true;
-        go.GetComponent<SphereCollider>().radius = 0.2f;
         GunInHand gun = go.AddComponent<GunInHand>();
         gun.m_objectNameEnum = nameEnum;
         gun.m_gunType = type;
         gun.m_sprite = Placeholders.Blank<Sprite>(name);
         return gun;
+    }
+
+    // A level script with a trigger volume (none when the size is zero: set off by another object).
+    static LevelScript Script(string name, Vector3 position, Vector3 size)
+    {
+        GameObject go = new GameObject(name);
+        go.tag = Tags.levelScript;
+        go.transform.position = position;
+        if (size != Vector3.zero)
+        {
+            BoxCollider volume = go.AddComponent<BoxCollider>();
+            volume.isTrigger = true;
+            volume.size = size;
+        }
+        return go.AddComponent<LevelScript>();
     }
 
     static MapMarker Anchor(string name, float left, float top, float right, float bottom)
