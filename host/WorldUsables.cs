@@ -1,6 +1,8 @@
 // The world objects of the play jobs, around the player's spawn point (the origin, facing +z): a trunk in front,
-// an alarm box to the right, a cage to the left, a personal radio behind, a lane of pickups further behind, a
-// level script trigger, and the map anchors the HUD map measures from.
+// an alarm box to the right, a cage with a guard in it to the left, a body behind, then a lane of pickups with a
+// personal radio beside it, level scripts, and the map anchors the HUD map measures from.
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Samples;
 using UnityEngine;
 
 public static partial class World
@@ -12,6 +14,7 @@ public static partial class World
         prefabs.SetActive(false);
         InventoryObject shard = Item<InventoryObject>(prefabs.transform, "MetalShard", eInventoryName.MetalShard);
         InventoryObject wire = Item<InventoryObject>(prefabs.transform, "AlarmWire", eInventoryName.AlarmWire);
+        UseableInventoryObject bread = Item<UseableInventoryObject>(prefabs.transform, "FoodStaleBread", eInventoryName.FoodStaleBread);
         GunInHand pistol = Gun(prefabs.transform, "Pistol", eInventoryName.Pistol, eGunType.Pistol);
         UseableInventoryObject sack = Item<PlayerInventorySackPickup>(prefabs.transform, "YourStuff", eInventoryName.YourStuff);
         sack.m_useOnPickup = true;
@@ -54,8 +57,31 @@ public static partial class World
         cage.m_closeAnimation = eUsageAnimation.StandingCage;
         cage.m_usageAnimationType = eUsageAnimation.StandingCage;
 
-        // The personal radio behind the player.
-        PersonalRadio radio = Usable<PersonalRadio>("PersonalRadio", new Vector3(0f, 0f, -1.8f), 0f, 2.2f);
+        // A guard who talks, locked in the cage.
+        GameObject occupant = Enemy("CageOccupant", cage.transform.position, new BTAIActivity(), e =>
+        {
+            e.transform.rotation = Quaternion.Euler(0f, -90f, 0f);
+            BTVoiceManager voice = e.AddComponent<BTVoiceManager>();
+            voice.m_canBeTalkedTo = true;
+            voice.m_npcNameEnum = NPCName.Scooter;
+            voice.m_conversationBT = e.AddComponent<BehaviorTree>();
+            voice.m_conversationBT.SetRoot(new BTAIActivity());
+        });
+        cage.m_capturedAI = occupant.GetComponent<BTEnemyCore>();
+
+        // A dead guard behind the player, with something in his pockets.
+        Enemy("GuardBody", new Vector3(0f, 0f, -1.1f), new BTAIActivity(), e =>
+        {
+            e.GetComponent<BTEnemyCore>().m_health = 0f;
+            SearchBody pockets = e.AddComponent<SearchBody>();
+            pockets.m_contentsTextType = eObjectUseText.ContentsBody;
+            pockets.m_initialContents = new InventoryObject[] { bread };
+            pockets.m_initialRandomMin = 0;
+            pockets.m_initialRandomMax = 0;
+        });
+
+        // The personal radio, off to the side of the lane.
+        PersonalRadio radio = Usable<PersonalRadio>("PersonalRadio", new Vector3(1f, 0f, -2.6f), -90f, 1.2f);
         radio.GetComponent<AudioSource>().clip = AudioClip.Create("RadioSong", 180f);
 
         // A pickup of each kind in a lane behind the radio, half a metre apart (the gun comes with its ammo).
