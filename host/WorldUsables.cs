@@ -87,19 +87,26 @@ public static partial class World
         // A pickup of each kind in a lane behind the radio, half a metre apart (the gun comes with its ammo).
         Transform lane = new GameObject("PickupLane").transform;
         int slot = 0;
-        Pickup<UseableInventoryObject>(lane, ref slot, "FoodBanana", eInventoryName.FoodBanana);
+        Pickup<UseableInventoryObject>(lane, ref slot, "FoodBanana", eInventoryName.FoodBanana).m_useTextEnum = eInventoryUseText.eaten;
         AmmoPickup ammo = Pickup<AmmoPickup>(lane, ref slot, "PistolBullets5", eInventoryName.PistolBullets5);
         ammo.m_gunToGive = pistol;
         ammo.m_ammoCount = 5;
         ammo.m_useOnPickup = true;
+        ammo.m_useTextEnum = eInventoryUseText.loaded;
         ChloroformType chloroformType = new GameObject("ChloroformType").AddComponent<ChloroformType>();
         chloroformType.transform.SetParent(prefabs.transform, false);
-        Pickup<ChloroformPickup>(lane, ref slot, "Chloroform", eInventoryName.Chloroform).m_chloroformType = chloroformType;
-        Pickup<CostumePickup>(lane, ref slot, "ClothingGuard", eInventoryName.ClothingGuard).m_costumeType = ECostumeType.regular;
+        ChloroformPickup chloroform = Pickup<ChloroformPickup>(lane, ref slot, "Chloroform", eInventoryName.Chloroform);
+        chloroform.m_chloroformType = chloroformType;
+        chloroform.m_useTextEnum = eInventoryUseText.ChloroformEquip;
+        CostumePickup costume = Pickup<CostumePickup>(lane, ref slot, "ClothingGuard", eInventoryName.ClothingGuard);
+        costume.m_useTextEnum = eInventoryUseText.clothing;
+        costume.m_costumePrefab = Child("GuardCap", prefabs.transform, Vector3.zero);
         HealthPickup health = Pickup<HealthPickup>(lane, ref slot, "HealthMedicalKit", eInventoryName.HealthMedicalKit);
         health.m_healthRestoredObj = health.gameObject.AddComponent<DifficultyLevelHealth>();
         health.m_useOnPickup = true;
+        health.m_useTextEnum = eInventoryUseText.used;
         AlarmClockPickup clock = Pickup<AlarmClockPickup>(lane, ref slot, "AlarmClock", eInventoryName.AlarmClock);
+        clock.m_useTextEnum = eInventoryUseText.AlarmClockUse;
         GameObject clockProp = Child("AlarmClockProp", prefabs.transform, Vector3.zero);
         clockProp.AddComponent<SphereCollider>().radius = 0.1f;
         clock.m_droppedDistractionObj = clockProp.AddComponent<Rigidbody>();
@@ -210,6 +217,7 @@ public static partial class World
         GunInHand gun = go.AddComponent<GunInHand>();
         gun.m_objectNameEnum = nameEnum;
         gun.m_gunType = type;
+        gun.m_useTextEnum = eInventoryUseText.equipped;
         gun.m_sprite = Placeholders.Blank<Sprite>(name);
         return gun;
     }

@@ -4600,7 +4600,7 @@ public class HUDManager : MonoBehaviour
 				PlayHUDSoundUseInventory();
 			}
 			
-			m_playerInventory.UseUseable(m_currentUseableSelection);
+			didIt = m_playerInventory.UseUseable(m_currentUseableSelection);
 			if ( m_playerInventory.mv_currentUseable.Count > 0 )
 			{
 				if ( m_currentUseableSelection >= m_playerInventory.mv_currentUseable.Count )

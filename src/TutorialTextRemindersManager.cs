@@ -107,8 +107,7 @@ public class TutorialTextRemindersManager : MonoBehaviour, ISaveDataContainer {
 
 
 	/// <summary>
-	/// A duration of 0 means the default duration, but tutorialDuration is not what gets passed on:
-	/// the raw duration goes to DisplayScriptText. An enum value with no case leaves textBlock
+	/// A duration of 0 means the default duration. An enum value with no case leaves textBlock
 	/// null.
 	/// </summary>
 	public void ShowTobiiTutorialTextBlock(eTobiiTutorialTextBlocks blockToShow, float duration = 0f) {
@@ -137,7 +136,7 @@ public class TutorialTextRemindersManager : MonoBehaviour, ISaveDataContainer {
 			} // switch (blockToShow)
 			// Tobii blocks are not recorded as shown, so the same block can appear again on later
 			// calls.
-			m_hudManager.DisplayScriptText (textBlock, duration, true);
+			m_hudManager.DisplayScriptText (textBlock, tutorialDuration, true);
 		} // if (DoTobiiTutorial ())
 	}
 
@@ -159,9 +158,7 @@ public class TutorialTextRemindersManager : MonoBehaviour, ISaveDataContainer {
 			}
 			textBlock = m_strings.GetTutorialBlockString(blockToShow);
 
-			// As with the Tobii blocks, the raw duration is passed on, so 0 reaches
-			// DisplayScriptText as it is.
-			m_hudManager.DisplayScriptText(textBlock, duration, true);
+			m_hudManager.DisplayScriptText(textBlock, tutorialDuration, true);
 			// The flag is set and saved right after display, so a block that was queued but never
 			// read still counts as shown.
 			m_savedSettings.mv_tutorialBlockCompleted [(int)blockToShow] = true;
