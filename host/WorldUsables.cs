@@ -16,11 +16,9 @@ public static partial class World
         InventoryObject wire = Item<InventoryObject>(prefabs.transform, "AlarmWire", eInventoryName.AlarmWire);
         UseableInventoryObject bread = Item<UseableInventoryObject>(prefabs.transform, "FoodStaleBread", eInventoryName.FoodStaleBread);
         GunInHand pistol = Gun(prefabs.transform, "Pistol", eInventoryName.Pistol, eGunType.Pistol);
-        UseableInventoryObject sack = Item<PlayerInventorySackPickup>(prefabs.transform, "YourStuff", eInventoryName.YourStuff);
-        sack.m_useOnPickup = true;
-        player.GetComponent<PlayerInventory>().m_sackObjectPrefab = sack;
 
-        // The trunk: usage point one unit in front of it (its back faces the player, so "behind" is +z local).
+        // The trunk faces away from the player; its usage point is one unit behind it (a positive z offset), on the
+        // player's side.
         SearchTrunk trunk = Usable<SearchTrunk>("Trunk", new Vector3(0f, 0f, 1.8f), 0f, 2.2f);
         trunk.gameObject.tag = Tags.usableObject;
         trunk.m_contentsTextType = eObjectUseText.ContentsTrunk;

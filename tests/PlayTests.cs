@@ -31,10 +31,15 @@ public class PlayTests
 		Play.Hold(20, KeyCode.LeftControl);
 		Assert.True(animator.GetBool(hash.lookingBool));
 
+		HostGame.Pad(InControl.InputControlType.LeftStickLeft, 30);
+		Assert.True(player.transform.forward.x < -0.99f);
 		Input.mousePosition = new Vector3(900f, 300f, 0f);
+		Play.Hold(60, KeyCode.Q);
+		Vector3 toMouse = Play.Find<GameInput>("CentralSystems").m_analogAimPos - player.transform.position;
+		toMouse.y = 0f;
+		Assert.True(Vector3.Dot(player.transform.forward, toMouse.normalized) > 0.99f);
 		Play.Strafe(KeyCode.A, 60);
 		Assert.InRange(player.transform.position.x, -1.05f, -0.95f);
-		Assert.True(player.transform.forward.z < -0.9f);
 		Assert.InRange(camera.position.x - player.transform.position.x, -0.5f, 0.5f);
 
 		Play.Find<SavedSettings>("GameController").m_orientToMouseMovementTankOn = true;
