@@ -42,7 +42,11 @@ public class PlayTests
 		Assert.InRange(player.transform.position.x, -1.05f, -0.95f);
 		Assert.InRange(camera.position.x - player.transform.position.x, -0.5f, 0.5f);
 
-		Play.Find<SavedSettings>("GameController").m_orientToMouseMovementTankOn = true;
+		Play.Key(KeyCode.Escape);
+		Play.Choose("btnSettings");
+		Play.Choose("chkMouseMovement");
+		Play.Key(KeyCode.Escape);
+		Play.Key(KeyCode.Escape);
 		Vector3 before = player.transform.position;
 		Play.Hold(40, KeyCode.S);
 		Assert.InRange(Vector3.Dot(player.transform.position - before, -player.transform.forward), 0.9f, 1.1f);
