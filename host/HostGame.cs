@@ -12,6 +12,9 @@ public static class HostGame
         Engine.Reset();
         // Script execution order in the project settings: the level spawn controller wakes first.
         Engine.ExecutionOrder[typeof(LevelSpawnController)] = -1000;
+        // The UI input adapter takes its frame after the UI controller, so that a cancel that leaves a screen for
+        // one that ShowUI opens behind the in-game menu is not taken again by the controller as closing that menu.
+        Engine.ExecutionOrder[typeof(WN_UIInputAdapter)] = 1;
         Directory.CreateDirectory(dataPath);
         Application.persistentDataPath = dataPath;
         Engine.RegisterScene(0, "Loader", BuildLoader);
