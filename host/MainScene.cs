@@ -30,7 +30,7 @@ public static class MainScene
         GameObject gameController = Child("GameController", prefabs.transform);
         gameController.tag = Tags.gameController;
         DebugCheats cheats = gameController.AddComponent<DebugCheats>();
-        cheats.m_enableKeyboardCheats = false;
+        cheats.m_enableKeyboardCheats = true;
         gameController.AddComponent<AudioSource>();
         MusicManager music = gameController.AddComponent<MusicManager>();
         music.m_exploreNeutralTracks = Track("ExploreNeutral");
@@ -141,12 +141,16 @@ public static class MainScene
         ui.m_pcControlsCanvasGroup = BuildControlsMenu(ui, t);
         ui.m_graphicsCanvasGroup = BuildGraphicsMenu(ui, t);
         ui.m_tobiiSettingsCanvasGroup = BuildTobiiSettingsMenu(ui, t);
-        ui.m_postGameEndingNameScreenCanvasGroup = Menu("PostGameEndingName", t);
-        ui.m_replayUnlocksScreenCanvasGroup = Menu("ReplayUnlocks", t);
-        ui.m_endingsLockScreenCanvasGroup = Menu("EndingsLock", t);
+        ui.m_postGameEndingNameScreenCanvasGroup = BuildEndingNameScreen(t);
+        ui.m_replayUnlocksScreenCanvasGroup = BuildReplayUnlocksScreen(t);
+        ui.m_endingsLockScreenCanvasGroup = BuildEndingsScreen(ui, t);
         ui.m_creditsScreenCanvasGroup = BuildCredits(t);
         ui.m_loadingScreenCanvasGroup = Menu("Loading", t);
+        ui.m_loadingScreenCanvasGroup.gameObject.AddComponent<SimpleDisplayLoadingScreen>();
+        Label(ui.m_loadingScreenCanvasGroup.transform, "LoadingText", "Loading");
         ui.m_awaitLoginScreenCanvasGroup = Menu("AwaitLogin", t);
+        ui.m_awaitLoginScreenCanvasGroup.gameObject.AddComponent<SimpleDisplayAwaitLoginScreen>();
+        Label(ui.m_awaitLoginScreenCanvasGroup.transform, "AwaitLoginText", "Sign in to play");
         ui.m_menuCanvasGroups.AddRange(new CanvasGroup[] {
             ui.m_startingCanvasGroup, ui.m_textTitleCanvas, ui.m_gameScenarioCanvasGroup, ui.m_gamePlayerCustomizeCanvasGroup,
             ui.m_gameDifficultyCanvasGroup, ui.m_gamePreGameInventoryCanvasGroup, ui.m_inGameCanvasGroup, ui.m_settingsCanvasGroup,
@@ -186,6 +190,7 @@ public static class MainScene
         MenuButton(menu.transform, 3, "btnControls", "Controls", ui, ui.MainMenuItemControls);
         MenuButton(menu.transform, 4, "btnCredits", "Credits", ui, ui.MainMenuItemCredits);
         MenuButton(menu.transform, 5, "btnQuit", "Quit", ui, ui.MainMenuItemQuit);
+        MenuButton(menu.transform, 6, "btnEndings", "Endings", ui, ui.MainMenuItemEndings);
         return menu;
     }
 
@@ -387,6 +392,42 @@ public static class MainScene
         panel.m_initialElement = panel.m_moveUp.GetComponent<Button>();
         panel.m_cancelAction.AddListener(panel.PlayerPressedEscape);
         panel.m_cancelActionInGame.AddListener(panel.PlayerPressedEscapeInGame);
+        return menu;
+    }
+
+    static CanvasGroup BuildEndingNameScreen(Transform parent)
+    {
+        CanvasGroup menu = Menu("PostGameEndingName", parent);
+        menu.gameObject.AddComponent<SimpleDisplayEndingNameScreen>().m_endingTitle = Label(menu.transform, "EndingTitle", "");
+        return menu;
+    }
+
+    // Three rows, each a text and the unlocked thing's picture.
+    static CanvasGroup BuildReplayUnlocksScreen(Transform parent)
+    {
+        CanvasGroup menu = Menu("ReplayUnlocks", parent);
+        SimpleDisplayReplayUnlockScreen screen = menu.gameObject.AddComponent<SimpleDisplayReplayUnlockScreen>();
+        screen.m_unlockString = Label(menu.transform, "UnlockString", "Unlocked for the next game");
+        screen.m_unlockTexts = new Text[3];
+        screen.m_unlockImages = new Image[3];
+        for (int i = 0; i < 3; i++)
+        {
+            screen.m_unlockTexts[i] = Label(menu.transform, "UnlockText" + i, "");
+            screen.m_unlockImages[i] = UIObject("UnlockImage" + i, menu.transform).AddComponent<Image>();
+        }
+        return menu;
+    }
+
+    // One button per ending (eEndingChapterTitleEnum order), its text the ending's name once reached.
+    static CanvasGroup BuildEndingsScreen(UIController ui, Transform parent)
+    {
+        CanvasGroup menu = Menu("EndingsLock", parent);
+        MenuPanelEndings panel = menu.gameObject.AddComponent<MenuPanelEndings>();
+        for (int i = 0; i < (int)eEndingChapterTitleEnum.count; i++)
+            panel.m_endingButtons.Add(MenuButton(menu.transform, i, "btnEnding" + (eEndingChapterTitleEnum)i, "", ui, ui.EndingsMenuItem));
+        panel.m_initialElement = panel.m_endingButtons[0];
+        panel.m_cancelAction.AddListener(ui.EndingsMenuItemReturnToMainMenu);
+        panel.m_cancelActionInGame.AddListener(ui.EndingsMenuItemReturnToMainMenu);
         return menu;
     }
 
