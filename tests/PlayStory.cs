@@ -30,6 +30,18 @@ public static partial class Play
 		LeaveByBoat();
 	}
 
+	/// <summary>The screen in the frame a key goes down, before it is let go (the loading screen lasts that frame:
+	/// the scene it waits for loads on the next).</summary>
+	public static string ScreenAsKeyGoesDown(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		HostGame.Frames(1);
+		string screen = Screen();
+		Input.SetKey(key, false);
+		HostGame.Frames(1);
+		return screen;
+	}
+
 	public static MoralitySystem Morality() { return Find<MoralitySystem>("CentralSystems"); }
 
 	public static SavedSettings Settings() { return Object.FindObjectOfType<SavedSettings>(); }

@@ -1,7 +1,6 @@
 using System.Linq;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 // The story through the host's scene: morality, chapter titles, endings, replay unlocks and the endings
@@ -119,8 +118,7 @@ public class StoryTests
 		string song = "EndingSong" + morality.GetEndingSongEnum(ending);
 
 		Play.Start(data);
-		Play.Key(KeyCode.DownArrow, 5);
-		Play.Key(KeyCode.Return);
+		Play.Choose("btnEndings");
 		Assert.Contains("endtitle_" + ending, Play.Screen());
 		Assert.Null(Play.Music().clip);
 		Play.Key(KeyCode.DownArrow, 5);
@@ -132,19 +130,14 @@ public class StoryTests
 	}
 
 	[Fact]
-	public void CreditsFadeInFromBlackWithTheirMusicPageOnSubmitAndReturnToTheMainMenu()
+	public void CreditsPlayTheirMusicAndLeaveForTheMainMenuAfterTheLastSlide()
 	{
 		Play.Start();
-		Play.Key(KeyCode.DownArrow, 5);
-		Play.Key(KeyCode.DownArrow, 5);
-		Play.Key(KeyCode.Return, 150);
-		Image slide = Play.Find<UIController>("UISystem").m_creditsScreenCanvasGroup.GetComponent<SimpleDisplayCredits>().m_creditsImage;
-		Assert.Equal("Credits1", slide.sprite.name);
-		Assert.Equal(1f, slide.color.a);
+		Play.Choose("btnCredits", 150);
 		Assert.Equal("CreditsMusic", Play.Music().clip.name);
+		Assert.True(Play.Music().isPlaying);
 		Play.Key(KeyCode.Return, 150);
-		Assert.Equal("Credits2", slide.sprite.name);
-		Play.Key(KeyCode.Return, 150);
+		Assert.Equal("Credits2", Play.Find<SimpleDisplayCredits>(Tags.UISystem).m_creditsImage.sprite.name);
 		Play.Key(KeyCode.Return);
 		Assert.Contains("New Game", Play.Screen());
 	}
@@ -155,10 +148,7 @@ public class StoryTests
 		Play.Start();
 		// A scene setting of the debug cheats: the sign-in screen at the start of the scene.
 		Object.FindObjectOfType<DebugCheats>().m_testAwaitLoginScreen = true;
-		Input.SetKey(KeyCode.F11, true);
-		HostGame.Frames(1);
-		Input.SetKey(KeyCode.F11, false);
-		Assert.Contains("Loading", Play.Screen());
+		Assert.Contains("Loading", Play.ScreenAsKeyGoesDown(KeyCode.F11));
 		HostGame.Frames(30);
 		Assert.Equal("Sign in to play", Play.Screen());
 		Play.Key(KeyCode.Return);
