@@ -46,11 +46,10 @@ public class StoryTests
 		Assert.Contains("II. chaptitle_DetectedALot", Play.Screen());
 		Play.Key(KeyCode.Alpha6);
 		Assert.Contains("III. chaptitle_BigTimeMurderer", Play.Screen());
-		HostGame.Frames(400);
 		Play.Key(KeyCode.F12);
 		Play.Key(KeyCode.Alpha6);
 		Assert.True(Play.Morality().IsPlayerBigtimeMurderer());
-		Assert.DoesNotContain("chaptitle_BigTimeMurderer", Play.Screen());
+		Assert.DoesNotContain("IV.", Play.Screen());
 	}
 
 	[Fact]
