@@ -64,7 +64,7 @@ public static class MainScene
         central.AddComponent<TutorialTextRemindersManager>();
         central.AddComponent<EventSystem>();
         central.AddComponent<InControlInputModule>();
-        central.AddComponent<UniqueSaveIDManager>().m_tagsToSave.Add(Tags.player);
+        central.AddComponent<UniqueSaveIDManager>().m_tagsToSave.AddRange(new string[] { Tags.player, Tags.savedObject });
         central.AddComponent<PrefabReferenceManager>();
         central.AddComponent<Optimizations>();
         Placeholders.Fill(central);

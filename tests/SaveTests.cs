@@ -1,0 +1,77 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class SaveTests
+{
+	// What the alarm box offers the player: Disable while it works, nothing once it is broken.
+	static ePlayerInteractTypeUse BoxUse()
+	{
+		ePlayerInteractTypeUse use; ePlayerInteractTypeNonLethal nonLethal; ePlayerInteractTypeThird third; ePlayerInteractTypeLethal lethal;
+		GameObject.Find("SavedAlarmBox").GetComponent<AlarmBox>().GetUseType(out use, out nonLethal, out third, out lethal);
+		return use;
+	}
+
+	[Fact]
+	public void SaveAndQuitThenContinueInANewStartRestoresTheGame()
+	{
+		string data = Play.Start();
+		Play.Key(KeyCode.Return);
+		Play.Key(KeyCode.Escape);
+		Play.Key(KeyCode.DownArrow, 5);    // the female look, second shade
+		Play.Key(KeyCode.RightArrow, 5);
+		Play.Key(KeyCode.Return);
+		Play.Key(KeyCode.DownArrow, 5);    // Hard
+		Play.Key(KeyCode.Return);
+		Play.Key(KeyCode.Return);
+		Play.Key(KeyCode.Escape);
+		HostGame.Hold(KeyCode.A, 20);      // turn to the alarm box on the left and break it
+		Play.Key(KeyCode.Space, 600);      // and play on for ten seconds
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
+		GameObject central = GameObject.FindGameObjectWithTag("CentralSystems");
+		player.transform.position = new Vector3(0.5f, 0f, 0.25f);   // no root motion here: placed where a walk would end
+		player.GetComponent<PlayerHealth>().SetHealth(12f);          // as a hit would leave it
+		player.GetComponent<PlayerInventory>().mv_gunAmmoCurrent[1] = 3;
+		PlayerCharSetup look = player.GetComponent<PlayerCharSetup>();
+		ePlayerSkinShade shade = look.mv_skinShade;
+		eNarrativeScenario scenario = central.GetComponent<MoralitySystem>().GetScenarioFromPreacherMoralities();
+		float time = central.GetComponent<PPClock>().time;
+		Assert.Equal(ePlayerInteractTypeUse.none, BoxUse());
+		Play.SaveAndQuit();
+		Assert.True(File.Exists(Path.Combine(data, "Church in the Darkness.sav")));
+		Assert.Contains("New Game", Play.Screen());
+
+		Play.Start(data);
+		SavedSettings settings = Play.Find<SavedSettings>("GameController");
+		Assert.Equal(SavedSettings.m_currentSaveGameVersion, settings.m_savedGameAvailableID);
+		Assert.Equal(1, settings.mv_gamesStarted);
+		Play.Choose("btnContinue");
+		Play.Key(KeyCode.Return, 300);     // OK on the load warning
+		player = GameObject.FindGameObjectWithTag("Player");
+		central = GameObject.FindGameObjectWithTag("CentralSystems");
+		look = player.GetComponent<PlayerCharSetup>();
+		Assert.Equal(eDifficultyLevels.Hard, central.GetComponent<DifficultyLevelManager>().mv_currentDifficultyLevel);
+		Assert.Equal(scenario, central.GetComponent<MoralitySystem>().GetScenarioFromPreacherMoralities());
+		Assert.Equal((ePlayerGender.Female, shade), (look.mv_gender, look.mv_skinShade));
+		Assert.InRange(central.GetComponent<PPClock>().time, time, time + 3f);
+		Assert.Equal(new Vector3(0.5f, 0f, 0.25f), player.transform.position);
+		Assert.Equal(12f, player.GetComponent<PlayerHealth>().GetHealth());
+		Assert.Equal(3, player.GetComponent<PlayerInventory>().mv_gunAmmoCurrent[1]);
+		Assert.Equal(ePlayerInteractTypeUse.none, BoxUse());
+		Assert.True(central.GetComponent<CentralManager>().mv_levelScriptsGo);
+	}
+
+	[Fact]
+	public void SaveIsRefusedWhileTheAlarmIsOn()
+	{
+		string data = Play.Start();
+		Play.NewGame();
+		GameObject player = GameObject.FindGameObjectWithTag("Player");
+		Play.Find<AlarmSystem>("CentralSystems").SetOffAlarm(player.transform.position);   // as a guard raising it would
+		Play.SaveAndQuit();
+		Assert.False(File.Exists(Path.Combine(data, "Church in the Darkness.sav")));
+		Assert.Equal(-1, Play.Find<SavedSettings>("GameController").m_savedGameAvailableID);
+		Assert.DoesNotContain("New Game", Play.Screen());
+	}
+}
