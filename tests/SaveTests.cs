@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class SaveTests
@@ -73,5 +74,45 @@ public class SaveTests
 		Assert.False(File.Exists(Path.Combine(data, "Church in the Darkness.sav")));
 		Assert.Equal(-1, Play.Find<SavedSettings>("GameController").m_savedGameAvailableID);
 		Assert.DoesNotContain("New Game", Play.Screen());
+	}
+
+	[Fact]
+	public void CorruptSettingsFileIsRefusedWholeAndItsMessageResetsTheSettings()
+	{
+		string data = Play.Start();
+		Play.Choose("btnSettings");
+		Play.Choose("chkAutoZoom");
+		Play.Key(KeyCode.Escape);          // leaving the settings writes them
+		string prefs = Path.Combine(data, "Church in the Darkness Settings.sav");
+		byte[] bytes = File.ReadAllBytes(prefs);
+		Array.Resize(ref bytes, 200);
+		File.WriteAllBytes(prefs, bytes);
+		Play.Start(data);
+		SavedSettings settings = Play.Find<SavedSettings>("GameController");
+		Assert.True(settings.m_doAutoZoom);
+		Play.Choose("btnSettings");
+		Play.Choose("chkAutoZoom");
+		Assert.False(settings.m_doAutoZoom);
+		// The start's own settings load (SavedSettings.Awake) runs before CentralManager listens; again, with the scene awake:
+		PPPlayerPrefs.singleton.Load();
+		Assert.Contains("Your settings data is corrupted.", Play.Screen());
+		Play.Key(KeyCode.Return);
+		Assert.DoesNotContain("Your settings data is corrupted.", Play.Screen());
+		Assert.True(settings.m_doAutoZoom);
+	}
+
+	[Fact]
+	public void EraseSavedDataDeletesTheSaveAndContinueGoesGrey()
+	{
+		string data = Play.Start();
+		Play.NewGame();
+		Play.SaveAndQuit();
+		Assert.True(GameObject.Find("btnContinue").GetComponent<Button>().interactable);
+		Play.Choose("btnSettings");
+		Play.Choose("btnEraseSavedData");
+		Play.Key(KeyCode.Return);          // OK on the question
+		Assert.False(File.Exists(Path.Combine(data, "Church in the Darkness.sav")));
+		Play.Key(KeyCode.Escape);
+		Assert.False(GameObject.Find("btnContinue").GetComponent<Button>().interactable);
 	}
 }
