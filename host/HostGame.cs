@@ -47,9 +47,15 @@ public static class HostGame
 
     public static void Hold(KeyCode key, int frames)
     {
-        Input.SetKey(key, true);
+        Hold(new[] { key }, frames);
+    }
+
+    /// <summary>The keys are held together for the frames (aim and move, say), then released for one frame.</summary>
+    public static void Hold(KeyCode[] keys, int frames)
+    {
+        foreach (KeyCode key in keys) Input.SetKey(key, true);
         Frames(frames);
-        Input.SetKey(key, false);
+        foreach (KeyCode key in keys) Input.SetKey(key, false);
         Frames(1);
     }
 

@@ -34,8 +34,8 @@ public static class Program
             HostGame.Frames(frames);
         else if (words[0] == "screen")
             foreach (string text in UIScreen.VisibleTexts()) Console.WriteLine(text);
-        else if (words[0] == "hold" && words.Length == 3 && Enum.TryParse(words[1], true, out key) && int.TryParse(words[2], out frames))
-            HostGame.Hold(key, frames);
+        else if (words[0] == "hold" && words.Length == 3 && int.TryParse(words[2], out frames))
+            HostGame.Hold(Array.ConvertAll(words[1].Split('+'), k => Enum.Parse<KeyCode>(k, true)), frames);
         else if (words[0] == "pad" && words.Length >= 2 && Enum.TryParse(words[1], true, out control))
             HostGame.Pad(control, words.Length > 2 && int.TryParse(words[2], out frames) ? frames : 1);
         else if (words[0] == "tracker")
