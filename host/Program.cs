@@ -12,6 +12,7 @@ public static class Program
         string dataPath = Environment.GetEnvironmentVariable("GAME_DATA");
         for (int i = 0; i + 1 < args.Length; i++)
             if (args[i] == "--data") dataPath = args[i + 1];
+        World.PutStandInToolsOnPath();
         if (string.IsNullOrEmpty(dataPath)) dataPath = Path.Combine(Directory.GetCurrentDirectory(), "game-data");
 
         HostGame.Start(dataPath);

@@ -139,6 +139,7 @@ public class CeilingObject : MonoBehaviour
 	{
 		m_animStartValue = 0f;
 		m_animEndValue = 1f;
+		mv_isCeilingVisible = true;
 		CompleteFadeIn();
 	}
 	
