@@ -1,5 +1,6 @@
 // The host's command line: starts the game, then plays it from commands on standard input, one a line.
 using System;
+using System.Globalization;
 using System.IO;
 using InControl;
 using UnityEngine;
@@ -12,6 +13,11 @@ public static class Program
         string dataPath = Environment.GetEnvironmentVariable("GAME_DATA");
         for (int i = 0; i + 1 < args.Length; i++)
             if (args[i] == "--data") dataPath = args[i + 1];
+        // The engine reports the system's language; one the game does not list reads as English, as in DetectLanguage.
+        Application.systemLanguage = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
+        {
+            "ja" => SystemLanguage.Japanese, "ru" => SystemLanguage.Russian, "zh" => SystemLanguage.Chinese, _ => SystemLanguage.English
+        };
         World.PutStandInToolsOnPath();
         if (string.IsNullOrEmpty(dataPath)) dataPath = Path.Combine(Directory.GetCurrentDirectory(), "game-data");
 

@@ -87,6 +87,7 @@ public static partial class World
         follow.m_debugKeepSet = 0;
         CameraMovementNode first = Place("CameraNode1", player, new Vector3(0f, 10f, -12f)).AddComponent<CameraMovementNode>();
         first.m_nextNode = Place("CameraNode2", player, new Vector3(10f, 10f, 0f)).AddComponent<CameraMovementNode>();
+        first.m_movementSpeed = first.m_nextNode.m_movementSpeed = 0.1f;
         Camera.main.GetComponent<CameraMovement>().m_cameraNodeToFollow = first;
         Place("SuperimposedText", player, new Vector3(0f, 2f, 0f)).AddComponent<SuperimposedTextObject>();
 
