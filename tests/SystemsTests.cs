@@ -47,17 +47,25 @@ public class SystemsTests
 	}
 
 	[Fact]
-	public void TheSystemLanguageSetsTheTermsAndFontsAndTheSettingsKeepItForTheNextStart()
+	public void TheLanguageComesFromTheSystemThenTheSettingsDropdownSwitchesItsTermsAndFontsAndTheNextStartKeepsIt()
 	{
 		string data;
 		Application.systemLanguage = SystemLanguage.Japanese;
-		try { data = Play.Start(); Play.NewGame(); }
-		finally { Application.systemLanguage = SystemLanguage.English; }
-		Play.Start(data);
-		Text newGame = Play.Find<UIController>(Tags.UISystem).m_startingCanvasGroup.GetComponentInChildren<Text>();
+		try { data = Play.Start(); } finally { Application.systemLanguage = SystemLanguage.English; }
+		Text newGame = GameObject.Find("btnNewGame").GetComponentInChildren<Text>();
 		Assert.Equal("Japanese", LocalizationManager.CurrentLanguage);
 		Assert.Equal("FontJapanese", newGame.font.name);
-		Assert.Equal(20, newGame.fontSize);
+		Play.Choose("btnSettings");
+		Play.Choose("ddLanguage", 5);
+		Play.Key(KeyCode.UpArrow, 2);
+		Play.Key(KeyCode.Return);
+		Assert.Equal("Russian", LocalizationManager.CurrentLanguage);
+		Assert.Equal("FontCyrillic", newGame.font.name);
+		Play.Key(KeyCode.Escape);
+		Play.Start(data);
+		newGame = GameObject.Find("btnNewGame").GetComponentInChildren<Text>();
+		Assert.Equal("Russian", LocalizationManager.CurrentLanguage);
+		Assert.Equal(16, newGame.fontSize);
 	}
 
 	[Fact]

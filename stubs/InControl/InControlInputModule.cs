@@ -43,12 +43,16 @@ namespace InControl
 				return;
 			}
 			Vector3 direction = Mathf.Abs(move.x) > Mathf.Abs(move.y) ? new Vector3(Mathf.Sign(move.x), 0f, 0f) : new Vector3(0f, Mathf.Sign(move.y), 0f);
+			// The items of a shown dropdown list lead only to each other, as the UI sets their navigation explicitly.
+			Transform parent = current.transform.parent;
+			Transform list = current.GetComponent<Toggle>() != null && parent != null && parent.GetComponentInParent<Dropdown>() != null ? parent : null;
 			Selectable best = null;
 			float bestScore = 0f;
 			foreach (GameObject go in Engine.Loaded())
 			{
 				Selectable candidate = go.GetComponent<Selectable>();
 				if (go == current || candidate == null || !candidate.isActiveAndEnabled || !candidate.IsInteractable()) continue;
+				if (list != null && go.transform.parent != list) continue;
 				Vector3 offset = go.transform.position - current.transform.position;
 				float along = Vector3.Dot(direction, offset);
 				if (along <= 0f) continue;
