@@ -92,7 +92,7 @@ public class SystemsTests
 		Play.Key(KeyCode.RightBracket);
 		Play.Key(KeyCode.Quote, 60);
 		Assert.Equal(1.5f, Time.timeScale);
-		Assert.Contains("60.00 FPSn", Play.Screen());
+		Assert.Contains("60.00 FPS", Play.Screen());
 		Play.Key(KeyCode.PageDown);
 		Assert.Equal(0.99f, Camera.main.rect.width, 4);
 		HostGame.Hold(new[] { KeyCode.LeftAlt, KeyCode.Alpha1 }, 1);
