@@ -17,13 +17,13 @@ public class SystemsTests
 		Play.Start();
 		Play.NewGame();
 		TimeOfDayManager timeOfDay = Play.Find<TimeOfDayManager>(Tags.centralSystems);
-		HostGame.Frames(1800);
-		// 30 s of the 10-minute blend from intensity 1 toward 0.4.
-		Assert.InRange(timeOfDay.m_startingLight.intensity, 0.965f, 0.975f);
+		HostGame.Frames(900);
+		// 15 s of the 10-minute blend from intensity 1 toward 0.4.
+		Assert.InRange(timeOfDay.m_startingLight.intensity, 0.98f, 0.99f);
 		Play.Key(KeyCode.F1);
 		Assert.Equal(new[] { false, true, false }, timeOfDay.m_levelDirectionalLights.Select(l => l.gameObject.activeSelf));
 		float held = timeOfDay.m_startingLight.intensity;
-		HostGame.Frames(600);
+		HostGame.Frames(120);
 		Assert.Equal(held, timeOfDay.m_startingLight.intensity);
 	}
 
@@ -32,7 +32,11 @@ public class SystemsTests
 	{
 		Play.Start();
 		Play.NewGame();
-		HostGame.Frames(16 * 60);
+		// New Game's fade of the music runs out in 4 s of play; then the time-scale cheat (three times) to the
+		// first track, 5 to 15 s in.
+		HostGame.Frames(240);
+		for (int i = 0; i < 4; i++) HostGame.Press(KeyCode.RightBracket);
+		HostGame.Frames(12 * 20);
 		MoralitySystem morality = Play.Find<MoralitySystem>(Tags.centralSystems);
 		SavedSettings settings = Play.Find<SavedSettings>(Tags.gameController);
 		AudioSource music = Play.Find<MusicManager>(Tags.gameController).GetComponent<AudioSource>();
