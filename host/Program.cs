@@ -47,6 +47,10 @@ public static class Program
             HostGame.Pad(control, words.Length > 2 && int.TryParse(words[2], out frames) ? frames : 1);
         else if (words[0] == "tracker")
             Tobii.Gaming.TobiiAPI.IsConnected = words.Length < 2 || words[1] != "off";
+        else if ((words[0] == "down" || words[0] == "up") && words.Length == 2 && Enum.TryParse(words[1], true, out key))
+            Input.SetKey(key, words[0] == "down");
+        else if (words[0] == "mouse" && words.Length == 3 && float.TryParse(words[1], out float x) && float.TryParse(words[2], out float y))
+            Input.mousePosition = new Vector3(x, y, 0f);
         else if (words.Length == 1 && Enum.TryParse(words[0], true, out key))
             HostGame.Press(key);
         else

@@ -1036,7 +1036,7 @@ public class PlayerMovement : MonoBehaviour, ISaveDataContainer
         CarriedBody carriedBodyProp = ( mv_carriedBodyProp != null ) ? mv_carriedBodyProp.GetComponent<CarriedBody>( ) : null;
         if ( carriedBodyProp != null )
         {
-            BTEnemyColor enemyColorObj = mv_carryingEnemyAI.GetComponentInChildren<BTEnemyColor>( );
+            BTEnemyColor enemyColorObj = mv_carryingEnemyAI.GetComponentInChildren<BTEnemyColor>( true );
             if ( enemyColorObj != null )
             {
                 carriedBodyProp.SetColors( enemyColorObj.m_shirtColorStored,
