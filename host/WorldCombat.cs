@@ -1,7 +1,7 @@
 // The world objects of the combat jobs, east (+x) of the player's spawn point (the origin, facing +z), where the
 // player walks in aim mode: the ground the aim point is cast on; a pistol with two bullets and chloroform to pick
-// up on the way; a guard with his back turned, a trunk to stash him in; a guard who puts his hands up when a gun
-// is aimed at him (north) and an armed one who shoots back once aimed at (south), with a health kit on the way;
+// up on the way; a guard with his back turned, a trunk to stash him in; north, a tranquilliser gun and a guard who
+// puts his hands up when a gun is aimed at him; south, a health kit and an armed guard who shoots once aimed at;
 // a wall to throw a rock at; the end of the tutorial section (capture is possible after it) and where a captured
 // player wakes up. The guards only notice the player within 3 m, so play around the spawn point goes unseen.
 using BehaviorDesigner.Runtime.Tasks;
@@ -37,7 +37,7 @@ public static partial class World
         health.m_shovedSoundsFemale = new AudioClip[] { AudioClip.Create("ShovedFemale", 0.5f) };
 
         // On the way east: two bullets that bring the pistol along, and two uses of chloroform.
-        GunInHand pistol = CombatGun(prefabs.transform);
+        GunInHand pistol = CombatGun(prefabs.transform, "Pistol", eInventoryName.Pistol, eGunType.Pistol);
         AmmoPickup bullets = CombatPickup<AmmoPickup>("PistolBullets2", eInventoryName.PistolBullets2, new Vector3(3f, 0f, 0f));
         bullets.m_gunToGive = pistol;
         bullets.m_ammoCount = 2;
@@ -54,6 +54,15 @@ public static partial class World
         World.Enemy("GuardEast", new Vector3(6f, 0f, 0f), new BTAIActivity { m_paramAIActivity = eAIActivity.Guard },
             enemy => CombatGuard(enemy, 90f, banana));
         SearchTrunk trunk = CombatTrunk(new Vector3(5.6f, 0f, -3f));
+
+        // On the way north: two darts that bring the tranquilliser gun along (it knocks out, it does not hurt).
+        GunInHand tranqGun = CombatGun(prefabs.transform, "TranqGun", eInventoryName.TranqGun, eGunType.PoisonDart);
+        tranqGun.m_gunDamage = 0f;
+        tranqGun.m_knockoutMultiplier = 1.5f;
+        AmmoPickup darts = CombatPickup<AmmoPickup>("TranqDarts2", eInventoryName.TranqDarts2, new Vector3(4.2f, 0f, 1.5f));
+        darts.m_gunToGive = tranqGun;
+        darts.m_ammoCount = 2;
+        darts.m_useOnPickup = true;
 
         // The guard north, facing the path: hands up while a gun is aimed at him.
         World.Enemy("GuardNorth", new Vector3(4.2f, 0f, 5f),
@@ -132,12 +141,12 @@ public static partial class World
         return pickup;
     }
 
-    // The pistol as the hand holds it: the muzzle line with its flash light, and the shot sound.
-    static GunInHand CombatGun(Transform parent)
+    // A gun as the hand holds it: the muzzle line with its flash light, the shot sound and the noise it makes.
+    static GunInHand CombatGun(Transform parent, string name, eInventoryName item, eGunType type)
     {
-        GameObject go = new GameObject("Pistol");
+        GameObject go = new GameObject(name);
         go.transform.SetParent(parent, false);
-        go.AddComponent<AudioSource>().clip = AudioClip.Create("PistolShot", 0.5f);
+        go.AddComponent<AudioSource>().clip = AudioClip.Create(name + "Shot", 0.5f);
         GameObject muzzle = new GameObject("Muzzle");
         muzzle.transform.SetParent(go.transform, false);
         muzzle.transform.localPosition = new Vector3(0f, 0f, 0.3f);
@@ -146,9 +155,9 @@ public static partial class World
         GunInHand gun = go.AddComponent<GunInHand>();
         gun.m_gunShotSoundObject = CombatSoundEvent("GunshotSoundEvent", parent, 8f, false);
         gun.m_gunShotSoundObject.GetComponent<SoundEvent>().m_heardDuringAlarms = true;
-        gun.m_objectNameEnum = eInventoryName.Pistol;
-        gun.m_gunType = eGunType.Pistol;
-        gun.m_sprite = Placeholders.Blank<Sprite>("Pistol");
+        gun.m_objectNameEnum = item;
+        gun.m_gunType = type;
+        gun.m_sprite = Placeholders.Blank<Sprite>(name);
         return gun;
     }
 

@@ -11,7 +11,7 @@ public class CombatTests
 	static GameObject Guard(string name) { return GameObject.Find(name); }
 
 	[Fact]
-	public void TwoAimedPistolShotsKillTheGuardAndTheEmptyGunClicks()
+	public void TwoAimedPistolShotsKillTheGuardTheEmptyGunClicksAndADartKnocksOut()
 	{
 		Play.Start();
 		Play.NewGameArmed();
@@ -30,6 +30,18 @@ public class CombatTests
 		Assert.Equal(" 0", hud.m_ammoCount.text);
 		Play.Key(KeyCode.Mouse0);
 		Assert.Same(inventory.m_gunEmptyClip, Player.GetComponent<PlayerCore>().m_myGeneralAudioSource.clip);
+		Input.SetKey(KeyCode.Mouse1, false);
+
+		BTEnemyCore north = Guard("GuardNorth").GetComponent<BTEnemyCore>();
+		Play.AimWalk(north.transform.position, KeyCode.W, 90);
+		foreach (KeyCode key in new KeyCode[] { KeyCode.I, KeyCode.S, KeyCode.Space, KeyCode.I })
+			HostGame.Press(key);
+		Play.MouseAt(north.transform.position);
+		Input.SetKey(KeyCode.Mouse1, true);
+		HostGame.Frames(20);
+		Play.Key(KeyCode.Mouse0);
+		Assert.True(north.IsUnconscious());
+		Assert.Equal(" 1", hud.m_ammoCount.text);
 	}
 
 	[Fact]

@@ -4,10 +4,16 @@ using UnityEngine;
 // Steps of the combat tests: the mouse on a point of the world, aiming while walking, arming on the way east.
 public static partial class Play
 {
-	/// <summary>Puts the mouse on the screen where the main camera sees the world point.</summary>
-	public static void MouseAt(Vector3 world)
+	/// <summary>Puts the mouse where the game's aim point lands on the ground point: the game takes the point under
+	/// the mouse at the camera's floor distance (CameraMovement.m_relCameraPosMag), so the mouse goes where the camera
+	/// sees the point above or below the ground point at that depth.</summary>
+	public static void MouseAt(Vector3 ground)
 	{
-		Vector3 v = Camera.main.WorldToViewportPoint(world);
+		Camera camera = Camera.main;
+		Vector3 from = camera.transform.position, forward = camera.transform.forward;
+		float depth = camera.GetComponent<CameraMovement>().m_relCameraPosMag;
+		ground.y = from.y + (depth - (ground.x - from.x) * forward.x - (ground.z - from.z) * forward.z) / forward.y;
+		Vector3 v = camera.WorldToViewportPoint(ground);
 		Input.mousePosition = new Vector3(v.x * UnityEngine.Screen.width, v.y * UnityEngine.Screen.height, 0f);
 	}
 
