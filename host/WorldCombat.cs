@@ -116,13 +116,14 @@ public static partial class World
         spawner.m_captureLocationsSecondSet = new LevelSpawnLocationSet[] { capture };
     }
 
-    // A guard of the combat jobs: facing the given way, searchable (a banana on him), noticing the player
-    // within 3 m, out for 10 s when knocked out.
+    // A guard of the combat jobs: facing the given way, searchable (a banana on him), seeing and hearing within
+    // 4 m and noticing the player within 3 m, out for 8 s when knocked out (twice that with chloroform).
     static void CombatGuard(GameObject enemy, float yaw, InventoryObject carried)
     {
         enemy.transform.rotation = Quaternion.Euler(0f, yaw, 0f);
+        enemy.GetComponent<SphereCollider>().radius = 4f;
         enemy.GetComponent<BTEnemySight>().m_enemyDetectNewTargetRange = 3f;
-        enemy.GetComponent<BTEnemyCore>().m_subdueDuration = 10f;
+        enemy.GetComponent<BTEnemyCore>().m_subdueDuration = 8f;
         enemy.AddComponent<SearchBody>().m_initialContents = new InventoryObject[] { carried };
     }
 
@@ -164,7 +165,7 @@ public static partial class World
     // The rock: it makes a sound event the first time it hits something, which the guards in its range hear.
     static Rigidbody CombatRock(Transform parent)
     {
-        GameObject sound = CombatSoundEvent("RockSoundEvent", parent, 2f, true);
+        GameObject sound = CombatSoundEvent("RockSoundEvent", parent, 5f, true);
         GameObject rock = new GameObject("Rock");
         rock.transform.SetParent(parent, false);
         rock.AddComponent<SphereCollider>().radius = 0.1f;
@@ -205,7 +206,8 @@ public static partial class World
         return body;
     }
 
-    // A trunk a body fits in: a solid box, a trigger sphere that tells the player it is in reach, a lid.
+    // A trunk a body fits in: a solid box, a trigger sphere that tells the player it is in reach, a lid; no use
+    // animation, so stashing and taking out do not hold the player up.
     static SearchTrunk CombatTrunk(Vector3 position)
     {
         GameObject go = new GameObject("StashTrunk");
@@ -225,7 +227,7 @@ public static partial class World
         trunk.tag = Tags.usableObject;
         trunk.m_contentsTextType = eObjectUseText.ContentsTrunk;
         trunk.m_canHideInTrunk = true;
-        trunk.m_usageAnimationType = eUsageAnimation.StandingBox;
+        trunk.m_usageAnimationType = eUsageAnimation.None;
         trunk.m_lidObject = lid.transform;
         trunk.m_lidRotationDegrees = -80f;
         trunk.m_initialRandomMin = 0;

@@ -56,7 +56,7 @@ public class CombatTests
 		Player.GetComponent<PlayerInventory>().FindEquippedChloroform(out chloroformLeft);
 		Assert.Equal(1, chloroformLeft);
 		Assert.Equal(1, Settings.mv_takedownCount);
-		HostGame.Frames(60 * 19);
+		HostGame.Frames(60 * 15);
 		Assert.True(guard.IsUnconscious());
 		HostGame.Frames(60 * 2);
 		Assert.False(guard.IsUnconsciousOrDead());
@@ -123,11 +123,11 @@ public class CombatTests
 			GameObject.Find("CarriedBody(Clone)").GetComponentInChildren<Renderer>().materials[0].color);
 
 		Play.AimWalk(trunk.transform.position, KeyCode.S, 70);
-		Play.Key(KeyCode.E, 600);
+		Play.Key(KeyCode.E);
 		Assert.True(trunk.HasHiddenBody());
 		Assert.False(movement.CarryingBody());
 		Assert.Equal(1, Settings.mv_hidBodyCount);
-		Play.Key(KeyCode.E, 600);
+		Play.Key(KeyCode.E);
 		Assert.True(movement.CarryingThisNPC(guard.gameObject));
 		Play.Key(KeyCode.Space);
 		Assert.False(movement.CarryingBody());
