@@ -51,7 +51,7 @@ public static partial class World
         banana.m_objectNameEnum = eInventoryName.FoodBanana;
 
         // The guard east, his back to the player; a trunk south of him.
-        World.Enemy("GuardEast", new Vector3(6f, 0f, 0f), new BTAIActivity { m_paramAIActivity = eAIActivity.Guard },
+        Enemy("GuardEast", new Vector3(6f, 0f, 0f), new BTAIActivity { m_paramAIActivity = eAIActivity.Guard },
             enemy => CombatGuard(enemy, 90f, banana));
         SearchTrunk trunk = CombatTrunk(new Vector3(5.6f, 0f, -3f));
 
@@ -65,12 +65,12 @@ public static partial class World
         darts.m_useOnPickup = true;
 
         // The guard north, facing the path: hands up while a gun is aimed at him.
-        World.Enemy("GuardNorth", new Vector3(4.2f, 0f, 5f),
+        Enemy("GuardNorth", new Vector3(4.2f, 0f, 5f),
             new Sequence(new IsPlayerIAimingAtMe(), new BTAIActivity { m_paramAIActivity = eAIActivity.HandsUp, m_setArmsUpState = true, m_facePlayer = true }),
             enemy => CombatGuard(enemy, 180f, banana));
 
         // The armed guard south, facing the path: not hostile until a gun is aimed at him, then he shoots.
-        World.Enemy("GuardSouth", new Vector3(4.2f, 0f, -6f), new Sequence(new IsPlayerShootable(), new BTShoot()), enemy =>
+        Enemy("GuardSouth", new Vector3(4.2f, 0f, -6f), new Sequence(new IsPlayerShootable(), new BTShoot()), enemy =>
         {
             CombatGuard(enemy, 0f, banana);
             BTEnemySight sight = enemy.GetComponent<BTEnemySight>();

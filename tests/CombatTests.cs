@@ -18,7 +18,7 @@ public class CombatTests
 		PlayerInventory inventory = Player.GetComponent<PlayerInventory>();
 		HUDManager hud = Play.Find<HUDManager>(Tags.HUD);
 		BTEnemyCore guard = Guard("GuardEast").GetComponent<BTEnemyCore>();
-		Play.MouseAt(guard.transform.position + Vector3.up);
+		Play.MouseAt(guard.transform.position);
 		Input.SetKey(KeyCode.Mouse1, true);
 		HostGame.Frames(20);
 		Play.Key(KeyCode.Mouse0);
