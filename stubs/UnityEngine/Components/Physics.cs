@@ -277,12 +277,18 @@ namespace UnityEngine
 
 		internal static bool Overlap(ColliderShape a, ColliderShape b)
 		{
+			// Shapes whose bounding spheres are apart do not touch (a cheap test before the exact one).
+			float reach = Bound(a) + Bound(b);
+			if ((Centre(a) - Centre(b)).sqrMagnitude > reach * reach) return false;
 			if (a.box && b.box) return BoxBox(a, b);
 			if (a.box) return SegBoxSq(b, a) <= b.r * b.r;
 			if (b.box) return SegBoxSq(a, b) <= a.r * a.r;
 			float r = a.r + b.r;
 			return SegSegSq(a.p0, a.p1, b.p0, b.p1) <= r * r;
 		}
+
+		static Vector3 Centre(ColliderShape s) { return s.box ? s.c : (s.p0 + s.p1) * 0.5f; }
+		static float Bound(ColliderShape s) { return s.box ? s.h.magnitude : (s.p1 - s.p0).magnitude * 0.5f + s.r; }
 
 		static float Clamp01(float v) { return v < 0f ? 0f : v > 1f ? 1f : v; }
 
