@@ -117,13 +117,13 @@ public static partial class World
     }
 
     // A guard of the combat jobs: facing the given way, searchable (a banana on him), seeing and hearing within
-    // 4 m and noticing the player within 3 m, out for 8 s when knocked out (twice that with chloroform).
+    // 4 m and noticing the player within 3 m, out for 3 s when knocked out (twice that with chloroform).
     static void CombatGuard(GameObject enemy, float yaw, InventoryObject carried)
     {
         enemy.transform.rotation = Quaternion.Euler(0f, yaw, 0f);
         enemy.GetComponent<SphereCollider>().radius = 4f;
         enemy.GetComponent<BTEnemySight>().m_enemyDetectNewTargetRange = 3f;
-        enemy.GetComponent<BTEnemyCore>().m_subdueDuration = 8f;
+        enemy.GetComponent<BTEnemyCore>().m_subdueDuration = 3f;
         enemy.AddComponent<SearchBody>().m_initialContents = new InventoryObject[] { carried };
     }
 

@@ -56,10 +56,11 @@ public class CombatTests
 		Player.GetComponent<PlayerInventory>().FindEquippedChloroform(out chloroformLeft);
 		Assert.Equal(1, chloroformLeft);
 		Assert.Equal(1, Settings.mv_takedownCount);
-		HostGame.Frames(60 * 15);
+		HostGame.Frames(60 * 5);
 		Assert.True(guard.IsUnconscious());
 		HostGame.Frames(60 * 2);
 		Assert.False(guard.IsUnconsciousOrDead());
+		HostGame.Frames(60 * 3);
 		Play.Key(KeyCode.F);
 		Assert.True(guard.IsKilledByPlayer());
 		Assert.Equal(2, Settings.mv_takedownCount);
@@ -107,7 +108,7 @@ public class CombatTests
 	}
 
 	[Fact]
-	public void TheKnockedOutGuardIsCarriedStashedInTheTrunkRetrievedAndDropped()
+	public void TheKilledGuardIsCarriedStashedInTheTrunkRetrievedAndDropped()
 	{
 		Play.Start();
 		Play.NewGameArmed();
@@ -115,7 +116,7 @@ public class CombatTests
 		SearchTrunk trunk = GameObject.Find("StashTrunk").GetComponent<SearchTrunk>();
 		PlayerMovement movement = Player.GetComponent<PlayerMovement>();
 		Play.AimWalk(guard.transform.position, KeyCode.D, 60);
-		Play.Key(KeyCode.E, 600);
+		Play.Key(KeyCode.F, 600);
 		Play.Key(KeyCode.E);
 		Assert.True(movement.CarryingThisNPC(guard.gameObject));
 		Assert.False(guard.gameObject.activeSelf);
@@ -131,7 +132,7 @@ public class CombatTests
 		Assert.True(movement.CarryingThisNPC(guard.gameObject));
 		Play.Key(KeyCode.Space);
 		Assert.False(movement.CarryingBody());
-		Assert.True(guard.gameObject.activeSelf && guard.IsUnconscious());
+		Assert.True(guard.gameObject.activeSelf && guard.IsDead());
 		Assert.Equal(Player.transform.position, guard.transform.position);
 	}
 
@@ -155,9 +156,10 @@ public class CombatTests
 
 		HostGame.Frames(60 * 4);
 		Assert.True(health.IsPlayerDead());
-		Play.FramesUntil(() => Play.Screen().Contains("ui_ToResetMap"), 60 * 20);
-		Assert.Contains("youDiedString1PreAlex", Play.Screen());
-		Play.Key(KeyCode.Space, 60);
+		Play.FramesUntil(() => Play.Screen().Contains("youDiedString1PreAlex"), 60 * 20);
+		Assert.True(Play.Find<UIController>(Tags.UISystem).m_blackScreenCanvas.alpha >= 0.95f);
+		Play.Key(KeyCode.Escape, 60);
+		Assert.Contains("New Game", Play.Screen());
 		Assert.NotSame(health, Player.GetComponent<PlayerHealth>());
 		Assert.Same(gameController, GameObject.FindGameObjectWithTag(Tags.gameController));
 		Assert.Single(GameObject.FindGameObjectsWithTag(Tags.gameController));
