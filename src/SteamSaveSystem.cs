@@ -115,56 +115,47 @@ public class SteamSaveSystem : BaseSaveSystem
 
     public override void LoadSaveData()
     {
-        string path = SavePath();
-        if (!File.Exists(path))
-        {
-            RaiseLoadSystemError(SaveSystemErrorCodes.SAVE_FILE_MISSING, path);
-            return;
-        }
-
-        byte[] data;
-        try
-        {
-            data = File.ReadAllBytes(path);
-        }
-        catch (Exception e)
+        byte[] data = ReadFile(SavePath(), SaveSystemErrorCodes.DATA_CORRUPTED);
+        if (data != null && data.Length == 0)
         {
             mv_saveCorrupt = true;
-            RaiseLoadSystemError(SaveSystemErrorCodes.DATA_CORRUPTED, e.Message);
-            return;
+            RaiseLoadSystemError(SaveSystemErrorCodes.DATA_CORRUPTED, SavePath() + " is empty");
         }
-
-        if (data.Length == 0)
+        else if (data != null)
         {
-            mv_saveCorrupt = true;
-            RaiseLoadSystemError(SaveSystemErrorCodes.DATA_CORRUPTED, path + " is empty");
-            return;
+            RaiseDataLoaded(data);
         }
-        RaiseDataLoaded(data);
     }
 
     // Bytes that do not deserialize are caught by SaveLoad.OnPrefsLoaded, which reports the
     // corrupted settings itself.
     public override void LoadPlayerPrefs()
     {
-        string path = PrefsPath();
+        byte[] data = ReadFile(PrefsPath(), SaveSystemErrorCodes.PREFS_CORRUPTED);
+        if (data != null)
+        {
+            RaisePlayerPrefsLoaded(data);
+        }
+    }
+
+    // null when the file is missing or unreadable, which is reported as a load error
+    private byte[] ReadFile(string path, SaveSystemErrorCodes unreadableCode)
+    {
         if (!File.Exists(path))
         {
             RaiseLoadSystemError(SaveSystemErrorCodes.SAVE_FILE_MISSING, path);
-            return;
+            return null;
         }
-
-        byte[] data;
         try
         {
-            data = File.ReadAllBytes(path);
+            return File.ReadAllBytes(path);
         }
         catch (Exception e)
         {
-            RaiseLoadSystemError(SaveSystemErrorCodes.PREFS_CORRUPTED, e.Message);
-            return;
+            mv_saveCorrupt |= unreadableCode == SaveSystemErrorCodes.DATA_CORRUPTED;
+            RaiseLoadSystemError(unreadableCode, e.Message);
+            return null;
         }
-        RaisePlayerPrefsLoaded(data);
     }
 
     public override void SavePlayerPrefs(byte[] prefsDataAsByteArray)
