@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Animator and its types (the engine is not here): keeps parameters and the played state per layer, no clips; state behaviours that the host adds get enter/update/exit.
+// Stand-in for UnityEngine.Animator and its types (the engine is not here): keeps parameters and the played state per layer, no clips; state behaviours that the host adds get enter/update/exit, and the host may declare the controller's bool transitions, curves and events.
 using System;
 using System.Collections.Generic;
 
@@ -55,9 +55,19 @@ namespace UnityEngine
 		// Names seen by StringToHash, so that parameters set by hash have a name (a fixed table: nothing to reset).
 		static readonly Dictionary<int, string> s_names = new Dictionary<int, string>();
 
+		// What the controller asset held that the host declares: a state played while a bool is set, a curve
+		// driving a float through a state's time, an event calling a script function at a time of a state.
+		sealed class Controller
+		{
+			internal readonly List<(int flag, int state, int layer)> boolStates = new List<(int, int, int)>();
+			internal readonly List<(int state, int parameter, Func<float, float> curve)> curves = new List<(int, int, Func<float, float>)>();
+			internal readonly List<(int state, float time, string function, string argument)> events = new List<(int, float, string, string)>();
+		}
+
 		internal List<Parameter> m_parameters = new List<Parameter>();
 		internal List<Layer> m_layers = new List<Layer> { new Layer { weight = 1f } };
 		Behaviours m_behaviours;
+		Controller m_controller = new Controller();
 
 		public bool applyRootMotion { get; set; }
 		public Avatar avatar { get; set; }
@@ -90,7 +100,15 @@ namespace UnityEngine
 				p = new Parameter { name = name, hash = hash, type = type };
 				m_parameters.Add(p);
 			}
+			bool changed = p.value != value;
 			p.value = value;
+			if (changed && type == AnimatorControllerParameterType.Bool)
+				foreach ((int flag, int state, int layer) t in m_controller.boolStates)
+				{
+					if (t.flag != hash) continue;
+					if (value != 0f) Play(t.state, t.layer, 0f);
+					else if (LayerAt(t.layer).state == t.state) Play(0, t.layer, 0f);
+				}
 		}
 
 		float Get(int hash) { Parameter p = Find(hash); return p == null ? 0f : p.value; }
@@ -114,7 +132,11 @@ namespace UnityEngine
 		public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
 		public void SetInteger(string name, int value) { Set(StringToHash(name), AnimatorControllerParameterType.Int, value); }
 		public int GetInteger(string name) { return (int)Get(StringToHash(name)); }
-		public bool IsParameterControlledByCurve(string name) { return false; }
+		public bool IsParameterControlledByCurve(string name)
+		{
+			int hash = StringToHash(name);
+			return m_controller.curves.Exists(c => c.parameter == hash);
+		}
 
 		public AnimatorControllerParameter[] parameters
 		{
@@ -183,6 +205,27 @@ namespace UnityEngine
 			StateBehaviours().Add(new KeyValuePair<int, StateMachineBehaviour>(StringToHash(stateName), behaviour));
 		}
 
+		/// <summary>The host's side: a transition into the named state when the bool is set, and back to the layer's
+		/// entry state (hash 0) when it is cleared, as the controller asset would hold.</summary>
+		public void AddBoolState(string boolName, string stateName, int layer = 0)
+		{
+			m_controller.boolStates.Add((StringToHash(boolName), StringToHash(stateName), layer));
+		}
+
+		/// <summary>The host's side: while the named state plays, the float follows the curve of the state's time
+		/// within its loop (0 to 1), as a clip's curve drives a parameter.</summary>
+		public void AddStateCurve(string stateName, string floatName, Func<float, float> curve)
+		{
+			m_controller.curves.Add((StringToHash(stateName), StringToHash(floatName), curve));
+		}
+
+		/// <summary>The host's side: each time the named state's loop passes the time (0 to 1), the function is
+		/// called with the argument on the scripts of the animator's object, as a clip's animation event.</summary>
+		public void AddStateEvent(string stateName, float time, string function, string argument)
+		{
+			m_controller.events.Add((StringToHash(stateName), time, function, argument));
+		}
+
 		List<KeyValuePair<int, StateMachineBehaviour>> StateBehaviours()
 		{
 			if (m_behaviours == null || !ReferenceEquals(m_behaviours.owner, this))
@@ -215,18 +258,25 @@ namespace UnityEngine
 			}
 		}
 
-		// Once a frame after Update: state time goes on, the current states' behaviours update, and the
-		// scripts on this object get OnAnimatorMove (root motion is zero).
+		// Once a frame after Update: state time goes on (curves and events follow it), the current states'
+		// behaviours update, and the started scripts on this object get OnAnimatorMove (root motion is zero).
 		internal override void EngineUpdate()
 		{
 			for (int i = 0; i < m_layers.Count; i++)
 			{
 				Layer l = m_layers[i];
+				float before = l.time;
 				l.time += Time.deltaTime * speed;
+				foreach ((int state, int parameter, Func<float, float> curve) c in m_controller.curves)
+					if (c.state == l.state) Set(c.parameter, AnimatorControllerParameterType.Float, c.curve(l.time - (float)Math.Floor(l.time)));
+				foreach ((int state, float time, string function, string argument) e in m_controller.events)
+					if (e.state == l.state && Math.Floor(l.time - e.time) > Math.Floor(before - e.time))
+						foreach (Component c in gameObject.m_components.ToArray())
+							if (c is MonoBehaviour mb && mb.m_enabled && !mb.m_destroyed) Engine.Send(mb, e.function, e.argument);
 				Call(l.state, 1, Info(l), i);
 			}
 			foreach (Component c in gameObject.m_components.ToArray())
-				if (c is MonoBehaviour mb && mb.m_enabled && !mb.m_destroyed) Engine.Send(mb, "OnAnimatorMove");
+				if (c is MonoBehaviour mb && mb.m_enabled && mb.m_started && !mb.m_destroyed) Engine.Send(mb, "OnAnimatorMove");
 		}
 	}
 }
