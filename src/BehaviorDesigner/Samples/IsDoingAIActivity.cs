@@ -4,8 +4,7 @@ using UnityEngine;
 namespace BehaviorDesigner.Samples
 {
 	/// <summary>
-	/// Succeeds for any activity other than Stand and Shoot, so those two never count as doing an
-	/// activity here.
+	/// Succeeds for any activity other than None and Shoot; Shoot has its own check.
 	/// </summary>
 	[TaskCategory("White Night")]
 	[TaskDescription("Are we supposed to be doing an AIActivity")]
@@ -24,7 +23,7 @@ namespace BehaviorDesigner.Samples
 		{
 			// A new eAIActivity value passes here automatically unless it is added to this
 			// exclusion.
-			if (m_enemyCore.mv_doAIActivity != eAIActivity.Stand && m_enemyCore.mv_doAIActivity != eAIActivity.Shoot)
+			if (m_enemyCore.mv_doAIActivity != eAIActivity.None && m_enemyCore.mv_doAIActivity != eAIActivity.Shoot)
 			{
 				return TaskStatus.Success;
 			}
