@@ -4,10 +4,10 @@
 //   (-14, 0, -12) who hears the shout, runs to his alarm box, chases and shoots; a farmer (-6, 0, -8.5) who flees
 //   to the farthest flee point; further on a worker walking his round (-12..-17, 0, -18..-21) with activities
 //   (guarding, hoeing, shooting a chicken, throwing a rock, calling out) and a crow circling above him;
-// - north-west: a sentry (-10, 0, 12) whose round the camp gate's level script (-3, 0, 0) changes, so that he
-//   finds a body; a friendly talker (-2, 0, 6.5), placed there by the level's friendly set, with a conversation
+// - north-west: a sentry (-10, 0, 12) whose round the camp gate's level script (-3, 0, 3) changes, so that he
+//   finds a body; a friendly talker (-2, 0, 4), placed there by the level's friendly set, with a conversation
 //   tree (lines, a map, choices, following);
-// - labourers under an enemy spawner, a hermit far off (optimised away), the siren, alarm spawn points, and the
+// - far off (optimised away): labourers under an enemy spawner and a hermit; the siren, alarm spawn points, and the
 //   PA's tree on CentralSystems, switched on by a level script at the level's start.
 using System;
 using System.Collections.Generic;
@@ -20,7 +20,7 @@ public static partial class World
 {
     static partial void Enemies(Transform player, GameObject gameController)
     {
-        EnemyWorld.Build();
+        if (System.Environment.GetEnvironmentVariable("NOENEMIES") == null) EnemyWorld.Build();
     }
 
     static class EnemyWorld
@@ -48,12 +48,13 @@ public static partial class World
             heard.radius = 4f;
             s_shout.AddComponent<SoundEvent>();
 
-            Camp();
-            Worker();
-            Sentry();
-            Talker();
-            Outskirts();
-            PA();
+            string only = System.Environment.GetEnvironmentVariable("ONLY") ?? "CWSTOP";
+            if (only.Contains("C")) Camp();
+            if (only.Contains("W")) Worker();
+            if (only.Contains("S")) Sentry();
+            if (only.Contains("T")) Talker();
+            if (only.Contains("O")) Outskirts();
+            if (only.Contains("P")) PA();
         }
 
         // The watchman, the guard with his alarm box and siren, the farmer and his flee points, the alarm spawns.
@@ -63,6 +64,7 @@ public static partial class World
             {
                 Face(e, 45f);
                 Voice(e, "Watchman");
+                Sight(e, 8f);
                 BTEnemySight sight = e.GetComponent<BTEnemySight>();
                 sight.m_enemySeenSoundObject = s_shout;
                 sight.m_doReactToChaos = true;
@@ -72,6 +74,7 @@ public static partial class World
             {
                 Face(e, 45f);
                 Voice(e, "Guard");
+                Sight(e, 6f);
                 e.GetComponent<BTEnemyCore>().m_weaponPrefab = s_pistol.gameObject;
             });
             Alarm("CampAlarmBox", new Vector3(-16f, 0f, -9f));
@@ -93,6 +96,7 @@ public static partial class World
             {
                 Face(e, 0f);
                 Voice(e, "Farmer");
+                Sight(e, 8f);
                 e.AddComponent<BTEnemyAnimHelper>();
                 e.GetComponent<BTEnemyAnimation>().m_hammeringSounds = new AudioClip[] { AudioClip.Create("Hammer knock", 0.3f) };
                 e.GetComponent<BTEnemyCore>().m_fleePointSet = flee;
@@ -101,6 +105,7 @@ public static partial class World
             {
                 e.transform.SetParent(s_prefabs, false);
                 Voice(e, "AlarmGuard");
+                Sight(e, 8f);
                 e.GetComponent<BTEnemyCore>().m_weaponPrefab = s_pistol.gameObject;
             });
             GameObject.FindGameObjectWithTag(Tags.centralSystems).GetComponent<AlarmSystem>().m_spawnedEnemyPrefab = prefab;
@@ -118,17 +123,17 @@ public static partial class World
             chicken.AddComponent<Animator>();
             chicken.AddComponent<Animal>();
 
-            WaypointSet guard = Waypoint("WorkerGuard", new Vector3(-14f, 0f, -18f), 180f, eAIActivity.Guard, 1.5f);
+            WaypointSet guard = Waypoint("WorkerGuard", new Vector3(-14f, 0f, -18f), 180f, eAIActivity.Guard, 1f);
             guard.m_faceActivityTarget = eAIFacing.WaypointOrientation;
-            WaypointSet hoe = Waypoint("WorkerHoe", new Vector3(-17f, 0f, -18f), 0f, eAIActivity.Hoe, 1.5f);
-            WaypointSet shoot = Waypoint("WorkerShoot", new Vector3(-17f, 0f, -21f), -90f, eAIActivity.Shoot, 1.5f);
+            WaypointSet hoe = Waypoint("WorkerHoe", new Vector3(-17f, 0f, -18f), 0f, eAIActivity.Hoe, 1f);
+            WaypointSet shoot = Waypoint("WorkerShoot", new Vector3(-17f, 0f, -21f), -90f, eAIActivity.Shoot, 1f);
             shoot.m_activityTarget = chicken;
             shoot.m_alwaysDamageTarget = true;
             shoot.m_shootUntilTargetDead = true;
             shoot.m_faceActivityTarget = eAIFacing.ActivityTarget;
-            WaypointSet toss = Waypoint("WorkerToss", new Vector3(-14f, 0f, -21f), -90f, eAIActivity.RockThrow, 1.5f);
+            WaypointSet toss = Waypoint("WorkerToss", new Vector3(-14f, 0f, -21f), -90f, eAIActivity.RockThrow, 1f);
             toss.m_faceActivityTarget = eAIFacing.WaypointOrientation;
-            WaypointSet call = Waypoint("WorkerCall", new Vector3(-12.5f, 0f, -19.5f), 180f, eAIActivity.ConversationAttractTalk, 2f);
+            WaypointSet call = Waypoint("WorkerCall", new Vector3(-12.5f, 0f, -19.5f), 180f, eAIActivity.ConversationAttractTalk, 1f);
             call.m_conversationDialog = new AudioClip[] { AudioClip.Create("Fresh water at the well!", 1f), AudioClip.Create("Come and help with the harvest!", 1f) };
             call.m_conversationLineDelayMin = 0.2f;
             call.m_conversationLineDelayMax = 0.4f;
@@ -137,6 +142,7 @@ public static partial class World
             World.Enemy("Worker", new Vector3(-14f, 0f, -16.5f), WorkerTree(), e =>
             {
                 Voice(e, "Worker");
+                Sight(e, 1f);
                 BTEnemyCore core = e.GetComponent<BTEnemyCore>();
                 core.m_waypoint = new Transform[] { guard.transform };
                 core.m_weaponPrefab = s_pistol.gameObject;
@@ -189,6 +195,7 @@ public static partial class World
             {
                 Face(e, 90f);
                 Voice(e, "Sentry");
+                Sight(e, 6f);
                 e.GetComponent<BTEnemyCore>().m_weaponPrefab = s_pistol.gameObject;
             });
             Alarm("SentryAlarmBox", new Vector3(-13f, 0f, 14f));
@@ -197,11 +204,11 @@ public static partial class World
             round.gameObject.tag = "WayPoint";
             round.m_myEnemyCore = new BTEnemyCore[] { sentry.GetComponent<BTEnemyCore>() };
             round.m_newWaypoint = look;
-            LevelScript gate = Script("CampGate", new Vector3(-3f, 0f, 0f));
+            LevelScript gate = Script("CampGate", new Vector3(-3f, 0f, 3f));
             BoxCollider volume = gate.gameObject.AddComponent<BoxCollider>();
             volume.isTrigger = true;
             volume.center = new Vector3(0f, 1f, 0f);
-            volume.size = new Vector3(1f, 2f, 2f);
+            volume.size = new Vector3(1f, 2f, 1.5f);
             gate.m_eventToTrigger = new WaypointChanger[] { round };
         }
 
@@ -214,14 +221,15 @@ public static partial class World
             map.m_mapSprite = Placeholders.Blank<Sprite>("QuarterMap");
             map.m_sprite = map.m_mapSprite;
             map.m_highlightQuadrant = eMapQuadrants.UpperLeft;
-            LevelSpawnLocationSet friendly = Child("TalkerSet", null, new Vector3(-2f, 0f, 6.5f)).AddComponent<LevelSpawnLocationSet>();
+            LevelSpawnLocationSet friendly = Child("TalkerSet", null, new Vector3(-2f, 0f, 4f)).AddComponent<LevelSpawnLocationSet>();
             EntitySpawnLocation place = Child("TalkerPlace", friendly.transform, Vector3.zero).AddComponent<EntitySpawnLocation>();
             Face(place.gameObject, 180f);
             place.m_setQuadrantMap = map;
 
-            GameObject talker = World.Enemy("Talker", new Vector3(-2f, 0f, 7.5f), TalkerTree(), e =>
+            GameObject talker = World.Enemy("Talker", new Vector3(-2f, 0f, 5f), TalkerTree(), e =>
             {
                 Voice(e, "Talker");
+                Sight(e, 2f);
                 BTEnemySight sight = e.GetComponent<BTEnemySight>();
                 sight.m_seePlayerAsEnemy = false;
                 sight.m_doInvestigation = false;
@@ -234,9 +242,9 @@ public static partial class World
                 follow.m_whileFollowingApocalypseClips = Clips("Run!");
                 BTVoiceManager voice = e.AddComponent<BTVoiceManager>();
                 voice.m_canBeTalkedTo = true;
-                voice.m_npcName = "Billie";
-                voice.m_npcNameEnum = NPCName.Billie;
-                voice.m_myHeadSprite = Placeholders.Blank<Sprite>("BillieHead");
+                voice.m_npcName = "Theresa";
+                voice.m_npcNameEnum = NPCName.Theresa;
+                voice.m_myHeadSprite = Placeholders.Blank<Sprite>("TheresaHead");
                 voice.m_conversationBT = conversation;
                 voice.m_followDialog = follow;
                 voice.m_distanceToStopTalking = 2f;
@@ -249,21 +257,22 @@ public static partial class World
             spawner.m_maxFriendlySpawns = 1;
         }
 
-        // Labourers kept or removed by an enemy spawner at the level's start, and a hermit too far off to run.
+        // Far off, too far to run (optimised away): labourers kept or removed by an enemy spawner at the level's
+        // start, and a hermit.
         static void Outskirts()
         {
-            EnemySpawnController spawner = Child("LabourSpawner", null, new Vector3(-26f, 0f, -18f)).AddComponent<EnemySpawnController>();
+            EnemySpawnController spawner = Child("LabourSpawner", null, new Vector3(-70f, 0f, -18f)).AddComponent<EnemySpawnController>();
             spawner.tag = "Spawner";
             spawner.m_enemyCountToSpawnMin = 1;
             spawner.m_enemyCountToSpawnMax = 1;
-            EnemySpawnController night = Child("NightShiftSpawner", null, new Vector3(-26f, 0f, -22f)).AddComponent<EnemySpawnController>();
+            EnemySpawnController night = Child("NightShiftSpawner", null, new Vector3(-70f, 0f, -22f)).AddComponent<EnemySpawnController>();
             night.tag = "Spawner";
             night.m_activeOnMedium = false;
             Transform[] labourers = new Transform[2];
             for (int i = 0; i < labourers.Length; i++)
-                labourers[i] = World.Enemy("Labourer" + i, new Vector3(-26f - 2f * i, 0f, -18f), new BTAIActivity { m_paramAIActivity = eAIActivity.Pray }, e => Idle(e, "Labourer")).transform;
+                labourers[i] = World.Enemy("Labourer" + i, new Vector3(-70f - 2f * i, 0f, -18f), new BTAIActivity { m_paramAIActivity = eAIActivity.Pray }, e => Idle(e, "Labourer")).transform;
             spawner.m_enemyList = labourers;
-            night.m_enemyList = new Transform[] { World.Enemy("NightShift", new Vector3(-26f, 0f, -22f), new BTAIActivity { m_paramAIActivity = eAIActivity.WorkTired }, e => Idle(e, "NightShift")).transform };
+            night.m_enemyList = new Transform[] { World.Enemy("NightShift", new Vector3(-70f, 0f, -22f), new BTAIActivity { m_paramAIActivity = eAIActivity.WorkTired }, e => Idle(e, "NightShift")).transform };
 
             World.Enemy("Hermit", new Vector3(-70f, 0f, -10f), new Selector(Seq(AbortType.LowerPriority, new IsDoingAIActivity(), new BTAIActivity()), new BTPatrol()), e => Idle(e, "Hermit"));
         }
@@ -278,7 +287,7 @@ public static partial class World
                     new BTPAVDisplayText { m_textToDisplay = "ALERT - INTRUDER IN THE CAMP", m_doDefaultDuration = false, m_behaviorDurationTime = 2f },
                     new BTPAVBasicPlayer { m_coreDialog = Clips("All guards, an intruder is loose in the camp.", "Stay in your homes until the all clear."), m_delayBtwnCoreDlgMin = 1f, m_delayBtwnCoreDlgMax = 1.5f, m_dontPausePADialog = true }),
                 new BTPAVAddLinesToGlobalDialog { m_runOnceOnly = true, m_coreDialog = Clips("The harvest feeds us all.", "Prayer meeting at sundown.") },
-                new BTPAVBasicPlayer { m_useGlobalDialogLines = true, m_includeSpecialDialogLines = true, m_delayBeforeFirstDialog = true, m_delayBtwnCoreDlgMin = 8f, m_delayBtwnCoreDlgMax = 10f }));
+                new BTPAVBasicPlayer { m_useGlobalDialogLines = true, m_includeSpecialDialogLines = true, m_delayBeforeFirstDialog = true, m_delayBtwnCoreDlgMin = 4f, m_delayBtwnCoreDlgMax = 4f }));
             SpecialDialogSet special = central.AddComponent<SpecialDialogSet>();
             special.m_linesFallback = Clips("A special word from the preachers.");
             BTVoiceManager voice = central.GetComponent<BTVoiceManager>();
@@ -287,8 +296,8 @@ public static partial class World
             voice.m_staticBurstClip = AudioClip.Create("Static burst", 0.5f);
             voice.m_doSpecialDialog = true;
             voice.specialDialogSets = new SpecialDialogSet[] { special };
-            voice.m_delayFirstSpecialDialogMinutesMin = 0.1f;
-            voice.m_delayFirstSpecialDialogMinutesMax = 0.1f;
+            voice.m_delayFirstSpecialDialogMinutesMin = 0.05f;
+            voice.m_delayFirstSpecialDialogMinutesMax = 0.05f;
             LevelScript on = Script("PAOn", Vector3.zero);
             on.m_triggerAtLevelStart = true;
             on.m_changePASystem = EChangeEntity.TurnOn;
@@ -334,7 +343,7 @@ public static partial class World
             return new Selector(
                 Seq(AbortType.LowerPriority, new IsDoingActivityShoot(), new BTShoot { m_useWaypointTarget = true }),
                 Seq(AbortType.LowerPriority, new IsDoingAIActivity(), new BTAIActivity()),
-                new BTPatrol { m_patrolSpeed = 3f });
+                new BTPatrol { m_patrolSpeed = 4f });
         }
 
         // The talker's own tree: following, the activity a talk gives him, else his place.
@@ -419,7 +428,13 @@ public static partial class World
         static void Idle(GameObject enemy, string who)
         {
             Voice(enemy, who);
-            enemy.GetComponent<SphereCollider>().radius = 0.5f;
+            Sight(enemy, 0.5f);
+        }
+
+        // The sight sphere only as far as the enemy needs to see or hear (the detection range is 7 m).
+        static void Sight(GameObject enemy, float radius)
+        {
+            enemy.GetComponent<SphereCollider>().radius = radius;
         }
 
         // Voice lines half a second long; the subtitle shows the line (the term reads as itself).
