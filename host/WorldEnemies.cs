@@ -356,7 +356,8 @@ public static partial class World
         }
 
         // The talker's conversation: refused to a murderer; the first talk (lines, a map, an objective, a game event,
-        // the follow option) that he ends himself; a line when talked to again; a stick-up ends it; else the choices.
+        // the follow option) that he ends himself; a line when talked to again; ended for one who holds (or once
+        // held) him up; else the choices.
         static Task ConversationTree()
         {
             BTVConvChoice choices = new BTVConvChoice
@@ -379,7 +380,7 @@ public static partial class World
                     new BTVStopTalking()),
                 Seq(AbortType.LowerPriority, new IsInConversation(), new BTVIsConversationState { m_checkConversationState = eConversationState.TalkAgain },
                     new BTPAVBasicPlayer { m_playOnPA = false, m_coreDialog = Clips("What else do you want to know?"), m_playOneLineOnly = true, m_delayBtwnCoreDlgMin = 0.2f, m_delayBtwnCoreDlgMax = 0.2f }),
-                Seq(AbortType.LowerPriority, new IsInConversation(), new BTVIsInStickUp(), new BTVPlayerStuckMeUp(), new BTVStopTalking()),
+                Seq(AbortType.LowerPriority, new IsInConversation(), new Selector(new BTVIsInStickUp(), new BTVPlayerStuckMeUp()), new BTVStopTalking()),
                 new Sequence(new IsInConversation(), choices));
         }
 
