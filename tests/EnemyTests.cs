@@ -142,8 +142,8 @@ public class EnemyTests
 		Play.Key(KeyCode.Alpha2, 5);
 		Assert.True(talker.mv_followPlayer);
 		Assert.Contains("Lead the way.", Play.Screen());
-		Play.Creep(330, KeyCode.A);
-		Assert.True(Play.RunUntil(() => talker.transform.position.x < -3f, 60));
+		Play.Creep(276, KeyCode.S);
+		Assert.True(Play.RunUntil(() => talker.transform.position.z < 3f, 60));
 	}
 
 	[Fact]
