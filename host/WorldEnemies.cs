@@ -321,7 +321,7 @@ public static partial class World
         {
             return new Selector(
                 Seq(AbortType.LowerPriority, new IsEnemyAlert(), new IsPlayerShootable(), new HasNoGun { m_invert = true }, new BTShoot()),
-                Seq(AbortType.LowerPriority, new IsDeadBodyInSight { m_onlyIfKilledByPlayer = false }, new BTSetOffAlarm(), new BTChase { m_chaseDeadBody = true, m_chaseWaitAtLastSeenTime = 3f }),
+                Seq(AbortType.LowerPriority, new IsDeadBodyInSight { m_onlyIfKilledByPlayer = false }, new BTSetOffAlarm(), new BTChase { m_chaseDeadBody = true, m_chaseWaitAtLastSeenTime = 1f }),
                 Seq(AbortType.LowerPriority, new IsEnemyAlert(), new IsInvestigating(), new BTSetOffAlarm(), new BTChase { m_emoteToPlayToStart = eEmoteType.AngryShouting }),
                 Seq(AbortType.LowerPriority, new IsDoingAIActivity(), new BTAIActivity()),
                 new BTPatrol());
