@@ -20,7 +20,7 @@ public static partial class World
 {
     static partial void Enemies(Transform player, GameObject gameController)
     {
-        if (System.Environment.GetEnvironmentVariable("NOENEMIES") == null) EnemyWorld.Build();
+        EnemyWorld.Build();
     }
 
     static class EnemyWorld
@@ -48,13 +48,12 @@ public static partial class World
             heard.radius = 4f;
             s_shout.AddComponent<SoundEvent>();
 
-            string only = System.Environment.GetEnvironmentVariable("ONLY") ?? "CWSTOP";
-            if (only.Contains("C")) Camp();
-            if (only.Contains("W")) Worker();
-            if (only.Contains("S")) Sentry();
-            if (only.Contains("T")) Talker();
-            if (only.Contains("O")) Outskirts();
-            if (only.Contains("P")) PA();
+            Camp();
+            Worker();
+            Sentry();
+            Talker();
+            Outskirts();
+            PA();
         }
 
         // The watchman, the guard with his alarm box and siren, the farmer and his flee points, the alarm spawns.
