@@ -97,6 +97,7 @@ public class EnemyTests
 
 		Play.Creep(210, KeyCode.W, KeyCode.A);
 		Play.Creep(30, KeyCode.A);
+		Assert.Equal(GameObject.Find("SentryLook").transform, Play.Npc<BTEnemyCore>("Sentry").GetBaseWaypoint());
 		Assert.True(Play.RunUntil(() => siren[1].clip != null, 300));
 		Assert.Equal("A special word from the preachers.", siren[1].clip.name);
 		Assert.True(Play.RunUntil(() => sentry.mv_deadBodyEnemyCore == Play.Npc<BTEnemyCore>("DeadGuard"), 300));
@@ -133,6 +134,7 @@ public class EnemyTests
 		Assert.True(Play.RunUntil(() => inventory.HasTargetQuadrantMap(), 300));
 		Play.Key(KeyCode.M);
 		Assert.True(Play.RunUntil(() => !talker.mv_currentlyTalkingToPlayer, 120));
+		Assert.True(Play.Find<MoralitySystem>("CentralSystems").mv_keeAnneSpecialEnding);
 		HostGame.Frames(2);
 		Play.Key(KeyCode.Space, 5);
 		Assert.Equal(eConversationState.TalkAgain, talker.mv_conversationState);
