@@ -114,7 +114,7 @@ public class SystemsTests
 		try
 		{
 			P4.Reconcile();
-			for (int i = 0; i < 100 && !File.Exists(log); i++) Thread.Sleep(50);
+			for (int i = 0; i < 400 && !(File.Exists(log) && File.ReadAllText(log).EndsWith("\n")); i++) Thread.Sleep(50);
 			string call = File.ReadAllText(log).Trim();
 			Assert.StartsWith("p4 reconcile -ead //depot/", call);
 			Assert.EndsWith("/...", call);
