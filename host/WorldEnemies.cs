@@ -448,14 +448,6 @@ public static partial class World
             go.transform.rotation = Quaternion.Euler(0f, yaw, 0f);
         }
 
-        static GameObject Child(string name, Transform parent, Vector3 localPosition)
-        {
-            GameObject go = new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
-            go.transform.localPosition = localPosition;
-            return go;
-        }
-
         static WaypointSet Waypoint(string name, Vector3 position, float yaw, eAIActivity activity, float delay)
         {
             GameObject go = Child(name, null, position);
