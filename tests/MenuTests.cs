@@ -110,6 +110,10 @@ public class MenuTests
 		MenuPanelPCControls panel = Play.Find<MenuPanelPCControls>(Tags.UISystem);
 		Assert.Equal("Z", panel.m_moveUp.text);
 		Assert.Equal("", panel.m_zoomCamera.text);
+		Play.Key(KeyCode.DownArrow, 5);
+		Play.Key(KeyCode.Return, 5);
+		Play.Key(KeyCode.K, 5);
+		Assert.Equal("K", panel.m_moveDown.text);
 		Play.Key(KeyCode.Return, 5);
 		HostGame.Hold(KeyCode.Escape, 5);
 		HostGame.Frames(30);
@@ -118,6 +122,10 @@ public class MenuTests
 		Play.Start(data);
 		GameInput input = Play.Find<GameInput>(Tags.centralSystems);
 		Assert.Equal("Z", input.GetKeyboardBinding(input.m_actionSet.movePlayerUpKey));
+		Play.NewGame();
+		Play.Strafe(KeyCode.K, 60);
+		Assert.InRange(Play.Player().transform.position.z, -1.05f, -0.95f);
+		Play.Key(KeyCode.Escape);
 		Play.Choose("btnControls");
 		Play.Choose("btnResetToDefaults");
 		Assert.Equal("W", input.GetKeyboardBinding(input.m_actionSet.movePlayerUpKey));

@@ -14,6 +14,10 @@ public class SaveTests
 		return use;
 	}
 
+	// The save and the settings files, named from the save system's titles.
+	static string SaveFile(string data) { return Path.Combine(data, SteamSaveSystem.singleton.GetGameTitle() + ".sav"); }
+	static string PrefsFile(string data) { return Path.Combine(data, SteamSaveSystem.singleton.GetPrefsTitle() + ".sav"); }
+
 	[Fact]
 	public void SaveAndQuitThenContinueInANewStartRestoresTheGame()
 	{
@@ -40,7 +44,7 @@ public class SaveTests
 		float time = central.GetComponent<PPClock>().time;
 		Assert.Equal(ePlayerInteractTypeUse.none, BoxUse());
 		Play.SaveAndQuit();
-		Assert.True(File.Exists(Path.Combine(data, "Church in the Darkness.sav")));
+		Assert.True(File.Exists(SaveFile(data)));
 		Assert.Contains("New Game", Play.Screen());
 
 		Play.Start(data);
@@ -71,7 +75,7 @@ public class SaveTests
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
 		Play.Find<AlarmSystem>("CentralSystems").SetOffAlarm(player.transform.position);   // as a guard raising it would
 		Play.SaveAndQuit();
-		Assert.False(File.Exists(Path.Combine(data, "Church in the Darkness.sav")));
+		Assert.False(File.Exists(SaveFile(data)));
 		Assert.Equal(-1, Play.Find<SavedSettings>("GameController").m_savedGameAvailableID);
 		Assert.DoesNotContain("New Game", Play.Screen());
 	}
@@ -83,7 +87,7 @@ public class SaveTests
 		Play.Choose("btnSettings");
 		Play.Choose("chkAutoZoom");
 		Play.Key(KeyCode.Escape);          // leaving the settings writes them
-		string prefs = Path.Combine(data, "Church in the Darkness Settings.sav");
+		string prefs = PrefsFile(data);
 		byte[] bytes = File.ReadAllBytes(prefs);
 		Array.Resize(ref bytes, 200);
 		File.WriteAllBytes(prefs, bytes);
@@ -111,7 +115,7 @@ public class SaveTests
 		Play.Choose("btnSettings");
 		Play.Choose("btnEraseSavedData");
 		Play.Key(KeyCode.Return);          // OK on the question
-		Assert.False(File.Exists(Path.Combine(data, "Church in the Darkness.sav")));
+		Assert.False(File.Exists(SaveFile(data)));
 		Play.Key(KeyCode.Escape);
 		Assert.False(GameObject.Find("btnContinue").GetComponent<Button>().interactable);
 	}

@@ -7,17 +7,27 @@ using UnityEngine;
 
 namespace InControl
 {
+	// The keyboard's keys, each the KeyCode of the same key.
 	public enum Key
 	{
-		A = (int)KeyCode.A, D = (int)KeyCode.D, E = (int)KeyCode.E, F = (int)KeyCode.F, I = (int)KeyCode.I, M = (int)KeyCode.M, N = (int)KeyCode.N,
-		Q = (int)KeyCode.Q, R = (int)KeyCode.R, S = (int)KeyCode.S, W = (int)KeyCode.W, Z = (int)KeyCode.Z,
-		Key1 = (int)KeyCode.Alpha1, Key2 = (int)KeyCode.Alpha2, Key3 = (int)KeyCode.Alpha3, Key4 = (int)KeyCode.Alpha4,
+		A = (int)KeyCode.A, B = (int)KeyCode.B, C = (int)KeyCode.C, D = (int)KeyCode.D, E = (int)KeyCode.E, F = (int)KeyCode.F, G = (int)KeyCode.G,
+		H = (int)KeyCode.H, I = (int)KeyCode.I, J = (int)KeyCode.J, K = (int)KeyCode.K, L = (int)KeyCode.L, M = (int)KeyCode.M, N = (int)KeyCode.N,
+		O = (int)KeyCode.O, P = (int)KeyCode.P, Q = (int)KeyCode.Q, R = (int)KeyCode.R, S = (int)KeyCode.S, T = (int)KeyCode.T, U = (int)KeyCode.U,
+		V = (int)KeyCode.V, W = (int)KeyCode.W, X = (int)KeyCode.X, Y = (int)KeyCode.Y, Z = (int)KeyCode.Z,
+		Key0 = (int)KeyCode.Alpha0, Key1 = (int)KeyCode.Alpha1, Key2 = (int)KeyCode.Alpha2, Key3 = (int)KeyCode.Alpha3, Key4 = (int)KeyCode.Alpha4,
+		Key5 = (int)KeyCode.Alpha5, Key6 = (int)KeyCode.Alpha6, Key7 = (int)KeyCode.Alpha7, Key8 = (int)KeyCode.Alpha8, Key9 = (int)KeyCode.Alpha9,
 		F1 = (int)KeyCode.F1, F2 = (int)KeyCode.F2, F3 = (int)KeyCode.F3, F4 = (int)KeyCode.F4, F5 = (int)KeyCode.F5, F6 = (int)KeyCode.F6,
 		F7 = (int)KeyCode.F7, F8 = (int)KeyCode.F8, F9 = (int)KeyCode.F9, F10 = (int)KeyCode.F10, F11 = (int)KeyCode.F11, F12 = (int)KeyCode.F12,
 		F13 = (int)KeyCode.F13, F14 = (int)KeyCode.F14, F15 = (int)KeyCode.F15,
 		UpArrow = (int)KeyCode.UpArrow, DownArrow = (int)KeyCode.DownArrow, LeftArrow = (int)KeyCode.LeftArrow, RightArrow = (int)KeyCode.RightArrow,
 		LeftShift = (int)KeyCode.LeftShift, RightShift = (int)KeyCode.RightShift, LeftControl = (int)KeyCode.LeftControl, RightControl = (int)KeyCode.RightControl,
-		Escape = (int)KeyCode.Escape, Return = (int)KeyCode.Return, Space = (int)KeyCode.Space
+		LeftAlt = (int)KeyCode.LeftAlt, RightAlt = (int)KeyCode.RightAlt,
+		Escape = (int)KeyCode.Escape, Return = (int)KeyCode.Return, Space = (int)KeyCode.Space, Backspace = (int)KeyCode.Backspace, Tab = (int)KeyCode.Tab,
+		Insert = (int)KeyCode.Insert, Delete = (int)KeyCode.Delete, Home = (int)KeyCode.Home, End = (int)KeyCode.End,
+		PageUp = (int)KeyCode.PageUp, PageDown = (int)KeyCode.PageDown,
+		Backquote = (int)KeyCode.BackQuote, Minus = (int)KeyCode.Minus, Equals = (int)KeyCode.Equals, LeftBracket = (int)KeyCode.LeftBracket,
+		RightBracket = (int)KeyCode.RightBracket, Backslash = (int)KeyCode.Backslash, Semicolon = (int)KeyCode.Semicolon, Quote = (int)KeyCode.Quote,
+		Comma = (int)KeyCode.Comma, Period = (int)KeyCode.Period, Slash = (int)KeyCode.Slash
 	}
 
 	public enum Mouse { LeftButton = 0, RightButton = 1, MiddleButton = 2 }
