@@ -37,18 +37,14 @@ public static partial class World
         health.m_shovedSoundsFemale = new AudioClip[] { AudioClip.Create("ShovedFemale", 0.5f) };
 
         // On the way east: two bullets that bring the pistol along, and two uses of chloroform.
-        GunInHand pistol = CombatGun(prefabs.transform, "Pistol", eInventoryName.Pistol, eGunType.Pistol);
+        GunInHand pistol = CombatGun("Pistol", eInventoryName.Pistol, eGunType.Pistol);
         AmmoPickup bullets = CombatPickup<AmmoPickup>("PistolBullets2", eInventoryName.PistolBullets2, new Vector3(3f, 0f, 0f));
         bullets.m_gunToGive = pistol;
         bullets.m_ammoCount = 2;
         bullets.m_useOnPickup = true;
         ChloroformPickup chloroform = CombatPickup<ChloroformPickup>("Chloroform", eInventoryName.Chloroform, new Vector3(3.5f, 0f, 0f));
         chloroform.m_quantity = 2;
-        chloroform.m_chloroformType = new GameObject("ChloroformType").AddComponent<ChloroformType>();
-        chloroform.m_chloroformType.transform.SetParent(prefabs.transform, false);
-        InventoryObject banana = new GameObject("FoodBanana").AddComponent<UseableInventoryObject>();
-        banana.transform.SetParent(prefabs.transform, false);
-        banana.m_objectNameEnum = eInventoryName.FoodBanana;
+        InventoryObject banana = Item<UseableInventoryObject>("FoodBanana", eInventoryName.FoodBanana);
 
         // The guard east, his back to the player; a trunk south of him.
         Enemy("GuardEast", new Vector3(6f, 0f, 0f), new BTAIActivity { m_paramAIActivity = eAIActivity.Guard },
@@ -56,7 +52,7 @@ public static partial class World
         SearchTrunk trunk = CombatTrunk(new Vector3(5.6f, 0f, -3f));
 
         // On the way north: two darts that bring the tranquilliser gun along (it knocks out, it does not hurt).
-        GunInHand tranqGun = CombatGun(prefabs.transform, "TranqGun", eInventoryName.TranqGun, eGunType.PoisonDart);
+        GunInHand tranqGun = CombatGun("TranqGun", eInventoryName.TranqGun, eGunType.PoisonDart);
         tranqGun.m_gunDamage = 0f;
         tranqGun.m_knockoutMultiplier = 1.5f;
         AmmoPickup darts = CombatPickup<AmmoPickup>("TranqDarts2", eInventoryName.TranqDarts2, new Vector3(4.2f, 0f, 1.5f));
@@ -127,24 +123,18 @@ public static partial class World
         enemy.AddComponent<SearchBody>().m_initialContents = new InventoryObject[] { carried };
     }
 
-    // A pickup lying on the ground: the item with a small trigger sphere.
+    // A pickup lying on the ground, given by a level script's volume.
     static T CombatPickup<T>(string name, eInventoryName item, Vector3 position) where T : InventoryObject
     {
-        GameObject go = new GameObject(name);
-        go.transform.position = position;
-        SphereCollider reach = go.AddComponent<SphereCollider>();
-        reach.isTrigger = true;
-        reach.radius = 0.2f;
-        T pickup = go.AddComponent<T>();
-        pickup.m_objectNameEnum = item;
-        pickup.m_objectGrabSound = AudioClip.Create(name + "Grab", 0.5f);
-        pickup.m_sprite = Placeholders.Blank<Sprite>(name);
-        return pickup;
+        return Giver(Item<T>(name, item), position);
     }
 
-    // A gun as the hand holds it: the muzzle line with its flash light, the shot sound and the noise it makes.
-    static GunInHand CombatGun(Transform parent, string name, eInventoryName item, eGunType type)
+    // A gun as the hand holds it, one an item: the muzzle line with its flash light, the shot sound and the noise
+    // it makes. Its own Awake hides InventoryObject's, so a gun is never a trigger pickup: the ammo box gives it.
+    static GunInHand CombatGun(string name, eInventoryName item, eGunType type)
     {
+        if (s_items.TryGetValue(name, out InventoryObject made)) return (GunInHand)made;
+        Transform parent = s_itemPrefabs.transform;
         GameObject go = new GameObject(name);
         go.transform.SetParent(parent, false);
         go.AddComponent<AudioSource>().clip = AudioClip.Create(name + "Shot", 0.5f);
@@ -158,7 +148,9 @@ public static partial class World
         gun.m_gunShotSoundObject.GetComponent<SoundEvent>().m_heardDuringAlarms = true;
         gun.m_objectNameEnum = item;
         gun.m_gunType = type;
+        gun.m_useTextEnum = eInventoryUseText.equipped;
         gun.m_sprite = Placeholders.Blank<Sprite>(name);
+        s_items[name] = gun;
         return gun;
     }
 

@@ -215,8 +215,7 @@ public static partial class World
         // quarter; he talks (lines, that map, choices) and follows the player when asked.
         static void Talker()
         {
-            MapPickup map = Child("QuarterMap", s_prefabs, Vector3.zero).AddComponent<MapPickup>();
-            map.m_objectNameEnum = eInventoryName.FreedomTownMapAlexArea;
+            MapPickup map = Item<MapPickup>("QuarterMap", eInventoryName.FreedomTownMapAlexArea);
             map.m_mapSprite = Placeholders.Blank<Sprite>("QuarterMap");
             map.m_sprite = map.m_mapSprite;
             map.m_highlightQuadrant = eMapQuadrants.UpperLeft;

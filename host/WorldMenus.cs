@@ -1,6 +1,7 @@
 // The world objects of the menu jobs: the starting inventory sets that the loadout screen offers
-// (PlayerInventory.m_playerChosenInventorySets, one per item button of that screen), with their items kept as
-// prefabs under an inactive root. Two sets are always offered; the third once its item was picked up in a game.
+// (PlayerInventory.m_playerChosenInventorySets, one per item button of that screen), with the world's items (its
+// health kit, and the alarm clock and chloroform of the pickup lane). Two sets are always offered; the third once
+// its item was picked up in a game.
 using UnityEngine;
 
 public static partial class World
@@ -15,17 +16,12 @@ public static partial class World
             LoadoutSet<AlarmClockPickup>(prefabs.transform, eInventoryName.AlarmClock, 2, true),
             LoadoutSet<HealthPickup>(prefabs.transform, eInventoryName.HealthMedicalKit, 1, true),
             LoadoutSet<ChloroformPickup>(prefabs.transform, eInventoryName.Chloroform, 1, false) };
-        foreach (HealthPickup health in prefabs.GetComponentsInChildren<HealthPickup>(true))
-            health.m_healthRestoredObj = player.GetComponent<DifficultyLevelHealth>();
         Placeholders.Fill(prefabs);
     }
 
     static StartingInventorySet LoadoutSet<T>(Transform parent, eInventoryName item, int quantity, bool alwaysShow) where T : InventoryObject
     {
-        GameObject itemPrefab = new GameObject(item.ToString());
-        itemPrefab.transform.SetParent(parent, false);
-        T pickup = itemPrefab.AddComponent<T>();
-        pickup.m_objectNameEnum = item;
+        T pickup = Item<T>(item.ToString(), item);
         GameObject setObject = new GameObject("StartingSet" + item);
         setObject.transform.SetParent(parent, false);
         StartingInventorySet set = setObject.AddComponent<StartingInventorySet>();

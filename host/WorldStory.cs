@@ -88,7 +88,7 @@ public static partial class World
             replay.m_replaySets[i] = new GameObject("ReplaySet" + i).AddComponent<ReplaySet>();
         replay.m_replaySets[0].m_friendlyCharacterAdded = NPCName.Billie;
         replay.m_replaySets[0].m_friendlyCharacterAddedSprite = Placeholders.Blank<Sprite>("BillieHead");
-        replay.m_replaySets[0].m_inventoryObjectsAdded = new InventoryObject[] { ReplayItem(eInventoryName.ClothingGuardRed, prefabs) };
+        replay.m_replaySets[0].m_inventoryObjectsAdded = new InventoryObject[] { Item<CostumePickup>("ClothingGuardRed", eInventoryName.ClothingGuardRed) };
         replay.m_replaySets[1].m_newAlarmEnemy = new GameObject("AlarmEnemyShotgun");
         replay.m_replaySets[1].m_newAlarmEnemy.transform.SetParent(prefabs.transform, false);
         replay.m_replaySets[1].m_newAlarmEnemySprite = Placeholders.Blank<Sprite>("AlarmEnemyShotgun");
@@ -159,15 +159,6 @@ public static partial class World
         GameObject prop = new GameObject(name);
         prop.transform.position = player.position + new Vector3(-12f, 0f, 3f * slot);
         return new Transform[] { prop.transform };
-    }
-
-    static InventoryObject ReplayItem(eInventoryName item, GameObject prefabs)
-    {
-        InventoryObject inventoryObject = new GameObject(item.ToString()).AddComponent<InventoryObject>();
-        inventoryObject.transform.SetParent(prefabs.transform, false);
-        inventoryObject.m_objectNameEnum = item;
-        inventoryObject.m_sprite = Placeholders.Blank<Sprite>(item.ToString());
-        return inventoryObject;
     }
 
     // A level script with its box volume (a trigger the player's body enters).

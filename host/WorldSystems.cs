@@ -1,6 +1,7 @@
 // The world objects the game's systems and small tools need (time-of-day lights, fonts per language, a
 // ceiling, ambient sound, debug props), placed near the player's spawn point; and the stand-in tools on the PATH.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -91,22 +92,12 @@ public static partial class World
         Camera.main.GetComponent<CameraMovement>().m_cameraNodeToFollow = first;
         Place("SuperimposedText", player, new Vector3(0f, 2f, 0f)).AddComponent<SuperimposedTextObject>();
 
-        // What the inventory cheats hand out (unless the scene already has them): a banana and a costume.
-        PlayerInventory inventory = player.GetComponent<PlayerInventory>();
-        if (inventory.m_cheatCostume == null)
-        {
-            CostumePickup costume = Place("GuardRedCostume", prefabs.transform, Vector3.zero).AddComponent<CostumePickup>();
-            costume.m_objectNameEnum = eInventoryName.ClothingGuardRed;
-            costume.m_costumeType = ECostumeType.better;
-            inventory.m_cheatCostume = costume;
-        }
-        PrefabReferenceManager references = central.GetComponent<PrefabReferenceManager>();
-        if (references.intentoryObjects.Length == 0)
-        {
-            InventoryObject banana = Place("Banana", prefabs.transform, Vector3.zero).AddComponent<UseableInventoryObject>();
-            banana.m_objectNameEnum = eInventoryName.FoodBanana;
-            references.intentoryObjects = new InventoryObject[] { banana, inventory.m_cheatCostume };
-        }
+        // The costume the cheat puts on (the first replay set's); every item the world gives is in the prefab
+        // references, where the save looks an item up by name and the give-all cheat takes them from.
+        CostumePickup costume = Item<CostumePickup>("ClothingGuardRed", eInventoryName.ClothingGuardRed);
+        costume.m_costumeType = ECostumeType.better;
+        player.GetComponent<PlayerInventory>().m_cheatCostume = costume;
+        central.GetComponent<PrefabReferenceManager>().intentoryObjects = new List<InventoryObject>(s_items.Values).ToArray();
     }
 
     static Light Sun(string name, Transform parent, Color color, float intensity, float pitch)

@@ -12,10 +12,10 @@ public static partial class World
         // Items a trunk, an ammo box or a script hands out are prefabs: under an inactive root, never awake.
         GameObject prefabs = new GameObject("UsablePrefabs");
         prefabs.SetActive(false);
-        InventoryObject shard = Item<InventoryObject>(prefabs.transform, "MetalShard", eInventoryName.MetalShard);
-        InventoryObject wire = Item<InventoryObject>(prefabs.transform, "AlarmWire", eInventoryName.AlarmWire);
-        UseableInventoryObject bread = Item<UseableInventoryObject>(prefabs.transform, "FoodStaleBread", eInventoryName.FoodStaleBread);
-        GunInHand pistol = Gun(prefabs.transform, "Pistol", eInventoryName.Pistol, eGunType.Pistol);
+        InventoryObject shard = Item<InventoryObject>("MetalShard", eInventoryName.MetalShard);
+        InventoryObject wire = Item<InventoryObject>("AlarmWire", eInventoryName.AlarmWire);
+        UseableInventoryObject bread = Item<UseableInventoryObject>("FoodStaleBread", eInventoryName.FoodStaleBread);
+        GunInHand pistol = CombatGun("Pistol", eInventoryName.Pistol, eGunType.Pistol);
 
         // The trunk faces away from the player; its usage point is one unit behind it (a positive z offset), on the
         // player's side.
@@ -99,7 +99,7 @@ public static partial class World
         CostumePickup costume = Pickup<CostumePickup>(lane, ref slot, "ClothingGuard", eInventoryName.ClothingGuard);
         costume.m_useTextEnum = eInventoryUseText.clothing;
         costume.m_costumePrefab = Child("GuardCap", prefabs.transform, Vector3.zero);
-        HealthPickup health = Pickup<HealthPickup>(lane, ref slot, "HealthMedicalKit", eInventoryName.HealthMedicalKit);
+        HealthPickup health = Pickup<HealthPickup>(lane, ref slot, "HealthMedicalKitOnPickup", eInventoryName.HealthMedicalKit);
         health.m_healthRestoredObj = health.gameObject.AddComponent<DifficultyLevelHealth>();
         health.m_useOnPickup = true;
         health.m_useTextEnum = eInventoryUseText.used;
@@ -137,7 +137,7 @@ public static partial class World
         ObjectRandomizer barrels = new GameObject("BarrelRandomizer").AddComponent<ObjectRandomizer>();
         barrels.m_objectsToRandomize = new GameObject[] { Child("BarrelA", lane, new Vector3(-1.5f, 0f, -3f)), Child("BarrelB", lane, new Vector3(-1.5f, 0f, -4f)) };
         FindableCoreManager core = GameObject.FindGameObjectWithTag(Tags.levelSpawnController).GetComponent<FindableCoreManager>();
-        core.m_coreInventoryObjects = new InventoryObject[] { Item<NotePickup>(prefabs.transform, "MissionBrochure", eInventoryName.MissionBrochure) };
+        core.m_coreInventoryObjects = new InventoryObject[] { Item<NotePickup>("MissionBrochure", eInventoryName.MissionBrochure) };
         core.m_coreChanceInShuffle = new float[] { 100f };
         core.m_chanceOfFinding = new float[] { 100f };
         trunk.m_getCoreObjects = true;
@@ -182,42 +182,10 @@ public static partial class World
         return go.AddComponent<T>();
     }
 
-    static T Item<T>(Transform parent, string name, eInventoryName nameEnum) where T : InventoryObject
-    {
-        T item = new GameObject(name).AddComponent<T>();
-        item.transform.SetParent(parent, false);
-        item.m_objectNameEnum = nameEnum;
-        item.m_objectGrabSound = AudioClip.Create(name + "Grab", 0.5f);
-        item.m_sprite = Placeholders.Blank<Sprite>(name);
-        return item;
-    }
-
-    // A pickup in the lane: the item with a small trigger sphere.
+    // A pickup in the lane, given by a level script's volume.
     static T Pickup<T>(Transform lane, ref int slot, string name, eInventoryName nameEnum) where T : InventoryObject
     {
-        T item = Item<T>(lane, name, nameEnum);
-        item.transform.localPosition = LanePosition(slot++);
-        item.gameObject.AddComponent<SphereCollider>().isTrigger = true;
-        item.GetComponent<SphereCollider>().radius = 0.2f;
-        return item;
-    }
-
-    // A gun: the muzzle line with its flash light, and the shot sound. Its own Awake hides InventoryObject's, so a
-    // gun is never a trigger pickup: the ammo box gives it.
-    static GunInHand Gun(Transform parent, string name, eInventoryName nameEnum, eGunType type)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent, false);
-        go.AddComponent<AudioSource>();
-        GameObject muzzle = Child("Muzzle", go.transform, new Vector3(0f, 0f, 0.3f));
-        muzzle.AddComponent<LineRenderer>();
-        muzzle.AddComponent<Light>();
-        GunInHand gun = go.AddComponent<GunInHand>();
-        gun.m_objectNameEnum = nameEnum;
-        gun.m_gunType = type;
-        gun.m_useTextEnum = eInventoryUseText.equipped;
-        gun.m_sprite = Placeholders.Blank<Sprite>(name);
-        return gun;
+        return Giver(Item<T>(name, nameEnum), lane.position + LanePosition(slot++));
     }
 
     // A level script with a trigger volume (none when the size is zero: set off by another object).

@@ -113,7 +113,7 @@ public class PlayTests
 		Play.Strafe(KeyCode.S, 320);
 		Play.Key(KeyCode.I, 5);
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Contains("inv_FoodBanana\ninv_Pistol (5 hud_bullets)\ninv_Chloroform\ninv_ClothingGuard\ninv_AlarmClock\nhud_Items", Play.Screen());
+		Assert.Contains("inv_FoodBanana\ninv_Pistol (5 hud_bullets)\ninv_Chloroform (x2)\ninv_ClothingGuard\ninv_AlarmClock\nhud_Items", Play.Screen());
 		Play.Key(KeyCode.S, 5);
 		Play.Key(KeyCode.Space, 5);
 		Assert.NotNull(inventory.mv_myGun);

@@ -33,6 +33,9 @@ public class SaveTests
 		Play.Key(KeyCode.Escape);
 		HostGame.Hold(KeyCode.A, 20);      // turn to the alarm box on the left and break it
 		Play.Key(KeyCode.Space, 600);      // and play on for ten seconds
+		Play.Strafe(KeyCode.S, 410);       // down the pickup lane, to its letter and map
+		foreach (KeyCode key in new[] { KeyCode.I, KeyCode.S, KeyCode.Space, KeyCode.I })
+			Play.Key(key, 5);              // the pistol equipped
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
 		GameObject central = GameObject.FindGameObjectWithTag("CentralSystems");
 		player.transform.position = new Vector3(0.5f, 0f, 0.25f);   // no root motion here: placed where a walk would end
@@ -65,6 +68,10 @@ public class SaveTests
 		Assert.Equal(3, player.GetComponent<PlayerInventory>().mv_gunAmmoCurrent[1]);
 		Assert.Equal(ePlayerInteractTypeUse.none, BoxUse());
 		Assert.True(central.GetComponent<CentralManager>().mv_levelScriptsGo);
+		PlayerInventory inventory = player.GetComponent<PlayerInventory>();
+		Assert.Equal(eInventoryName.Pistol, inventory.mv_myGun.m_objectNameEnum);
+		Assert.Contains(inventory.mv_currentUseable, slot => slot.m_object.name == "FoodBanana");
+		Assert.Equal(eInventoryName.LetterFromHome, Assert.Single(inventory.mv_currentNotes).m_object.m_objectNameEnum);
 	}
 
 	[Fact]

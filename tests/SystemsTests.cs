@@ -92,7 +92,9 @@ public class SystemsTests
 		Assert.True(cheats.m_debugPlayerInvincible && cheats.m_debugInfiniteAmmo);
 		Assert.Contains("Player Invincible/Infinite Ammo", Play.Screen());
 		Play.Key(KeyCode.Slash);
-		Assert.Equal(new[] { "Banana", "GuardRedCostume" }, Play.Find<PlayerInventory>(Tags.player).mv_currentUseable.Select(s => s.m_object.name));
+		string[] given = Play.Find<PlayerInventory>(Tags.player).mv_currentUseable.Select(s => s.m_object.name).ToArray();
+		Assert.Contains("MetalShard", given);
+		Assert.Contains("ClothingGuardRed", given);
 		Play.Key(KeyCode.RightBracket);
 		Play.Key(KeyCode.Quote, 60);
 		Assert.Equal(1.5f, Time.timeScale);
