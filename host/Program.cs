@@ -37,6 +37,7 @@ public static class Program
         int frames;
         KeyCode key;
         InputControlType control;
+        float x, y;
         if (int.TryParse(words[0], out frames))
             HostGame.Frames(frames);
         else if (words[0] == "screen")
@@ -49,8 +50,10 @@ public static class Program
             Tobii.Gaming.TobiiAPI.IsConnected = words.Length < 2 || words[1] != "off";
         else if ((words[0] == "down" || words[0] == "up") && words.Length == 2 && Enum.TryParse(words[1], true, out key))
             Input.SetKey(key, words[0] == "down");
-        else if (words[0] == "mouse" && words.Length == 3 && float.TryParse(words[1], out float x) && float.TryParse(words[2], out float y))
+        else if (words[0] == "mouse" && words.Length == 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y))
             Input.mousePosition = new Vector3(x, y, 0f);
+        else if (words[0] == "gaze" && words.Length == 3 && float.TryParse(words[1], out x) && float.TryParse(words[2], out y))
+            Tobii.Gaming.TobiiAPI.GazeOnScreen = new Vector2(x, y);
         else if (words.Length == 1 && Enum.TryParse(words[0], true, out key))
             HostGame.Press(key);
         else

@@ -1,5 +1,6 @@
-// The world objects the game's systems and small tools need (time-of-day lights, fonts per language, a
-// ceiling, ambient sound, debug props), placed near the player's spawn point; and the stand-in tools on the PATH.
+// The world objects the game's systems and small tools need (time-of-day lights, fonts per language, ceilings,
+// the eye-tracking tutorial, ambient sound, debug props), placed near the player's spawn point; and the stand-in
+// tools on the PATH.
 using System;
 using System.IO;
 using UnityEngine;
@@ -52,16 +53,16 @@ public static partial class World
             changer.m_fontSize1ChangeObjects = changer.m_font1ChangeObjects;
         }
 
-        // A roof over the spawn point: the camera's view of the player hides it.
-        GameObject roof = Place("Roof", player, new Vector3(0f, 3.5f, 0f));
-        roof.tag = "Ceiling";
-        roof.layer = Layer("Ceilings");
-        roof.AddComponent<BoxCollider>().size = new Vector3(8f, 0.2f, 8f);
-        roof.AddComponent<MeshRenderer>();
-        GameObject roofFader = new GameObject("RoofFader");
-        roofFader.transform.SetParent(prefabs.transform, false);
-        roofFader.AddComponent<MeshRenderer>();
-        roof.AddComponent<CeilingObject>().m_faderCeiling = roofFader;
+        // A roof over the spawn point: the camera's view of the player hides it. And a shed's roof off to the
+        // north-west, which the camera's view passes by: only a gaze at it (eye tracking) hides it.
+        Roof("Roof", player, new Vector3(0f, 3.5f, 0f), 8f, prefabs.transform);
+        Roof("ShedRoof", player, new Vector3(-5f, 3f, 6f), 4f, prefabs.transform);
+        // The eye-tracking tutorial: a few seconds into the level, with eye tracking on, the block on seeing
+        // into a building.
+        LevelScript tobiiTutorial = Script("TobiiTutorialScript", player.position, false, 6001);
+        tobiiTutorial.m_triggerAtLevelStart = true;
+        tobiiTutorial.m_triggerDelay = 5f;
+        tobiiTutorial.m_tobiiTutorialTextToDisplay = eTobiiTutorialTextBlocks.RevealBuilding;
 
         // Debug tools: the frame rate on the HUD, the title area scaler, a hoe on a farmer's hand, a body
         // held in its pose, the camera paths (only the first kept) and a node path for the camera.
@@ -118,6 +119,20 @@ public static partial class World
         light.color = color;
         light.intensity = intensity;
         return light;
+    }
+
+    // A ceiling (square, of the side given) that hides while the camera or a gaze hits it, with its fading copy.
+    static void Roof(string name, Transform player, Vector3 offset, float side, Transform prefabs)
+    {
+        GameObject roof = Place(name, player, offset);
+        roof.tag = "Ceiling";
+        roof.layer = Layer("Ceilings");
+        roof.AddComponent<BoxCollider>().size = new Vector3(side, 0.2f, side);
+        roof.AddComponent<MeshRenderer>();
+        GameObject fader = new GameObject(name + "Fader");
+        fader.transform.SetParent(prefabs, false);
+        fader.AddComponent<MeshRenderer>();
+        roof.AddComponent<CeilingObject>().m_faderCeiling = fader;
     }
 
     // A new object at the offset from the spawn point (or under the parent, at the offset).

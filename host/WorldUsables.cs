@@ -165,7 +165,8 @@ public static partial class World
     }
 
     // A usable object: a solid box the sight ray hits, a trigger sphere that tells the player it is in reach, a
-    // mesh, and an audio source.
+    // mesh with its glow (the usable the player can use glows, and with eye tracking the one looked at), and an
+    // audio source.
     static T Usable<T>(string name, Vector3 position, float yaw, float reach) where T : UsableObject
     {
         GameObject go = new GameObject(name);
@@ -178,6 +179,7 @@ public static partial class World
         near.isTrigger = true;
         near.radius = reach;
         go.AddComponent<MeshRenderer>();
+        go.AddComponent<ItemGlow>();
         go.AddComponent<AudioSource>().clip = AudioClip.Create(name + "Sound", 1f);
         return go.AddComponent<T>();
     }

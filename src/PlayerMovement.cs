@@ -727,8 +727,8 @@ public class PlayerMovement : MonoBehaviour, ISaveDataContainer
                 }
                 SetControllerAimPosition( );
 
-                // TOBII
-                if ( m_tobiiManager.DoTobiiAiming( ) )
+                // TOBII: the shot needs the gun's origin, so an unarmed player aims with the stick alone.
+                if ( m_tobiiManager.DoTobiiAiming( ) && m_playerInventory.mv_myGun != null )
                 {
                     Vector3 shotVec;
                     GameObject shotObject = m_playerCore.ShotImpactObject( out shotVec, m_playerCore.m_reticleOrbitRadius, 0f, true );

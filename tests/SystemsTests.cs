@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using I2.Loc;
+using InControl;
+using Tobii.Gaming;
 using UnityEngine;
 using UnityEngine.Rendering;
 using UnityEngine.UI;
@@ -80,6 +82,117 @@ public class SystemsTests
 		MeshRenderer roof = UnityEngine.Object.FindObjectOfType<CeilingObject>().GetComponent<MeshRenderer>();
 		Assert.False(Play.Find<TobiiManager>(Tags.centralSystems).IsEnabled());
 		Assert.Equal(ShadowCastingMode.ShadowsOnly, roof.shadowCastingMode);
+	}
+
+	// Eye tracking on in the settings, the armed player east of the spawn: what the player looks at glows, a roof
+	// looked at opens, the trigger aims at the guard looked at (only with Aim at Gaze on), and a tutorial block tells
+	// of it. With the tracker unplugged, the same settings do none of it.
+	[Fact]
+	public void WithAnEyeTrackerTheGazeLightsUsablesOpensRoofsAndAimsAndATutorialBlockTellsOfItUnpluggedNothingDoes()
+	{
+		string data = EyeTrackingOn();
+		Play.NewGameArmed();
+		Play.FramesUntil(() => Play.Screen().Contains("Tobii Feature"), 300);
+		Assert.Contains("Tobii Feature - Reveal Building at Gaze:  You can see inside a building simply by gazing at its roof.", Play.Screen());
+		Assert.True(GazeLightsTheRadio());
+		Assert.True(GazeOpensTheShed());
+		Assert.True(GazeAimsAt("CageOccupant"));
+
+		TobiiAPI.IsConnected = false;
+		Assert.False(GazeLightsTheRadio());
+		Assert.False(GazeOpensTheShed());
+		Assert.False(GazeAimsAt("GuardEast"));
+
+		TobiiAPI.IsConnected = true;
+		Play.Key(KeyCode.Escape);
+		Play.Choose("btnSettings");
+		Play.Choose("btnEyeTracking");
+		Play.Choose("chkTobiiAiming");
+		Play.Choose("btnReturnToSettings");
+		Play.Key(KeyCode.Escape);
+		Play.Key(KeyCode.Escape);
+		Assert.False(GazeAimsAt("GuardEast"));
+		Assert.True(GazeLightsTheRadio());
+
+		Play.Start(data);
+		Play.NewGame();
+		HostGame.Frames(600);
+		Assert.True(Play.Find<SavedSettings>(Tags.gameController).m_tobiiOn);
+		Assert.DoesNotContain("Tobii Feature", Play.Screen());
+	}
+
+	// Unarmed, the aim trigger strafes with eye tracking on as without: a gaze's shot needs the gun.
+	[Fact]
+	public void UnarmedWithAnEyeTrackerThePadStillStrafesWhileAiming()
+	{
+		EyeTrackingOn();
+		Play.NewGame();
+		InputDevice pad = InputManager.ActiveDevice;
+		pad.SetControl(InputControlType.LeftTrigger, 1f);
+		pad.SetControl(InputControlType.LeftStickLeft, 1f);
+		HostGame.Frames(60);
+		pad.SetControl(InputControlType.LeftTrigger, 0f);
+		pad.SetControl(InputControlType.LeftStickLeft, 0f);
+		HostGame.Frames(1);
+		Assert.InRange(Play.Player().transform.position.x, -1.05f, -0.95f);
+	}
+
+	// A start with an eye tracker plugged in, and eye tracking turned on in the settings.
+	static string EyeTrackingOn()
+	{
+		string data = Play.Start();
+		TobiiAPI.IsConnected = true;
+		Play.Choose("btnSettings");
+		Play.Choose("btnEyeTracking");
+		Play.Key(KeyCode.Return);
+		Play.Key(KeyCode.Escape);
+		Play.Key(KeyCode.Escape);
+		return data;
+	}
+
+	// Gazes at the point of the world for the frames (the tracker's screen point where the camera shows it).
+	static void Gaze(Vector3 at, int frames)
+	{
+		Vector3 v = Camera.main.WorldToViewportPoint(at);
+		TobiiAPI.GazeOnScreen = new Vector2(v.x * UnityEngine.Screen.width, v.y * UnityEngine.Screen.height);
+		HostGame.Frames(frames);
+	}
+
+	// The radio, out of the player's reach, glows while looked at and goes dark once the gaze is elsewhere.
+	static bool GazeLightsTheRadio()
+	{
+		ItemGlow glow = GameObject.Find("PersonalRadio").GetComponent<ItemGlow>();
+		Gaze(new Vector3(20f, 0f, 8f), 240);
+		Assert.Equal(0f, glow.m_glowVal);
+		float brightest = 0f;
+		Vector3 radio = glow.transform.position;
+		for (int i = 0; i < 60; i++)
+		{
+			Gaze(radio, 1);
+			brightest = Mathf.Max(brightest, glow.m_glowVal);
+		}
+		return brightest > 0.5f;
+	}
+
+	// The shed's roof, clear of the camera's view of the player, opens while looked at.
+	static bool GazeOpensTheShed()
+	{
+		MeshRenderer roof = GameObject.Find("ShedRoof").GetComponent<MeshRenderer>();
+		Gaze(new Vector3(20f, 0f, 8f), 240);
+		Assert.Equal(ShadowCastingMode.On, roof.shadowCastingMode);
+		Gaze(roof.transform.position, 60);
+		return roof.shadowCastingMode == ShadowCastingMode.ShadowsOnly;
+	}
+
+	// With the pad's aim trigger held, the player turns to the guard looked at.
+	static bool GazeAimsAt(string guard)
+	{
+		Transform player = Play.Player().transform, target = GameObject.Find(guard).transform;
+		Gaze(target.position, 1);
+		HostGame.Pad(InputControlType.LeftTrigger, 60);
+		Vector3 toTarget = target.position - player.position;
+		toTarget.y = 0f;
+		return Vector3.Dot(player.forward, toTarget.normalized) > 0.99f;
 	}
 
 	[Fact]
