@@ -158,11 +158,15 @@ public class SystemsTests
 		HostGame.Frames(frames);
 	}
 
+	// Four seconds on open ground north-east, clear of everything (and of the screen's edges, where the gaze would
+	// swing the camera): what the gaze lit or opened has settled back.
+	static void LookAway() { Gaze(new Vector3(20f, 0f, 8f), 240); }
+
 	// The radio, out of the player's reach, glows while looked at and goes dark once the gaze is elsewhere.
 	static bool GazeLightsTheRadio()
 	{
 		ItemGlow glow = GameObject.Find("PersonalRadio").GetComponent<ItemGlow>();
-		Gaze(new Vector3(20f, 0f, 8f), 240);
+		LookAway();
 		Assert.Equal(0f, glow.m_glowVal);
 		float brightest = 0f;
 		Vector3 radio = glow.transform.position;
@@ -178,7 +182,7 @@ public class SystemsTests
 	static bool GazeOpensTheShed()
 	{
 		MeshRenderer roof = GameObject.Find("ShedRoof").GetComponent<MeshRenderer>();
-		Gaze(new Vector3(20f, 0f, 8f), 240);
+		LookAway();
 		Assert.Equal(ShadowCastingMode.On, roof.shadowCastingMode);
 		Gaze(roof.transform.position, 60);
 		return roof.shadowCastingMode == ShadowCastingMode.ShadowsOnly;
