@@ -445,8 +445,10 @@ public static class MainScene
         player.AddComponent<UniqueSaveID>().m_uniqueID = 1;
         DifficultyLevelHealth health = player.AddComponent<DifficultyLevelHealth>();
 
-        // A mesh and a skeleton per gender; the look not chosen is destroyed when the game starts.
+        // A mesh and a skeleton per gender, each mesh with a skin and a hair material; the look not chosen is
+        // destroyed when the game starts.
         PlayerCharSetup setup = player.AddComponent<PlayerCharSetup>();
+        setup.m_hairMaterial = 1;
         string[] genders = System.Enum.GetNames(typeof(ePlayerGender));
         setup.m_meshObjectList = new GameObject[genders.Length];
         setup.m_skeletonObjectList = new GameObject[genders.Length];
@@ -454,7 +456,7 @@ public static class MainScene
         for (int g = 0; g < genders.Length; g++)
         {
             setup.m_meshObjectList[g] = Child(genders[g] + "Mesh", player.transform);
-            setup.m_meshObjectList[g].AddComponent<MeshRenderer>();
+            setup.m_meshObjectList[g].AddComponent<MeshRenderer>().materials = new Material[] { Placeholders.Blank<Material>("Skin"), Placeholders.Blank<Material>("Hair") };
             setup.m_skeletonObjectList[g] = Child(genders[g] + "Skeleton", player.transform);
         }
         setup.m_skinShades = new Color[] {
