@@ -222,6 +222,7 @@ public static partial class World
             map.m_highlightQuadrant = eMapQuadrants.UpperLeft;
             LevelSpawnLocationSet friendly = Child("TalkerSet", null, new Vector3(-2f, 0f, 4f)).AddComponent<LevelSpawnLocationSet>();
             EntitySpawnLocation place = Child("TalkerPlace", friendly.transform, Vector3.zero).AddComponent<EntitySpawnLocation>();
+            place.tag = Tags.levelSpawnSet;
             Face(place.gameObject, 180f);
             place.m_setQuadrantMap = map;
 
