@@ -1,5 +1,6 @@
 // The saveable world objects of scene 1 for the save jobs: an alarm box tagged as a saved object, with its
-// own unique save ID, just to the player's left (the scene's UniqueSaveIDManager saves that tag).
+// own unique save ID, ahead and to the right of the player, out of reach of the spawn point and clear of the other
+// usables (the scene's UniqueSaveIDManager saves that tag).
 using UnityEngine;
 
 public static partial class World
@@ -8,7 +9,7 @@ public static partial class World
     {
         GameObject box = new GameObject("SavedAlarmBox");
         box.tag = Tags.savedObject;
-        box.transform.position = player.position + new Vector3(-1.2f, 0f, 0f);
+        box.transform.position = player.position + new Vector3(2.5f, 0f, 2.5f);
         box.AddComponent<UniqueSaveID>().m_uniqueID = 100;
         SphereCollider reach = box.AddComponent<SphereCollider>();
         reach.isTrigger = true;

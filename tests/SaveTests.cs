@@ -31,7 +31,8 @@ public class SaveTests
 		Play.Key(KeyCode.Return);
 		Play.Key(KeyCode.Return);
 		Play.Key(KeyCode.Escape);
-		HostGame.Hold(KeyCode.A, 20);      // turn to the alarm box on the left and break it
+		Play.Hold(120, KeyCode.Mouse1, KeyCode.W, KeyCode.D);   // walk to the alarm box ahead on the right,
+		Play.Face(KeyCode.D);                                   // turn to it and break it
 		Play.Key(KeyCode.Space, 600);      // and play on for ten seconds
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
 		GameObject central = GameObject.FindGameObjectWithTag("CentralSystems");
