@@ -287,7 +287,7 @@ public static partial class World
                     new BTPAVDisplayText { m_textToDisplay = "ALERT - INTRUDER IN THE CAMP", m_doDefaultDuration = false, m_behaviorDurationTime = 2f },
                     new BTPAVBasicPlayer { m_coreDialog = Clips("All guards, an intruder is loose in the camp.", "Stay in your homes until the all clear."), m_delayBtwnCoreDlgMin = 1f, m_delayBtwnCoreDlgMax = 1.5f, m_dontPausePADialog = true }),
                 new BTPAVAddLinesToGlobalDialog { m_runOnceOnly = true, m_coreDialog = Clips("The harvest feeds us all.", "Prayer meeting at sundown.") },
-                new BTPAVBasicPlayer { m_useGlobalDialogLines = true, m_includeSpecialDialogLines = true, m_delayBeforeFirstDialog = true, m_delayBtwnCoreDlgMin = 4f, m_delayBtwnCoreDlgMax = 4f }));
+                new BTPAVBasicPlayer { m_useGlobalDialogLines = true, m_clearPreviousDialogLines = false, m_includeSpecialDialogLines = true, m_delayBeforeFirstDialog = true, m_delayBtwnCoreDlgMin = 4f, m_delayBtwnCoreDlgMax = 4f }));
             SpecialDialogSet special = central.AddComponent<SpecialDialogSet>();
             special.m_linesFallback = Clips("A special word from the preachers.");
             BTVoiceManager voice = central.GetComponent<BTVoiceManager>();
