@@ -6,8 +6,9 @@ using UnityEngine;
 public static class HostGame
 {
     /// <summary>Sets the engine up as the project did, loads the loader scene and steps frames until it has
-    /// loaded the main scene (scene 1) and that scene has run its first frame.</summary>
-    public static void Start(string dataPath)
+    /// loaded the main scene (scene 1) and that scene has run its first frame; or, given the achievements test
+    /// screen's name (AchievementTest), builds that scene instead of the loader.</summary>
+    public static void Start(string dataPath, string scene = null)
     {
         Engine.Reset();
         // Script execution order in the project settings: the level spawn controller wakes first.
@@ -19,8 +20,9 @@ public static class HostGame
         Application.persistentDataPath = dataPath;
         Engine.RegisterScene(0, "Loader", BuildLoader);
         Engine.RegisterScene(1, "Main", MainScene.Build);
-        Engine.LoadScene(0);
-        for (int i = 0; i < 600 && Engine.ActiveSceneIndex != 1 && !Engine.QuitRequested; i++) Engine.Step();
+        Engine.RegisterScene(2, "AchievementTest", World.AchievementTestScene);
+        Engine.LoadScene(scene == "AchievementTest" ? 2 : 0);
+        for (int i = 0; i < 600 && Engine.ActiveSceneIndex == 0 && !Engine.QuitRequested; i++) Engine.Step();
     }
 
     /// <summary>Scene 0: the loader, with its asset bundle info (no bundles).</summary>

@@ -10,9 +10,10 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        string dataPath = Environment.GetEnvironmentVariable("GAME_DATA");
+        string dataPath = Environment.GetEnvironmentVariable("GAME_DATA"), scene = null;
         for (int i = 0; i + 1 < args.Length; i++)
             if (args[i] == "--data") dataPath = args[i + 1];
+            else if (args[i] == "--scene") scene = args[i + 1];
         // The engine reports the system's language; one the game does not list reads as English, as in DetectLanguage.
         Application.systemLanguage = CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
         {
@@ -21,7 +22,7 @@ public static class Program
         World.PutStandInToolsOnPath();
         if (string.IsNullOrEmpty(dataPath)) dataPath = Path.Combine(Directory.GetCurrentDirectory(), "game-data");
 
-        HostGame.Start(dataPath);
+        HostGame.Start(dataPath, scene);
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {

@@ -207,14 +207,17 @@ public static partial class World
         return core;
     }
 
-    /// <summary>The achievements test screen, a scene of its own (no path of the game loads it): a row of
-    /// buttons, each awarding one achievement id through the Steam platform, and the texts it reports on.</summary>
+    /// <summary>The achievements test screen, a scene of its own (no path of the game loads it; the host's
+    /// `--scene AchievementTest` plays it): a row of buttons, each awarding one achievement id through the Steam
+    /// platform, and the texts it reports on. The screen is the UI system the buttons look up (it has no UI
+    /// controller, so a selection plays no sound).</summary>
     public static void AchievementTestScene()
     {
         new GameObject("SteamManager").AddComponent<SteamManager>();
         GameObject system = new GameObject("EventSystem");
         EventSystem events = system.AddComponent<EventSystem>();
         GameObject screen = new GameObject("AchievementTest");
+        screen.tag = Tags.UISystem;
         screen.AddComponent<RectTransform>();
         screen.AddComponent<Canvas>();
         AchievementTest test = screen.AddComponent<AchievementTest>();

@@ -5,10 +5,10 @@ using UnityEngine.UI;
 // Starts the game through the host, as `dotnet run --project host` does, on a fresh data folder.
 public static partial class Play
 {
-	public static string Start(string dataPath = null)
+	public static string Start(string dataPath = null, string scene = null)
 	{
 		dataPath = dataPath ?? Path.Combine(Path.GetTempPath(), "game-test-" + Path.GetRandomFileName());
-		HostGame.Start(dataPath);
+		HostGame.Start(dataPath, scene);
 		return dataPath;
 	}
 

@@ -169,8 +169,7 @@ public class StoryTests
 	[Fact]
 	public void TheAchievementTestScreenAwardsTheSelectedAchievementAndReportsTheSelection()
 	{
-		Engine.Reset();
-		Engine.Build(World.AchievementTestScene);
+		Play.Start(scene: "AchievementTest");
 		HostGame.Frames(2);
 		Play.Key(KeyCode.DownArrow, 5);
 		Play.Key(KeyCode.Return);
