@@ -6,7 +6,7 @@
 //   (guarding, hoeing, shooting a chicken, throwing a rock, calling out) and a crow circling above him;
 // - north-west: a sentry (-10, 0, 12) whose round the camp gate's level script (-3, 0, 3) changes, so that he
 //   finds a body; a friendly talker (-2, 0, 4), placed there by the level's friendly set, with a conversation
-//   tree (lines, a map, choices, following);
+//   tree (lines, a map, choices);
 // - far off (optimised away): labourers under an enemy spawner and a hermit; the siren, alarm spawn points, and the
 //   PA's tree on CentralSystems, switched on by a level script at the level's start.
 using System;
@@ -212,7 +212,7 @@ public static partial class World
         }
 
         // The talker: friendly, placed by the level's friendly set at its goal location, which holds the map of its
-        // quarter; he talks (lines, that map, choices) and follows the player when asked.
+        // quarter; he talks (lines, that map, choices). Who follows the player is Alex (WorldStory.cs).
         static void Talker()
         {
             MapPickup map = Child("QuarterMap", s_prefabs, Vector3.zero).AddComponent<MapPickup>();
@@ -235,18 +235,12 @@ public static partial class World
                 sight.m_doInvestigation = false;
                 BehaviorTree conversation = e.AddComponent<BehaviorTree>();
                 conversation.SetRoot(ConversationTree());
-                FollowDialogSet follow = e.AddComponent<FollowDialogSet>();
-                follow.m_startFollowClips = Clips("Lead the way.");
-                follow.m_pauseFollowClips = Clips("I will wait here.");
-                follow.m_whileFollowingClips = Clips("Keep your head down.");
-                follow.m_whileFollowingApocalypseClips = Clips("Run!");
                 BTVoiceManager voice = e.AddComponent<BTVoiceManager>();
                 voice.m_canBeTalkedTo = true;
                 voice.m_npcName = "Theresa";
                 voice.m_npcNameEnum = NPCName.Theresa;
                 voice.m_myHeadSprite = Placeholders.Blank<Sprite>("TheresaHead");
                 voice.m_conversationBT = conversation;
-                voice.m_followDialog = follow;
                 voice.m_distanceToStopTalking = 2f;
             });
             friendly.m_myGoalNPC = talker.GetComponent<BTEnemyCore>();
@@ -346,18 +340,17 @@ public static partial class World
                 new BTPatrol { m_patrolSpeed = 4f });
         }
 
-        // The talker's own tree: following, the activity a talk gives him, else his place.
+        // The talker's own tree: the activity a talk gives him, else his place.
         static Task TalkerTree()
         {
             return new Selector(
-                Seq(AbortType.LowerPriority, new IsFollowing(), new BTFollow()),
                 Seq(AbortType.LowerPriority, new IsDoingAIActivity(), new BTAIActivity()),
                 new BTPatrol());
         }
 
-        // The talker's conversation: refused to a murderer; the first talk (lines, a map, an objective, a game event,
-        // the follow option) that he ends himself; a line when talked to again; ended for one who holds (or once
-        // held) him up; else the choices.
+        // The talker's conversation: refused to a murderer; the first talk (lines, a map, an objective, a game event)
+        // that he ends himself; a line when talked to again; ended for one who holds (or once held) him up; else the
+        // choices.
         static Task ConversationTree()
         {
             BTVConvChoice choices = new BTVConvChoice
@@ -376,7 +369,6 @@ public static partial class World
                     new BTHandleMapMarkup { m_heresAMapLine = Clips("Here, take this map.")[0], m_alexGeneralLocationLine = Clips("She is somewhere in the fields.")[0], m_alexSpecificLocationLine = Clips("She is in the barn.")[0] },
                     new BTSetObjectiveState { m_secondaryObjToSet = eSubObjectives.KeeAnneObjective, m_newState = eSetObjectiveState.Completed },
                     new BTSetGameEvent { m_keeAnneSpecialEnding = eLogicState.True },
-                    new BTVChangeAIState { m_enableFollowOption = true },
                     new BTVStopTalking()),
                 Seq(AbortType.LowerPriority, new IsInConversation(), new BTVIsConversationState { m_checkConversationState = eConversationState.TalkAgain },
                     new BTPAVBasicPlayer { m_playOnPA = false, m_coreDialog = Clips("What else do you want to know?"), m_playOneLineOnly = true, m_delayBtwnCoreDlgMin = 0.2f, m_delayBtwnCoreDlgMax = 0.2f }),

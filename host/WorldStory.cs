@@ -1,9 +1,11 @@
 // The story's part of scene 1: the Steam manager, the achievements the game counts, the replay sets unlocked
 // by endings, props that only stand for one pairing of the preachers' moralities, Alex and the cage he is
 // found in, the way out, and level scripts (the first chapter title at level start, the countdown warning).
+using BehaviorDesigner.Runtime;
+using BehaviorDesigner.Runtime.Tasks;
+using BehaviorDesigner.Samples;
 using InControl;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
@@ -97,7 +99,8 @@ public static partial class World
         replay.m_replaySets[2].m_friendlyCharacterAddedSprite = Placeholders.Blank<Sprite>("CharlesHead");
 
         // Alex, where F7 (warp to Alex) takes the player: his captors' cage, hidden till the player gets there,
-        // closes on him then. The spawn set F8 uses is the way out (the boat), within rescue range of Alex.
+        // closes on him then; the player in its reach opens it. The spawn set F8 uses is the way out (the boat),
+        // within rescue range of Alex.
         LevelSpawnController spawner = GameObject.FindGameObjectWithTag(Tags.levelSpawnController).GetComponent<LevelSpawnController>();
         Vector3 alexPosition = player.position + new Vector3(-20f, 0f, 0f);
         spawner.m_NPCAlex = Alex(alexPosition);
@@ -105,8 +108,12 @@ public static partial class World
         cage.SetActive(false);
         cage.transform.position = alexPosition;
         cage.AddComponent<AudioSource>();
+        SphereCollider reach = cage.AddComponent<SphereCollider>();
+        reach.isTrigger = true;
+        reach.radius = 2.2f;
         cage.AddComponent<UniqueSaveID>().m_uniqueID = 5001;
         InteractiveCage interactiveCage = cage.AddComponent<InteractiveCage>();
+        interactiveCage.m_requireLineOfSight = false;
         interactiveCage.m_capturedAI = spawner.m_NPCAlex;
         interactiveCage.m_lidObject = new GameObject("Lid").transform;
         interactiveCage.m_lidObject.SetParent(cage.transform, false);
@@ -186,25 +193,40 @@ public static partial class World
         return go.AddComponent<LevelScript>();
     }
 
-    // Alex as the story needs him: the enemy core that reports his state, his voice manager (no conversation tree).
+    // Alex as the story needs him: the enemy core that reports his state; friendly, and the one the player can ask
+    // to follow: talked to, he offers to, and then follows.
     static BTEnemyCore Alex(Vector3 position)
     {
-        GameObject alex = new GameObject("Alex");
-        alex.SetActive(false);
-        alex.transform.position = position;
-        alex.AddComponent<NavMeshAgent>();
-        alex.AddComponent<Animator>();
-        alex.AddComponent<CapsuleCollider>();
-        BTEnemyCore core = alex.AddComponent<BTEnemyCore>();
-        core.m_speicalNPCType = eSpecialNPCType.Alex;
-        core.m_mainAudioSource = alex.AddComponent<AudioSource>();
-        core.m_dialogAudioSource = new GameObject("DialogAudio").AddComponent<AudioSource>();
-        core.m_dialogAudioSource.transform.SetParent(alex.transform, false);
-        alex.AddComponent<BTEnemyAnimation>();
-        alex.AddComponent<BTVoiceManager>().m_npcNameEnum = NPCName.Alex;
-        alex.AddComponent<BehaviorDesigner.Runtime.BehaviorTree>();
-        alex.SetActive(true);
-        return core;
+        Sequence following = new Sequence(new IsFollowing(), new BTFollow());
+        following.abortType = AbortType.LowerPriority;
+        GameObject alex = Enemy("Alex", position, new Selector(following, new BTPatrol()), e =>
+        {
+            e.GetComponent<BTEnemyCore>().m_speicalNPCType = eSpecialNPCType.Alex;
+            e.GetComponent<SphereCollider>().radius = 2f;
+            BTEnemySight sight = e.GetComponent<BTEnemySight>();
+            sight.m_seePlayerAsEnemy = false;
+            sight.m_doInvestigation = false;
+            BehaviorTree conversation = e.AddComponent<BehaviorTree>();
+            conversation.SetRoot(new Sequence(new IsInConversation(),
+                new BTPAVBasicPlayer { m_playOnPA = false, m_coreDialog = Lines("You came for me!"), m_endWhenAllDialogPlayed = true, m_delayBtwnCoreDlgMin = 0.2f, m_delayBtwnCoreDlgMax = 0.2f },
+                new BTVChangeAIState { m_enableFollowOption = true }, new BTVStopTalking()));
+            FollowDialogSet follow = e.AddComponent<FollowDialogSet>();
+            follow.m_startFollowClips = Lines("Lead the way.");
+            follow.m_pauseFollowClips = Lines("I will wait here.");
+            follow.m_whileFollowingClips = Lines("Keep your head down.");
+            follow.m_whileFollowingApocalypseClips = Lines("Run!");
+            BTVoiceManager voice = e.AddComponent<BTVoiceManager>();
+            voice.m_canBeTalkedTo = true;
+            voice.m_npcNameEnum = NPCName.Alex;
+            voice.m_conversationBT = conversation;
+            voice.m_followDialog = follow;
+        });
+        return alex.GetComponent<BTEnemyCore>();
+    }
+
+    static AudioClip[] Lines(string line)
+    {
+        return new AudioClip[] { AudioClip.Create(line, 0.5f) };
     }
 
     /// <summary>The achievements test screen, a scene of its own (no path of the game loads it; the host's

@@ -116,7 +116,7 @@ public class EnemyTests
 	}
 
 	[Fact]
-	public void TheTalkerTalksGivesAMapAnswersAChoiceAndFollowsThePlayer()
+	public void TheTalkerTalksGivesAMapAndAnswersAChoiceAndAlexOutOfHisCageFollowsThePlayer()
 	{
 		Play.Start();
 		Play.NewGame();
@@ -141,11 +141,20 @@ public class EnemyTests
 		Assert.True(Play.RunUntil(() => Play.Screen().Contains("hud_AskAboutGuards"), 120));
 		Play.Key(KeyCode.Alpha1);
 		Assert.Contains("The guards change at dawn.", Play.Screen());
-		Play.Key(KeyCode.Alpha2, 5);
-		Assert.True(talker.mv_followPlayer);
+
+		// The one the player can ask to follow is Alex: his cage opened, talked to, he is asked and follows.
+		BTVoiceManager alex = Play.Npc<BTVoiceManager>("Alex");
+		Play.FindAlex();
+		Play.Creep(50, KeyCode.S);
+		Play.Face(KeyCode.W);
+		Play.Key(KeyCode.Space, 200);
+		Play.Key(KeyCode.Space, 120);
+		Assert.Contains("hud_ToHaveFollow", Play.Screen());
+		Play.Key(KeyCode.LeftControl, 5);
+		Assert.True(alex.mv_followPlayer);
 		Assert.Contains("Lead the way.", Play.Screen());
 		Play.Creep(276, KeyCode.S);
-		Assert.True(Play.RunUntil(() => talker.transform.position.z < 3f, 60));
+		Assert.True(Play.RunUntil(() => alex.transform.position.z < -1f, 60));
 	}
 
 	[Fact]
