@@ -31,7 +31,8 @@ public class SaveTests
 		Play.Key(KeyCode.Return);
 		Play.Key(KeyCode.Return);
 		Play.Key(KeyCode.Escape);
-		HostGame.Hold(KeyCode.A, 20);      // turn to the alarm box on the left and break it
+		Play.Hold(120, KeyCode.Mouse1, KeyCode.W, KeyCode.D);   // walk to the alarm box ahead on the right,
+		Play.Face(KeyCode.D);                                   // turn to it and break it
 		Play.Key(KeyCode.Space, 600);      // and play on for ten seconds
 		Play.Strafe(KeyCode.S, 410);       // down the pickup lane, to its letter and map
 		foreach (KeyCode key in new[] { KeyCode.I, KeyCode.S, KeyCode.Space, KeyCode.I })
