@@ -430,7 +430,7 @@ public static partial class World
         }
 
         // Voice lines half a second long; the subtitle shows the line (the term reads as itself).
-        static AudioClip[] Clips(params string[] lines)
+        internal static AudioClip[] Clips(params string[] lines)
         {
             return Array.ConvertAll(lines, line => AudioClip.Create(line, 0.5f));
         }

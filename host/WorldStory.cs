@@ -199,13 +199,13 @@ public static partial class World
             sight.m_doInvestigation = false;
             BehaviorTree conversation = e.AddComponent<BehaviorTree>();
             conversation.SetRoot(new Sequence(new IsInConversation(),
-                new BTPAVBasicPlayer { m_playOnPA = false, m_coreDialog = Lines("You came for me!"), m_endWhenAllDialogPlayed = true, m_delayBtwnCoreDlgMin = 0.2f, m_delayBtwnCoreDlgMax = 0.2f },
+                new BTPAVBasicPlayer { m_playOnPA = false, m_coreDialog = EnemyWorld.Clips("You came for me!"), m_endWhenAllDialogPlayed = true, m_delayBtwnCoreDlgMin = 0.2f, m_delayBtwnCoreDlgMax = 0.2f },
                 new BTVChangeAIState { m_enableFollowOption = true }, new BTVStopTalking()));
             FollowDialogSet follow = e.AddComponent<FollowDialogSet>();
-            follow.m_startFollowClips = Lines("Lead the way.");
-            follow.m_pauseFollowClips = Lines("I will wait here.");
-            follow.m_whileFollowingClips = Lines("Keep your head down.");
-            follow.m_whileFollowingApocalypseClips = Lines("Run!");
+            follow.m_startFollowClips = EnemyWorld.Clips("Lead the way.");
+            follow.m_pauseFollowClips = EnemyWorld.Clips("I will wait here.");
+            follow.m_whileFollowingClips = EnemyWorld.Clips("Keep your head down.");
+            follow.m_whileFollowingApocalypseClips = EnemyWorld.Clips("Run!");
             BTVoiceManager voice = e.AddComponent<BTVoiceManager>();
             voice.m_canBeTalkedTo = true;
             voice.m_npcNameEnum = NPCName.Alex;
@@ -213,11 +213,6 @@ public static partial class World
             voice.m_followDialog = follow;
         });
         return alex.GetComponent<BTEnemyCore>();
-    }
-
-    static AudioClip[] Lines(string line)
-    {
-        return new AudioClip[] { AudioClip.Create(line, 0.5f) };
     }
 
     /// <summary>The achievements test screen, a scene of its own (no path of the game loads it; the host's

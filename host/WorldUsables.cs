@@ -1,16 +1,13 @@
 // The world objects of the play jobs, around the player's spawn point (the origin, facing +z): a trunk in front,
-// an alarm box to the right, a cage with a guard in it to the left, a body behind, then a lane of pickups with a
-// personal radio beside it and the camp's map given at its end, level scripts, and the map anchors the HUD map
-// measures from.
+// an alarm box to the right, a cage with a guard in it to the left, a body behind, then a lane of pickups (each
+// given by a level script, the camp's map at its end) with a personal radio beside it, level scripts, and the map
+// anchors the HUD map measures from.
 using BehaviorDesigner.Runtime;
 using BehaviorDesigner.Samples;
 using UnityEngine;
 
 public static partial class World
 {
-    // The camp's outline map the lane gives (one prefab, never destroyed).
-    static MapPickup s_outlineMap;
-
     static partial void Usables(Transform player, GameObject gameController)
     {
         // Items a trunk, an ammo box or a script hands out are prefabs: under an inactive root, never awake.
@@ -116,12 +113,9 @@ public static partial class World
         Pickup<PlayerInventorySackPickup>(lane, ref slot, "YourStuff", eInventoryName.YourStuff);
         NotePickup note = Pickup<NotePickup>(lane, ref slot, "LetterFromHome", eInventoryName.LetterFromHome);
         note.m_whichNote = 0;
-        // The camp's map is kept by the inventory as the current map, so it is no pickup: a level script at the end
-        // of the lane holds it and gives it, as a trunk gives its contents.
-        s_outlineMap = Item<MapPickup>(prefabs.transform, "FreedomTownOutlineMap", eInventoryName.FreedomTownOutlineMap);
-        s_outlineMap.m_mapSprite = Placeholders.Blank<Sprite>("CampMap");
-        s_outlineMap.m_highlightQuadrant = eMapQuadrants.UpperRight;
-        Script("MapGiver", LanePosition(slot) + Vector3.up, new Vector3(1f, 2f, 0.4f)).m_giveToPlayer = new InventoryObject[] { s_outlineMap };
+        MapPickup map = Pickup<MapPickup>(lane, ref slot, "FreedomTownOutlineMap", eInventoryName.FreedomTownOutlineMap);
+        map.m_mapSprite = Placeholders.Blank<Sprite>("CampMap");
+        map.m_highlightQuadrant = eMapQuadrants.UpperRight;
 
         // The level scripts: the player start sets the main objective; entering the lane sets a sub-objective, shows
         // a hidden crate and, a little later, a tutorial block.

@@ -31,12 +31,13 @@ public class SaveTests
 		Play.Key(KeyCode.Return);
 		Play.Key(KeyCode.Return);
 		Play.Key(KeyCode.Escape);
-		Play.Hold(120, KeyCode.Mouse1, KeyCode.W, KeyCode.D);   // walk to the alarm box ahead on the right,
-		Play.Face(KeyCode.D);                                   // turn to it and break it
-		Play.Key(KeyCode.Space, 600);      // and play on for ten seconds
 		Play.Strafe(KeyCode.S, 410);       // down the pickup lane, to its letter and map
 		foreach (KeyCode key in new[] { KeyCode.I, KeyCode.S, KeyCode.Space, KeyCode.I })
 			Play.Key(key, 5);              // the pistol equipped
+		Play.Strafe(KeyCode.W, 410);       // and back
+		Play.Hold(120, KeyCode.Mouse1, KeyCode.W, KeyCode.D);   // walk to the alarm box ahead on the right,
+		Play.Face(KeyCode.D);                                   // turn to it and break it
+		Play.Key(KeyCode.Space, 600);      // and play on for ten seconds
 		GameObject player = GameObject.FindGameObjectWithTag("Player");
 		GameObject central = GameObject.FindGameObjectWithTag("CentralSystems");
 		player.transform.position = new Vector3(0.5f, 0f, 0.25f);   // no root motion here: placed where a walk would end
