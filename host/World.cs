@@ -6,7 +6,7 @@ using UnityEngine;
 public static partial class World
 {
     // The inventory objects the world gives, one object an item whoever gives it, under an inactive root as the
-    // scene's prefabs were (never awake, never destroyed); WorldSystems lists them all for the save.
+    // scene's prefabs were (never destroyed); WorldSystems lists them all for the save.
     static readonly Dictionary<string, InventoryObject> s_items = new Dictionary<string, InventoryObject>();
     static GameObject s_itemPrefabs;
     static int s_nextGiverID;

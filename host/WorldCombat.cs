@@ -123,7 +123,7 @@ public static partial class World
         enemy.AddComponent<SearchBody>().m_initialContents = new InventoryObject[] { carried };
     }
 
-    // A pickup lying on the ground, given by a level script's volume.
+    // A pickup lying on the ground, given by a level script's sphere (Giver).
     static T CombatPickup<T>(string name, eInventoryName item, Vector3 position) where T : InventoryObject
     {
         return Giver(Item<T>(name, item), position);

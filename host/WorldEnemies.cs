@@ -375,7 +375,7 @@ public static partial class World
                 new Sequence(new IsInConversation(), choices));
         }
 
-        static Sequence Seq(AbortType abort, params Task[] children)
+        internal static Sequence Seq(AbortType abort, params Task[] children)
         {
             Sequence sequence = new Sequence(children);
             sequence.abortType = abort;

@@ -188,9 +188,7 @@ public static partial class World
     // to follow: talked to, he offers to, and then follows.
     static BTEnemyCore Alex(Vector3 position)
     {
-        Sequence following = new Sequence(new IsFollowing(), new BTFollow());
-        following.abortType = AbortType.LowerPriority;
-        GameObject alex = Enemy("Alex", position, new Selector(following, new BTPatrol()), e =>
+        GameObject alex = Enemy("Alex", position, new Selector(EnemyWorld.Seq(AbortType.LowerPriority, new IsFollowing(), new BTFollow()), new BTPatrol()), e =>
         {
             e.GetComponent<BTEnemyCore>().m_speicalNPCType = eSpecialNPCType.Alex;
             e.GetComponent<SphereCollider>().radius = 2f;

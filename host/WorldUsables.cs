@@ -10,7 +10,8 @@ public static partial class World
 {
     static partial void Usables(Transform player, GameObject gameController)
     {
-        // Items a trunk, an ammo box or a script hands out are prefabs: under an inactive root, never awake.
+        // What the items bring along (a chloroform type, a costume's cap, a dropped clock) are prefabs: under an
+        // inactive root, never awake.
         GameObject prefabs = new GameObject("UsablePrefabs");
         prefabs.SetActive(false);
         InventoryObject shard = Item<InventoryObject>("MetalShard", eInventoryName.MetalShard);
@@ -185,7 +186,7 @@ public static partial class World
         return go.AddComponent<T>();
     }
 
-    // A pickup in the lane, given by a level script's volume.
+    // A pickup in the lane, given by a level script's sphere (Giver).
     static T Pickup<T>(Transform lane, ref int slot, string name, eInventoryName nameEnum) where T : InventoryObject
     {
         return Giver(Item<T>(name, nameEnum), lane.position + LanePosition(slot++));
