@@ -333,6 +333,7 @@ public static class MainScene
         MenuButton(menu.transform, 1, "btnApply", "Apply", ui, ui.GraphicsMenuItemApplyChanges);
         MenuButton(menu.transform, 2, "btnCancel", "Cancel", ui, ui.GraphicsMenuCancelChanges);
         panel.m_cancelAction.AddListener(ui.GraphicsMenuCancelChanges);
+        panel.m_cancelActionInGame.AddListener(ui.GraphicsMenuCancelChanges);
         return menu;
     }
 
@@ -355,6 +356,7 @@ public static class MainScene
         panel.m_returnToSettingsMenu = MenuButton(m, 8, "btnReturnToSettings", "Back", ui, ui.TobiiMenuItemReturnToSettings);
         panel.m_initialElement = panel.m_tobiiOnCheckbox;
         panel.m_cancelAction.AddListener(ui.TobiiMenuItemReturnToSettings);
+        panel.m_cancelActionInGame.AddListener(ui.TobiiMenuItemReturnToSettings);
         return menu;
     }
 

@@ -72,7 +72,7 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void GraphicsApplyKeepsVsyncCancelDropsItAndEyeTrackingTogglesReachTheSettings()
+	public void GraphicsApplyKeepsVsyncCancelDropsItEyeTrackingTogglesReachTheSettingsAndEscapeLeavesBothInPlay()
 	{
 		Play.Start();
 		TobiiAPI.IsConnected = true;
@@ -96,6 +96,19 @@ public class MenuTests
 		Assert.True(aiming.interactable);
 		Play.Choose("chkTobiiAiming");
 		Assert.False(settings.m_tobiiAiming);
+		Play.Key(KeyCode.Escape);
+		Play.Key(KeyCode.Escape);
+		Play.NewGame();
+		Play.Key(KeyCode.Escape);
+		Play.Choose("btnSettings");
+		Play.Choose("btnGraphics");
+		Play.Key(KeyCode.Escape);
+		Assert.Contains("Master Volume", Play.Screen());
+		Play.Choose("btnEyeTracking");
+		Play.Key(KeyCode.Escape);
+		Assert.Contains("Master Volume", Play.Screen());
+		Play.Key(KeyCode.Escape);
+		Assert.Contains("Resume", Play.Screen());
 	}
 
 	[Fact]
