@@ -78,8 +78,7 @@ public class AchievementTest : MonoBehaviour {
 	void Update()
 	{
 		// For keyboard or controller input, the selected object gets a pointer exit so the mouse
-		// hover look is cleared. This reads currentSelectedGameObject with no null check, so it
-		// relies on something always being selected.
+		// hover look is cleared. When nothing is selected, the last selection is kept as it was.
 		if( m_inputHandler.GetCurrentControllerType() == WN_UIInputHandler.e_inputType.INPUT_TYPE_KEYBOARDORCONTROLLER )
 		{
 			PointerEventData pointerData = new PointerEventData( EventSystem.current );
@@ -87,14 +86,20 @@ public class AchievementTest : MonoBehaviour {
 
 			// Keeps the last selection so a later submit or click can restore focus after the
 			// mouse deselects everything.
-			m_lastSelectedUIElement = m_eventSystem.currentSelectedGameObject.GetComponent< Selectable >();
+			if( m_eventSystem.currentSelectedGameObject != null )
+			{
+				m_lastSelectedUIElement = m_eventSystem.currentSelectedGameObject.GetComponent< Selectable >();
+			}
 		}
 
 		if( m_actionSet.m_submit.WasPressed )
 		{
-			if( m_lastSelectedUIElement == null )
+			if( m_eventSystem.currentSelectedGameObject == null )
 			{
-				m_lastSelectedUIElement.Select();
+				if( m_lastSelectedUIElement != null )
+				{
+					m_lastSelectedUIElement.Select();
+				}
 			}
 			else
 			{
