@@ -100,7 +100,7 @@ public class BTEnemyAnimation : MonoBehaviour, ISaveDataContainer
 			m_animator.SetFloat(m_hash.angularSpeedFloat, angularSpeed, m_angularSpeedDampTime, m_clock.deltaTime);
 			return;
 		}
-		float num = Mathf.Min(angularSpeed, 0.6f);
+		float num = Mathf.Clamp(angularSpeed, -0.6f, 0.6f);
 		base.transform.RotateAround(base.transform.position, base.transform.up, num);
 	}
 
