@@ -73,6 +73,7 @@ namespace BehaviorDesigner.Samples
             PlayVoice(m_introLine);
             // move our state to this
             m_currentState = eHandleMapStage.Intro;
+            m_complete = false;
         }
 
         public override TaskStatus OnUpdate()
