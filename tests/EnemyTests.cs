@@ -141,6 +141,13 @@ public class EnemyTests
 		Assert.True(Play.RunUntil(() => Play.Screen().Contains("hud_AskAboutGuards"), 120));
 		Play.Key(KeyCode.Alpha1);
 		Assert.Contains("The guards change at dawn.", Play.Screen());
+		// Talked to once more, the one line of the talk-again branch is spoken again.
+		Vector3 here = Play.Player().transform.position;
+		Assert.True(Play.Creep(() => !talker.mv_currentlyTalkingToPlayer, 300, KeyCode.S));
+		Play.Creep(() => Play.Player().transform.position.z >= here.z, 300, KeyCode.W);
+		Play.Face(KeyCode.W);
+		Play.Key(KeyCode.Space, 5);
+		Assert.True(Play.RunUntil(() => Play.Screen().Contains("What else do you want to know?"), 120));
 
 		// The one the player can ask to follow is Alex: his cage opened, talked to, he is asked and follows.
 		BTVoiceManager alex = Play.Npc<BTVoiceManager>("Alex");

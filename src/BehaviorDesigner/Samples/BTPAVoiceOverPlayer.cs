@@ -118,6 +118,9 @@ namespace BehaviorDesigner.Samples
             GameObject controllerGo = GameObject.FindGameObjectWithTag("GameController");
             m_debugCheats = controllerGo.GetComponent<DebugCheats>();
 
+            mv_allDialogPlayedWeShouldExit = false;
+            mv_localCurrentVoice = -1;
+
             // -1 means no time limit; any other value is turned into an absolute clock time when
             // the task starts.
             if (m_playerLifetime != -1)
@@ -370,6 +373,12 @@ namespace BehaviorDesigner.Samples
                 {
                     m_playConcludingDialog = false;
                     TriggerConcludingScripts();
+                    m_voiceManager.ChangeConversationState(eConversationState.Spoke);
+                    return TaskStatus.Success;
+                }
+
+                if (m_changeConvStateWhenAllDialogPlayed && mv_allDialogPlayedWeShouldExit)
+                {
                     m_voiceManager.ChangeConversationState(eConversationState.Spoke);
                     return TaskStatus.Success;
                 }
