@@ -44,6 +44,7 @@ namespace BehaviorDesigner.Samples
 		{
 			m_navMeshAgent.speed = m_alarmBoxRunSpeed;
 			m_navMeshAgent.stoppingDistance = m_navMeshAgent.speed / 4.0f;
+			m_alarmBoxWeAreGoingTo = null;
 		}
 
 
