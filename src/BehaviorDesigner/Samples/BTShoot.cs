@@ -149,7 +149,9 @@ namespace BehaviorDesigner.Samples
 
 			m_navMeshAgent.isStopped = true;
 
-			m_enemyAnimation.SetLookAt (mv_targetGameObject.transform.position);
+			if (mv_targetGameObject != null) {
+				m_enemyAnimation.SetLookAt (mv_targetGameObject.transform.position);
+			}
 			// Losing sight ends the task as Success, while being out of range is a Failure, so the
 			// parent tree can branch differently.
 			if (!TargetCanBeSeen ()) {
