@@ -577,6 +577,8 @@ namespace BehaviorDesigner.Samples
             {
                 GetBankDialogSets(i, out baseDialog, out dialogIDark, out dialogILight, out dialogRDark, out dialogRLight, out dialogBothDark, out dialogMixed, out dialogBothLight, out currentDialogList);
 
+                currentDialogList.Clear();
+                SetBankNextToPlay(i, 0);
                 currentDialogList.AddRange(baseDialog);
 
                 if(m_moralitySystem.IsaacDark())
