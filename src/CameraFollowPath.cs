@@ -39,6 +39,9 @@ public class CameraFollowPath : MonoBehaviour
             m_cameraPathAnimator.SetBool(whoHash, true);
 		}
 
+		if (secondTime && whichNumber < 0)
+			return;
+
 
 		for (int i = 0; i < m_cameraPathObjectsToActivate.Length; i++)
         {
