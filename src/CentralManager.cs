@@ -178,7 +178,10 @@ public class CentralManager : MonoBehaviour, ISaveDataContainer
         // The setting must be stored before UpdateAmbientAudioVolume reads it back through
         // GetAudioVolume.
         m_savedSettings.m_sfxVolume = volume;
-        UpdateAmbientAudioVolume();
+        if (m_ambientAudio != null)
+        {
+            UpdateAmbientAudioVolume();
+        }
         m_alarmSystem.UpdateSirenVolume();
     }
 
