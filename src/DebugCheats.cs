@@ -278,6 +278,7 @@ public class DebugCheats : MonoBehaviour
             if (m_centralSystems == null)
             {
                 Debug.LogError("CENTRAL SYSTEMS NOT FOUND in DebugCheats");
+                return;
             }
 
             GameInput gameInput = m_centralSystems.GetComponent<GameInput>();
