@@ -120,13 +120,13 @@ public class Fader
 			start = 0;
 			end = 1;
 			// Clamp01 keeps the alpha between 0 and 1 when the elapsed time overruns; a duration
-			// of 0 gives NaN or infinity before the clamp.
-			pct = Mathf.Clamp01(timeElapsed / duration);
+			// of 0 counts as already finished.
+			pct = duration > 0 ? Mathf.Clamp01(timeElapsed / duration) : 1f;
 			break;
 		case e_FadeDirection.FADE_OUT:
 			start = 1;
 			end = 0;
-			pct = Mathf.Clamp01(timeElapsed / duration);
+			pct = duration > 0 ? Mathf.Clamp01(timeElapsed / duration) : 1f;
 			break;
 		case e_FadeDirection.FADE_NONE:
 		default:
