@@ -52,7 +52,7 @@ public class FlyingAnimal : MonoBehaviour
 		if(mv_inFlight)
 		{
 			// Assumes a current waypoint; reaching a node with no next waypoint and no delay
-			// leaves it null, and this then throws.
+			// leaves it null, and the animal then stays idle for good.
 			Vector3 myDirection = m_currentWaypoint.transform.position - transform.position;
 			if(myDirection.sqrMagnitude < m_closeEnoughToWaypoint2)
 			{
@@ -68,6 +68,11 @@ public class FlyingAnimal : MonoBehaviour
 				else
 				{
 					m_currentWaypoint = m_currentWaypoint.GetNextWaypointSet();
+					if(m_currentWaypoint == null)
+					{
+						mv_delayUntilFlight = -1;
+						StartIdle();
+					}
 				}
 			}
 			myDirection.Normalize();
@@ -98,6 +103,10 @@ public class FlyingAnimal : MonoBehaviour
 			if(m_currentWaypoint != null)
 			{
 				StartFlight();
+			}
+			else
+			{
+				mv_delayUntilFlight = -1;
 			}
 		}
 		// If there is a waypoint then look at the correct angle
