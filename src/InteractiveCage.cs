@@ -131,7 +131,8 @@ public class InteractiveCage : UsableObject, ISaveDataContainer {
         Physics.IgnoreCollision(m_playerMovement.GetComponent<Collider>(), m_lidObject.GetComponent<Collider>(), false);
 
 		// If we had a captured AI, we should free them now
-		if (mv_cageOpen && mv_currentCapturedAI != null) {
+		// A cage that is opening only to take in a stashed body (close pending) keeps it
+		if (mv_cageOpen && mv_currentCapturedAI != null && mv_laterTimeToCloseCage == -1) {
 			// Are we freeing a living person?
 			if (!mv_currentCapturedAI.IsUnconsciousOrDead()) {
 				// Check if we freed scooter!

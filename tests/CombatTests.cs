@@ -137,6 +137,30 @@ public class CombatTests
 	}
 
 	[Fact]
+	public void TheKilledGuardStashedInTheEmptiedClosedCageStaysInItWhenItCloses()
+	{
+		Play.Start();
+		Play.NewGame();
+		InteractiveCage cage = GameObject.Find("Cage").GetComponent<InteractiveCage>();
+		PlayerCore core = Player.GetComponent<PlayerCore>();
+		Play.Face(KeyCode.A);
+		Play.Key(KeyCode.Space, 120);      // open: the one inside is let out
+		Play.FramesUntil(() => !core.PlayerIsBusy(), 1000);
+		Play.Key(KeyCode.Space, 120);      // and closed again, empty
+		Play.FramesUntil(() => !core.PlayerIsBusy(), 1000);
+		Play.Arm();
+		BTEnemyCore guard = Guard("GuardEast").GetComponent<BTEnemyCore>();
+		Play.AimWalk(guard.transform.position, KeyCode.D, 60);
+		Play.Key(KeyCode.F, 600);
+		Play.Key(KeyCode.E);
+		Assert.True(Player.GetComponent<PlayerMovement>().CarryingThisNPC(guard.gameObject));
+		Play.AimWalk(cage.transform.position, KeyCode.A, 400);
+		Play.Key(KeyCode.E, 240);
+		Assert.True(guard.IsCaptured());
+		Assert.Equal(cage.transform.position, guard.transform.position);
+	}
+
+	[Fact]
 	public void TheArmedGuardShootsThePlayerTheHealthKitHealsByDifficultyAndDeathReloadsTheScene()
 	{
 		Play.Start();

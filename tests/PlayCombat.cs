@@ -36,6 +36,12 @@ public static partial class Play
 	public static void NewGameArmed()
 	{
 		NewGame();
+		Arm();
+	}
+
+	/// <summary>The walk east and the equipping of <see cref="NewGameArmed"/>.</summary>
+	public static void Arm()
+	{
 		AimWalk(new Vector3(20f, 0f, 0f), KeyCode.D, 250);
 		foreach (KeyCode key in new KeyCode[] { KeyCode.I, KeyCode.Space, KeyCode.S, KeyCode.Space, KeyCode.I })
 			HostGame.Press(key);
