@@ -20,9 +20,9 @@ public class InventoryObjectSlotSaveData
 		m_inventoryIndex = GetInventoryIndex( inventoryObj );
 		if (m_inventoryIndex == -1)
 		{
-			// A null inventoryObj reaches this line after GetInventoryIndex returns -1, and
-			// reading its name then throws.
-			Debug.LogError( "PlayerInventory.InventoryObjectSlotSaveData: Error, could not find " + inventoryObj.name + " in CentralSystemsController inventory list." );
+			// A null inventoryObj reaches this line after GetInventoryIndex returns -1, so
+			// its name is only read when it is not null.
+			Debug.LogError( "PlayerInventory.InventoryObjectSlotSaveData: Error, could not find " + (inventoryObj != null ? inventoryObj.name : "null") + " in CentralSystemsController inventory list." );
 			return;
 		}
 
