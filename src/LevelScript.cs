@@ -601,17 +601,19 @@ public class LevelScript : MonoBehaviour, ISaveDataContainer
 	void Update()
 	{
 		// A pending delay timer takes priority over every other condition, so while it is armed no
-		// condition is re-checked. It is never reset here, so once the clock passes it DoTrigger
-		// runs every frame until the object is destroyed or disabled.
+		// condition is re-checked. It is cleared here once the clock passes it, just before
+		// DoTrigger runs.
 		if (mv_triggerTimer > 0.0f)
 		{
 			if (m_clock.time >= mv_triggerTimer)
 			{
+				mv_triggerTimer = 0.0f;
 				DoTrigger();		
 			}
 		}
 		else if (mv_scriptIsTriggered && m_centralManager.mv_levelScriptsGo)
 		{
+			mv_scriptIsTriggered = false;
 			SetOffTrigger();
 		}
 		else if ((m_triggerOnObjSpecialType != eInvObjectSpecialType.None) &&
