@@ -105,6 +105,10 @@ public class MainASyncLoader : MonoBehaviour
             // now that we have all the bundles loaded, might as well prefetch all the assets
             foreach (string bundleName in combinedBundleNames)
             {
+                if (!m_loadedBundles.ContainsKey(bundleName))
+                {
+                    continue;
+                }
                 string[] assets = m_loadedBundles[bundleName].GetAllAssetNames();
                 foreach( string assetName in assets)
                 {
