@@ -13,10 +13,12 @@ public class P4 : MonoBehaviour {
         // The -ead flags pick up edited, added and deleted files under the depot path.
         System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo(PATH_TO_P4, " reconcile -ead " + P4_DEPOT_PATH + "/...");
 
-        info.RedirectStandardOutput = true;
-        info.RedirectStandardError = true;
+        info.RedirectStandardOutput = false;
+        info.RedirectStandardError = false;
         info.UseShellExecute = false;
 
-        System.Diagnostics.Process.Start(info);
+        using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(info))
+        {
+        }
     }
 }
