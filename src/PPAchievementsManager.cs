@@ -424,9 +424,8 @@ public class PPAchievementsManager : MonoBehaviour, ISaveDataContainer
             {
                 mv_costumesWorn.Add((eInventoryName)saveData.m_costumesWorn[i]);
             }
-            // Statuses are matched by position. This assumes the save has at least as many entries
-            // as the current list; fewer throws an out-of-range exception, which the
-            // null-reference catch below does not handle.
+            // Statuses are matched by position. If the save has fewer entries than the current
+            // list, the remaining statuses keep their current values.
             for (int i = 0; i < mv_achievementStatus.Count; i++)
             {
                 mv_achievementStatus[i].mv_currentCount = saveData.m_achievementStatuses[i].m_currentCount;
@@ -437,6 +436,10 @@ public class PPAchievementsManager : MonoBehaviour, ISaveDataContainer
         catch (NullReferenceException e)
         {
             Debug.Log("SearchTrunk.RestoreFromSave: Error, tried to restore but some data was null. " + e.Message);
+        }
+        catch (ArgumentOutOfRangeException e)
+        {
+            Debug.Log("PPAchievementsManager.RestoreFromSave: Saved achievement list is shorter than the current list. " + e.Message);
         }
     }
 }
