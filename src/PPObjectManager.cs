@@ -49,7 +49,7 @@ public class PPObjectManager : MonoBehaviour
         }
         else
         {
-            mv_objectsShown.Remove(uniqueSaveID);
+            mv_objectsShown.RemoveAll(id => id == uniqueSaveID);
             // Add does not check for duplicates, so hiding the same object twice lists its ID
             // twice.
             mv_objectsHidden.Add(uniqueSaveID);
@@ -75,7 +75,7 @@ public class PPObjectManager : MonoBehaviour
         }
         else
         {
-            mv_objectsHidden.Remove(uniqueSaveID);
+            mv_objectsHidden.RemoveAll(id => id == uniqueSaveID);
             // The ID is moved from the hidden list to the shown list so that a later load restores
             // the most recent visibility.
             mv_objectsShown.Add(uniqueSaveID);
@@ -263,9 +263,9 @@ public class PPObjectManager : MonoBehaviour
             for (int i = 0; i < goSaveData.Length; i++)
             {
                 // Relies on m_objectsSpawnedIndicies lining up with goSaveData by position; a
-                // saved index of -1 throws an out-of-range error that this catch does not handle.
+                // saved index outside the prefab list is logged and skipped.
                 int prefabIndex = spawnData.m_objectsSpawnedIndicies[i];
-                GameObject toSpawn = m_spawnableObjects[prefabIndex];
+                GameObject toSpawn = (prefabIndex >= 0 && prefabIndex < m_spawnableObjects.Length) ? m_spawnableObjects[prefabIndex] : null;
                 if (toSpawn != null)
                 {
                     GameObject spawnedObject = SpawnGameObject(toSpawn, goSaveData[i].position.CreateVector3(), goSaveData[i].rotation.CreateQuaternion(), true, goSaveData[i].saveID);
