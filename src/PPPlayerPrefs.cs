@@ -16,7 +16,10 @@ public class PPPlayerPrefs
 
     public void RaiseOnPlayerPrefsLoaded()
     {
-        d_PlayerPrefsLoaded();
+        if (d_PlayerPrefsLoaded != null)
+        {
+            d_PlayerPrefsLoaded();
+        }
     }
 
     protected PPPlayerPrefs()
