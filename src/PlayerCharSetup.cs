@@ -41,12 +41,12 @@ public class PlayerCharSetup : MonoBehaviour, ISaveDataContainer
         DebugCheats dbg = GameObject.FindGameObjectWithTag("GameController").GetComponent<DebugCheats>();
         // A stored look from an earlier run takes precedence over the fresh random one, so the
         // player keeps the same look across reloads.
-        if (dbg.mv_characterGenderSkinShadeStored)
+        if ((dbg != null) && dbg.mv_characterGenderSkinShadeStored)
         {
             mv_gender = dbg.mv_storedGender;
             mv_skinShade = dbg.mv_storedSkinShade;
         }
-        else
+        else if (dbg != null)
         {
             // First run only: remember the random look so later runs reuse it.
             dbg.StoreGenderSkinShade(mv_gender, mv_skinShade);
