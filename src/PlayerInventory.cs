@@ -809,7 +809,10 @@ public class PlayerInventory : MonoBehaviour, ISaveDataContainer
             {
                 break;
             }
-            theTrunk.AddToPlayerEquipmentSack(mv_currentUseable[i].m_object, mv_currentUseable[i].m_slotQuantity, m_sackObjectPrefab);
+            if (!mv_currentUseable[i].m_equipped)
+            {
+                theTrunk.AddToPlayerEquipmentSack(mv_currentUseable[i].m_object, mv_currentUseable[i].m_slotQuantity, m_sackObjectPrefab);
+            }
         }
 
         for ( int i = 0; i < mv_currentUseable.Count; i++ )
