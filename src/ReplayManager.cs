@@ -146,8 +146,8 @@ public class ReplayManager : MonoBehaviour
 
     public bool MoreReplayUnlocksAvailable()
     {
-        // With N endings achieved, the next set to show is index N-1; a count of 0 gives -1, which
-        // then indexes the array out of range.
+        // With N endings achieved, the next set to show is index N-1; a count of 0 gives -1, for
+        // which no replay info is produced.
         int latestReplayLevelUnlocked = m_savedSettings.m_endingsAchievedCount - 1; // Off by one
 
         return (latestReplayLevelUnlocked < m_replaySets.Length);
@@ -157,7 +157,7 @@ public class ReplayManager : MonoBehaviour
     {
         int latestReplayLevelUnlocked = m_savedSettings.m_endingsAchievedCount - 1; // Off by one
 
-        if (latestReplayLevelUnlocked < m_replaySets.Length)
+        if (latestReplayLevelUnlocked >= 0 && latestReplayLevelUnlocked < m_replaySets.Length)
         {
             string spriteDescription;
             string totalUnlockString;
