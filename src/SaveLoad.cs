@@ -137,6 +137,7 @@ public class SaveLoad : MonoBehaviour
         else if (m_instance != this)                     // if this object's instance exists but is not this object
         {
             Destroy(this.gameObject);                    // destroy this object.  It's stuck around from scene loads
+            return;
         }
 
 	m_saveSystem = SteamSaveSystem.singleton;
@@ -164,6 +165,11 @@ public class SaveLoad : MonoBehaviour
 
     private void OnDestroy()
     {
+        if (m_instance != this)
+        {
+            return;
+        }
+
         Debug.Log( "Destroying SaveLoadController and cleaning up save system references" );
 
         m_saveSystem.DataLoaded -= OnDataLoaded;
@@ -530,14 +536,12 @@ public class SaveLoad : MonoBehaviour
                 // assuming all Save's are going to strings at this point
                 string saveString = c.GetSaveData<string>();
 
+                record.Add(saveString);
+
                 if (saveString.Length <= 2)
                 {   
                     Debug.LogError("could not serialize " + c.GetType() );
                     reportString += "- --- *** gameobject: '" + obj.name + "' --> could not serialize " + ((Component)c).name + "\n";
-                }
-                else
-                {
-                    record.Add(saveString);
                 }
             }
 
@@ -1042,6 +1046,10 @@ public class SaveLoad : MonoBehaviour
         int i = 0;
         foreach (ISaveDataContainer s in saveableDatas)
         {
+            if (i >= loadedData.componentInfos.Length)
+            {
+                break;
+            }
             s.RestoreFromSave<string>(loadedData.componentInfos[i++]);          
         }
     }
@@ -1236,7 +1244,18 @@ public class SaveLoad : MonoBehaviour
 
         Debug.Log("SaveLoadController: loaded " + memStreamData.GetBuffer().Length + " bytes");
         
-        CombinedData cd = (CombinedData) bf.Deserialize(memStreamData);
+        CombinedData cd = null;
+        try
+        {
+            cd = (CombinedData) bf.Deserialize(memStreamData);
+        }
+        catch (System.Exception e)
+        {
+            Debug.LogError("could not load save data - exception " + e );
+            m_isRestoring = false;
+            d_LoadCorrupted();
+            return;
+        }
         
         m_lastKnownSaveData = cd.saveData;
         m_lastKnownSaveMetaData = cd.saveMetaData;
