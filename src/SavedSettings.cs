@@ -511,6 +511,7 @@ public class SavedSettings : MonoBehaviour
 		// No block for version 13, so a save stamped 13 reads exactly what a save stamped 12
 		// reads.
 		if(lastSavedSettingsBuildVersion >= 14) {
+			m_orientToMouseMovementOn = (PPPlayerPrefs.singleton.GetInt(SavedSettings.m_mouseMovementOnString, 0) == 1 ? true : false);
 			m_orientToMouseMovementTankOn = (PPPlayerPrefs.singleton.GetInt(SavedSettings.m_mouseMovementTankOnString, 0) == 1 ? true : false);
 		}
 		if(lastSavedSettingsBuildVersion >= 15) {
