@@ -107,7 +107,9 @@ public class SearchTrunk : UsableObject, ISaveDataContainer {
         }
 
         m_audioSource = GetComponent<AudioSource>();
-        m_audioVolume = m_audioSource.volume;
+        if (m_audioSource != null) {
+            m_audioVolume = m_audioSource.volume;
+        }
 
         base.Awake();
     }
