@@ -121,9 +121,9 @@ public class AnimatorStateInfoData
     public AnimatorStateInfoData(AnimatorStateInfo info)
     {
         m_fullPathHash = info.fullPathHash;
-        // Keeps only the fraction of the current loop, so 2.75 (third loop, three quarters in) is
-        // saved as 0.75.
-        m_normalizedTime = info.normalizedTime % 1.0f;
+        // For looping states keeps only the fraction of the current loop, so 2.75 (third loop,
+        // three quarters in) is saved as 0.75; finished non-looping states are saved at their end.
+        m_normalizedTime = info.loop ? info.normalizedTime % 1.0f : Mathf.Min(info.normalizedTime, 1.0f);
     }
 }
 
@@ -371,9 +371,7 @@ public class NavMeshAgentData
         m_avoidancePriority = agent.avoidancePriority;
         m_obstacleAvoidanceTypeEnum = (int)agent.obstacleAvoidanceType;
 
-        // The message says the agent is off the mesh, but it is printed only when the agent is on
-        // one.
-        if (m_isOnNavMesh)
+        if (!m_isOnNavMesh)
         {
             Vector3 position = agent.gameObject.transform.position;
             Debug.LogWarning("Found AI off mesh: " + agent.name + " at (" + position.x + "," + position.y + "," + position.z + ")");
@@ -390,7 +388,7 @@ public class NavMeshAgentData
         NavMeshPath path = new NavMeshPath();
 
         // start moving toward destination, if no path, will catch up
-        if(m_enabled && !m_isOnNavMesh)
+        if(m_enabled && m_isOnNavMesh)
         {
             agent.ResetPath();
             agent.SetDestination(m_destination.CreateVector3());
@@ -436,6 +434,10 @@ public class NavMeshAgentData
             {
                 agent.SetPath(path);
             }
+        }
+        else
+        {
+            agent.enabled = m_enabled;
         }
     }
 }

@@ -30,6 +30,8 @@ namespace UnityEngine
 		public int fullPathHash { get { return m_fullPathHash; } }
 		// Every state counts as one second long, so this is the seconds spent in it (times the animator's speed).
 		public float normalizedTime { get { return m_normalizedTime; } }
+		// No clips: every state loops, as the host's curves and events take it.
+		public bool loop { get { return true; } }
 	}
 
 	public abstract class StateMachineBehaviour : Object
