@@ -115,9 +115,8 @@ public class TimeOfDayManager : MonoBehaviour, ISaveDataContainer
         // Stops the gradual blend, and nothing in this class starts it again.
         m_pauseTimeOfDay = true;
         mv_currentTimeOfDay += 1;
-        // The index can reach the array length, which matches no light, so every directional light
-        // is switched off before the index wraps to 0.
-        if (mv_currentTimeOfDay > m_levelDirectionalLights.Length)
+        // The index wraps to 0 once it passes the last directional light.
+        if (mv_currentTimeOfDay >= m_levelDirectionalLights.Length)
         {
             mv_currentTimeOfDay = 0;
         }
