@@ -1949,6 +1949,7 @@ public class UIController : MonoBehaviour
         Debug.LogError("Corrupt save deleted successfully.");
         SaveLoad saveLoadSingleton = SaveLoad.singleton;
         saveLoadSingleton.d_DeleteCorruptSucceeded -= OnSaveDeletedAfterCorruption;
+        saveLoadSingleton.d_SaveSucceeded -= OnSaveSucceeded;
 
         // This is likely the first save of the game.  So, try to save again
         Debug.LogError("Trying to save again...");
