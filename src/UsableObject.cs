@@ -134,10 +134,9 @@ public abstract class UsableObject : MonoBehaviour
 
     if (m_glow != null)
     {
-      if (m_tobiiManager.DoTobiiUsableObjectsGlow())
+      if (m_rendererExists && m_tobiiManager.DoTobiiUsableObjectsGlow())
       {
-        // Uses m_renderer without a null check, so a glowing object with no renderer fails here
-        // while eye-tracking glow is on.
+        // Gaze glow needs m_renderer, so a glowing object with no renderer skips it.
         if (m_tobiiManager.GazePointClose(m_renderer.bounds.center, m_renderer) == true)
         {
           MakeCurrentUseableGlow();
