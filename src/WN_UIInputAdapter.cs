@@ -124,8 +124,12 @@ public class WN_UIInputAdapter : MonoBehaviour
                 // while a dialog box is open.
                 if (buttonHit.gameObject.name.Contains("btn") && BasicDialogBoxManager.activeDialogBox == null)
                 {
-                    m_currentSelectable = buttonHit.gameObject.GetComponent<UnityEngine.UI.Selectable>();
-                    m_currentSelectable.Select();
+                    UnityEngine.UI.Selectable hoveredSelectable = buttonHit.gameObject.GetComponent<UnityEngine.UI.Selectable>();
+                    if (hoveredSelectable != null)
+                    {
+                        m_currentSelectable = hoveredSelectable;
+                        m_currentSelectable.Select();
+                    }
                 }
             }
         }
