@@ -37,16 +37,16 @@ public class BTEnemyAnimation : MonoBehaviour, ISaveDataContainer
 	private void Awake()
 	{
 		m_navMeshAgent = GetComponent<NavMeshAgent>();
-		GameObject gameObject = GameObject.FindGameObjectWithTag("CentralSystems");
-		m_hash = gameObject.GetComponent<HashIDs>();
-		m_clock = gameObject.GetComponent<PPClock>();
+		GameObject centralSystems = GameObject.FindGameObjectWithTag("CentralSystems");
+		m_hash = centralSystems.GetComponent<HashIDs>();
+		m_clock = centralSystems.GetComponent<PPClock>();
 		m_enemyCore = GetComponent<BTEnemyCore>();
 		// Rotation comes from root motion in OnAnimatorMove, not from the agent.
 		m_navMeshAgent.updateRotation = false;
 		m_deadZoneAdjusted = m_deadZone;
 		// The dead zone is set in degrees but compared with FindAngle's radians: 5 degrees gives
 		// about 0.087.
-		m_deadZoneAdjusted *= (float)Math.PI / 180f;
+		m_deadZoneAdjusted *= Mathf.Deg2Rad;
 		mv_lookAtPosition = DEF.RESET_POSITION;
 	}
 
@@ -100,8 +100,8 @@ public class BTEnemyAnimation : MonoBehaviour, ISaveDataContainer
 			m_animator.SetFloat(m_hash.angularSpeedFloat, angularSpeed, m_angularSpeedDampTime, m_clock.deltaTime);
 			return;
 		}
-		float num = Mathf.Clamp(angularSpeed, -0.6f, 0.6f);
-		base.transform.RotateAround(base.transform.position, base.transform.up, num);
+		float degrees = Mathf.Clamp(angularSpeed, -0.6f, 0.6f);
+		base.transform.RotateAround(base.transform.position, base.transform.up, degrees);
 	}
 
 	public Vector3 GetLookAtPosition()
@@ -129,10 +129,10 @@ public class BTEnemyAnimation : MonoBehaviour, ISaveDataContainer
 		{
 			return 0f;
 		}
-		float num = Vector3.Angle(fromVector, toVector);
-		Vector3 lhs = Vector3.Cross(fromVector, toVector);
-		num *= Mathf.Sign(Vector3.Dot(lhs, upVector));
-		return num *= (float)Math.PI / 180f;
+		float angle = Vector3.Angle(fromVector, toVector);
+		Vector3 cross = Vector3.Cross(fromVector, toVector);
+		angle *= Mathf.Sign(Vector3.Dot(cross, upVector));
+		return angle * Mathf.Deg2Rad;
 	}
 
 	public void SetNavMeshAgentDestination(Vector3 newDestination)
