@@ -107,10 +107,10 @@ public class BTEnemyColor : MonoBehaviour
 			m_shirtMaterialIndexStored = RandomPickMaterialColor(m_shirtMaterialID, m_shirtColor);
 			m_pantsMaterialIndexStored = RandomPickMaterialColor(m_pantsMaterialID, m_pantsColor);
 			// Set by a shirt material; a replacement texture with a shirt colour overrides it.
-			bool flag = SetupMaterialColors();
+			bool shirtColorSet = SetupMaterialColors();
 			if (m_materialSwapID != -1 && m_replacementTexture.Length > 0)
 			{
-				int num = RandomPP.Range(0, m_replacementTexture.Length);
+				int textureIndex = RandomPP.Range(0, m_replacementTexture.Length);
 				if (m_forceReplacementTextureIndex != -1)
 				{
 					if (m_forceReplacementTextureIndex >= m_replacementTexture.Length)
@@ -119,14 +119,14 @@ public class BTEnemyColor : MonoBehaviour
 					}
 					else
 					{
-						num = m_forceReplacementTextureIndex;
+						textureIndex = m_forceReplacementTextureIndex;
 					}
 				}
-				flag = SetupReplacementTexture(num);
+				shirtColorSet = SetupReplacementTexture(textureIndex);
 			}
 			// With no shirt colour from either source, the first replacement-texture colours are
 			// stored.
-			if (!flag)
+			if (!shirtColorSet)
 			{
 				FallbackStoredColorSetup();
 			}
