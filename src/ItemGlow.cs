@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -55,8 +54,8 @@ public class ItemGlow : MonoBehaviour
 	private void Awake()
 	{
 		m_clock = GameObject.FindGameObjectWithTag("CentralSystems").GetComponent<PPClock>();
-		GameObject gameObject = GameObject.FindGameObjectWithTag("GameController");
-		m_debugCheats = gameObject.GetComponent<DebugCheats>();
+		GameObject gameController = GameObject.FindGameObjectWithTag("GameController");
+		m_debugCheats = gameController.GetComponent<DebugCheats>();
 		m_RendererForThisGameObject = GetComponent<Renderer>();
 		m_itemMeshRenderer = GetComponent<MeshRenderer>();
 		if (m_specificGlowMesh != null)
@@ -64,25 +63,21 @@ public class ItemGlow : MonoBehaviour
 			m_itemMeshRenderer = m_specificGlowMesh;
 		}
 		m_itemMaterials = new List<Material>();
-		Material[] materials = m_itemMeshRenderer.materials;
-		foreach (Material item in materials)
+		foreach (Material material in m_itemMeshRenderer.materials)
 		{
-			m_itemMaterials.Add(item);
+			m_itemMaterials.Add(material);
 		}
-		MeshRenderer[] componentsInChildren = m_itemMeshRenderer.GetComponentsInChildren<MeshRenderer>();
-		foreach (MeshRenderer meshRenderer in componentsInChildren)
+		foreach (MeshRenderer meshRenderer in m_itemMeshRenderer.GetComponentsInChildren<MeshRenderer>())
 		{
-			Material[] materials2 = meshRenderer.materials;
-			foreach (Material item2 in materials2)
+			foreach (Material material in meshRenderer.materials)
 			{
-				m_itemMaterials.Add(item2);
+				m_itemMaterials.Add(material);
 			}
 		}
 		// Legacy shaders get twice the max value. Half the span is the cosine amplitude: min 0.2,
 		// max 1 gives a midpoint of 0.4 and a swing of 0.2 to 1.0.
-		float num = ((!m_doLegacyShader) ? m_maxGlowValue : (m_maxGlowValue * 2f));
-		float num2 = num - m_minGlowValue;
-		m_midpoint = num2 / 2f;
+		float maxGlowValue = m_doLegacyShader ? m_maxGlowValue * 2f : m_maxGlowValue;
+		m_midpoint = (maxGlowValue - m_minGlowValue) / 2f;
 	}
 
 	private void Start()
@@ -146,13 +141,11 @@ public class ItemGlow : MonoBehaviour
 
 	public void UpdateGlow()
 	{
-		float num = m_timePassed / m_glowPeriod;
-		float num2 = num * 2f * (float)Math.PI;
-		float num3 = Mathf.Cos(num2);
-		m_glowVal = m_minGlowValue + m_midpoint - num3 * m_midpoint;
+		float phase = m_timePassed / m_glowPeriod * 2f * Mathf.PI;
+		m_glowVal = m_minGlowValue + m_midpoint - Mathf.Cos(phase) * m_midpoint;
 		// Ends the pulse once within 0.01 of the minimum while a stop is pending; this is also how
 		// StopGlowingNow reaches the minimum at once, since time zero gives the minimum.
-		if (mv_stopGlowing && (double)m_glowVal < (double)m_minGlowValue + 0.01)
+		if (mv_stopGlowing && m_glowVal < m_minGlowValue + 0.01)
 		{
 			m_animating = false;
 			m_timePassed = 0f;
