@@ -42,8 +42,8 @@ public class IntermittentIdle : StateMachineBehaviour
 
 	private void SetIntermittentTime()
 	{
-		float num = RandomPP.Range(m_minDelayIntermittentAnim, m_maxDelayIntermittentAnim);
-		mv_nextIntermittentAnimTime = m_clock.time + num;
+		float delay = RandomPP.Range(m_minDelayIntermittentAnim, m_maxDelayIntermittentAnim);
+		mv_nextIntermittentAnimTime = m_clock.time + delay;
 	}
 
 	/// <summary>
@@ -52,9 +52,9 @@ public class IntermittentIdle : StateMachineBehaviour
 	/// </summary>
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		GameObject gameObject = GameObject.FindGameObjectWithTag("CentralSystems");
-		m_clock = gameObject.GetComponent<PPClock>();
-		m_centralManager = gameObject.GetComponent<CentralManager>();
+		GameObject centralSystems = GameObject.FindGameObjectWithTag("CentralSystems");
+		m_clock = centralSystems.GetComponent<PPClock>();
+		m_centralManager = centralSystems.GetComponent<CentralManager>();
 		m_initialized = false;
 		for (int i = 0; i < m_numberOfIntermittentAnims; i++)
 		{

@@ -31,9 +31,9 @@ public class RandomAudioPlayer : MonoBehaviour
 	{
 		m_enabled = m_enabledAtStart;
 		m_audioSource = GetComponent<AudioSource>();
-		GameObject gameObject = GameObject.FindGameObjectWithTag("CentralSystems");
-		m_clock = gameObject.GetComponent<PPClock>();
-		m_centralManager = gameObject.GetComponent<CentralManager>();
+		GameObject centralSystems = GameObject.FindGameObjectWithTag("CentralSystems");
+		m_clock = centralSystems.GetComponent<PPClock>();
+		m_centralManager = centralSystems.GetComponent<CentralManager>();
 	}
 
 	private void Start()
