@@ -34,24 +34,24 @@ public class ThrowObject : StateMachineBehaviour
 
 	private void ThrowObjectNow(Animator animator)
 	{
-		if (!(m_thrownObject != null))
+		if (m_thrownObject == null)
 		{
 			return;
 		}
 		Transform boneTransform = animator.GetBoneTransform(m_boneToAttachTo);
 		// The offset is in the bone's local axes: x along right, y along up, z along forward.
-		Vector3 vector = boneTransform.transform.position + m_propAttachPositionOffset.z * boneTransform.forward + m_propAttachPositionOffset.y * boneTransform.up + m_propAttachPositionOffset.x * boneTransform.right;
-		Rigidbody rigidbody = Object.Instantiate(m_thrownObject, vector, boneTransform.transform.rotation);
+		Vector3 spawnPosition = boneTransform.transform.position + m_propAttachPositionOffset.z * boneTransform.forward + m_propAttachPositionOffset.y * boneTransform.up + m_propAttachPositionOffset.x * boneTransform.right;
+		Rigidbody rigidbody = Object.Instantiate(m_thrownObject, spawnPosition, boneTransform.transform.rotation);
 		rigidbody.transform.RotateAround(rigidbody.transform.position, rigidbody.transform.up, m_propAttachRotation.y);
 		rigidbody.transform.RotateAround(rigidbody.transform.position, rigidbody.transform.right, m_propAttachRotation.x);
 		rigidbody.transform.RotateAround(rigidbody.transform.position, rigidbody.transform.forward, m_propAttachRotation.z);
 		// Negative angle about the right axis tilts the forward direction upward by
 		// m_thrownObjectAngleUp degrees.
-		Vector3 vector2 = Quaternion.AngleAxis(0f - m_thrownObjectAngleUp, animator.transform.right) * animator.transform.forward;
+		Vector3 throwDirection = Quaternion.AngleAxis(-m_thrownObjectAngleUp, animator.transform.right) * animator.transform.forward;
 		// Adds a random yaw of up to plus or minus m_thrownObjectRandomLeftRight degrees about the
 		// character's up axis.
-		vector2 = Quaternion.AngleAxis(RandomPP.Range(0f - m_thrownObjectRandomLeftRight, m_thrownObjectRandomLeftRight), animator.transform.up) * vector2;
-		rigidbody.velocity = vector2 * m_thrownObjectVelocity;
+		throwDirection = Quaternion.AngleAxis(RandomPP.Range(-m_thrownObjectRandomLeftRight, m_thrownObjectRandomLeftRight), animator.transform.up) * throwDirection;
+		rigidbody.velocity = throwDirection * m_thrownObjectVelocity;
 	}
 
 	public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
