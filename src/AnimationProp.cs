@@ -25,12 +25,12 @@ public class AnimationProp : MonoBehaviour
 		// 0.17, leaving the last about 0.15.
 		if(m_chosenAnimation == eAnimationProp.RandomDead)
 		{
-			float num = RandomPP.Range (0, 1.0f);
-			if(num < 0.3333)
+			float pick = RandomPP.Range (0, 1.0f);
+			if(pick < 0.3333)
 			{
 				m_chosenAnimation = eAnimationProp.DeadCage;
 			}
-			else if(num < 0.6666)
+			else if(pick < 0.6666)
 			{
 				m_chosenAnimation = eAnimationProp.DeadFaceDown;
 			}
@@ -41,24 +41,24 @@ public class AnimationProp : MonoBehaviour
 		}
 		else if(m_chosenAnimation == eAnimationProp.RandomDeadMoreOptions)
 		{
-			float num = RandomPP.Range (0, 1.0f);
-			if(num < 0.17)
+			float pick = RandomPP.Range (0, 1.0f);
+			if(pick < 0.17)
 			{
 				m_chosenAnimation = eAnimationProp.DeadCage;
 			}
-			else if(num < 0.34)
+			else if(pick < 0.34)
 			{
 				m_chosenAnimation = eAnimationProp.DeadFaceDown;
 			}
-			else if(num < 0.51)
+			else if(pick < 0.51)
 			{
 				m_chosenAnimation = eAnimationProp.DeadFaceUp;
 			}
-			else if(num < 0.68)
+			else if(pick < 0.68)
 			{
 				m_chosenAnimation = eAnimationProp.KneelingHeadDown;
 			}
-			else if(num < 0.85)
+			else if(pick < 0.85)
 			{
 				m_chosenAnimation = eAnimationProp.LyingDownOnSide;
 			}

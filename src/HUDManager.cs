@@ -882,7 +882,7 @@ public class HUDManager : MonoBehaviour
         {
             // Advances until a space is found at or after the limit. The space stays at the start
             // of the second part.
-            for (string arse = " "; numSubtitleMaxToUse < originalSubtitle.Length && originalSubtitle[numSubtitleMaxToUse] != arse[0]; numSubtitleMaxToUse++)
+            for (string space = " "; numSubtitleMaxToUse < originalSubtitle.Length && originalSubtitle[numSubtitleMaxToUse] != space[0]; numSubtitleMaxToUse++)
             {}
         }
         else if (m_strings.CurrentLangugatesHasLineBreaks())
