@@ -10,7 +10,7 @@ using UnityEngine.Rendering;
 using UnityEngine.UI;
 using Xunit;
 
-// The game's systems and small tools through the host's scene (issue 16).
+// The game's systems and small tools through the host's scene.
 public class SystemsTests
 {
 	[Fact]
