@@ -94,14 +94,9 @@ public class AchievementTest : MonoBehaviour {
 
 		if( m_actionSet.m_submit.WasPressed )
 		{
-			if( m_eventSystem.currentSelectedGameObject == null )
-			{
-				if( m_lastSelectedUIElement != null )
-				{
-					m_lastSelectedUIElement.Select();
-				}
-			}
-			else
+			// OnClick reselects the last element when nothing is selected, so it is skipped only when
+			// there is neither.
+			if( m_eventSystem.currentSelectedGameObject != null || m_lastSelectedUIElement != null )
 			{
 				OnClick();
 			}
