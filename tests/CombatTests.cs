@@ -145,9 +145,9 @@ public class CombatTests
 		PlayerCore core = Player.GetComponent<PlayerCore>();
 		Play.Face(KeyCode.A);
 		Play.Key(KeyCode.Space, 120);      // open: the one inside is let out
-		Play.FramesUntil(() => !core.PlayerIsBusy(), 1000);
+		Play.RunUntil(() => !core.PlayerIsBusy(), 1000);
 		Play.Key(KeyCode.Space, 120);      // and closed again, empty
-		Play.FramesUntil(() => !core.PlayerIsBusy(), 1000);
+		Play.RunUntil(() => !core.PlayerIsBusy(), 1000);
 		Play.Arm();
 		BTEnemyCore guard = Guard("GuardEast").GetComponent<BTEnemyCore>();
 		Play.AimWalk(guard.transform.position, KeyCode.D, 60);
@@ -180,7 +180,7 @@ public class CombatTests
 
 		HostGame.Frames(60 * 4);
 		Assert.True(health.IsPlayerDead());
-		Play.FramesUntil(() => Play.Screen().Contains("youDiedString1PreAlex"), 60 * 20);
+		Play.RunUntil(() => Play.Screen().Contains("youDiedString1PreAlex"), 60 * 20);
 		Assert.True(Play.Find<UIController>(Tags.UISystem).m_blackScreenCanvas.alpha >= 0.95f);
 		Play.Key(KeyCode.Escape, 60);
 		Assert.Contains("New Game", Play.Screen());

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 // Steps of the combat tests: the mouse on a point of the world, aiming while walking, arming on the way east.
@@ -45,11 +44,5 @@ public static partial class Play
 		AimWalk(new Vector3(20f, 0f, 0f), KeyCode.D, 250);
 		foreach (KeyCode key in new KeyCode[] { KeyCode.I, KeyCode.Space, KeyCode.S, KeyCode.Space, KeyCode.I })
 			HostGame.Press(key);
-	}
-
-	/// <summary>Runs frames until the condition holds (at most the given number).</summary>
-	public static void FramesUntil(Func<bool> condition, int most)
-	{
-		for (int i = 0; i < most && !condition(); i++) HostGame.Frames(1);
 	}
 }

@@ -92,7 +92,7 @@ public class SystemsTests
 	{
 		string data = EyeTrackingOn();
 		Play.NewGameArmed();
-		Play.FramesUntil(() => Play.Screen().Contains("Tobii Feature"), 300);
+		Play.RunUntil(() => Play.Screen().Contains("Tobii Feature"), 300);
 		Assert.Contains("Tobii Feature - Reveal Building at Gaze:  You can see inside a building simply by gazing at its roof.", Play.Screen());
 		Assert.True(GazeLightsTheRadio());
 		Assert.True(GazeOpensTheShed());
