@@ -1240,6 +1240,7 @@ public class SaveLoad : MonoBehaviour
     void OnDataLoaded(byte[] dataAsByteArray)
     {
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveDataBinder();
         MemoryStream memStreamData = new MemoryStream(dataAsByteArray, 0, dataAsByteArray.Length, false, true );
 
         Debug.Log("SaveLoadController: loaded " + memStreamData.GetBuffer().Length + " bytes");
@@ -1345,6 +1346,7 @@ public class SaveLoad : MonoBehaviour
     void OnPrefsLoaded( byte[] prefsDataAsByteArray )
     {
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveDataBinder();
 
         // restore from byte array
         MemoryStream memStreamPrefs = new MemoryStream(prefsDataAsByteArray, 0, prefsDataAsByteArray.Length, false, true );

@@ -67,11 +67,11 @@ public class Serializer : ISerializer
         {
             if (data is string)
             {
-                result = new BinaryFormatter().Deserialize(new MemoryStream(Convert.FromBase64String((string)(object)data)));
+                result = new BinaryFormatter { Binder = new SaveDataBinder() }.Deserialize(new MemoryStream(Convert.FromBase64String((string)(object)data)));
             }
             else if (data is byte[])
             {
-                result = new BinaryFormatter().Deserialize(new MemoryStream((byte[])(object)data));
+                result = new BinaryFormatter { Binder = new SaveDataBinder() }.Deserialize(new MemoryStream((byte[])(object)data));
             }
         }
         catch (Exception e)
