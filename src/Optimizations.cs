@@ -39,7 +39,6 @@ public class Optimizations : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
-        m_distanceSqrForObjectDisable = m_defaultDistanceForObjectDisable * m_defaultDistanceForObjectDisable;
         m_distanceSqrForFarFromPlayerLogic = m_distanceForFarFromPlayerLogic * m_distanceForFarFromPlayerLogic;
         m_clock = GameObject.FindGameObjectWithTag("CentralSystems").GetComponent<PPClock>();
         #if UNITY_PS4
@@ -51,6 +50,7 @@ public class Optimizations : MonoBehaviour
 		#if UNITY_SWITCH
         m_defaultDistanceForObjectDisable = m_SwitchDistanceForObjectDisable;
         #endif
+        m_distanceSqrForObjectDisable = m_defaultDistanceForObjectDisable * m_defaultDistanceForObjectDisable;
     }
 
     private enum ePerfTest { preStart, start, useableObjectsOff, max }
